@@ -1,0 +1,182 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Text;
+
+public class HintButton : MonoBehaviour
+{
+    //-------------------------------------------------------------------
+    [SerializeField]
+    private Button hintButton;
+    [SerializeField]
+    private Text hintText;
+
+    private float waitForNextHintDuration;
+    private int maxHintsPerSession;
+
+	string hintDialogueId;
+	string prevhintDialogueId;
+	int hintsCount;
+	float waitHintTimer;
+	float globalHintTimer;
+	bool waitForNextHint;
+	//-------------------------------------------------------------------
+    bool globalHint;
+	int tryAfterDuration;
+	StringBuilder waitMessage;
+
+	SCENE prevHintScene;
+
+	int remainingMinutes;
+
+    //-------------------------------------------------------------------
+    void Start() {
+        hintButton.onClick.AddListener(CheckForHint);
+        Init();
+    }
+    //-------------------------------------------------------------------
+    void Update()
+    {
+        if (waitForNextHint)
+        {
+            waitHintTimer += Time.deltaTime;
+            if (waitHintTimer > (waitForNextHintDuration))
+            {
+                hintsCount = 0;
+                waitForNextHint = false;
+            }
+        }
+
+        if (globalHint)
+        {
+            globalHintTimer += Time.deltaTime;
+            if (globalHintTimer > (waitForNextHintDuration))
+            {
+                hintsCount = 0;
+                globalHint = false;
+            }
+        }
+    }
+    //-------------------------------------------------------------------
+    void Init()
+    {
+        waitForNextHintDuration = Engine.Settings.WaitForNextHintDuration;
+        maxHintsPerSession = Engine.Settings.MaxHintsPerSession;
+        waitMessage = new StringBuilder();
+        hintsCount = 0;
+        waitHintTimer = 0.0f;
+        globalHintTimer = 0.0f;
+        waitForNextHint = false;
+        globalHint = false;
+        prevHintScene = SCENE.NULL;
+
+        hintText.text = string.Empty;
+    }
+    //-------------------------------------------------------------------
+    public void ClearHintMessage()
+    {
+        hintText.text = string.Empty;
+    }
+    //-------------------------------------------------------------------
+    void ShowHintMessage(string message)
+    {
+        hintText.text = message;
+    }
+    //-------------------------------------------------------------------
+    public void CheckForHint()
+    {
+        if (Engine.IsDebuggingMode())
+        {
+            waitForNextHint = false;
+        }
+
+        WELVEREX_GameAnalytics.TrackHintSystem(waitForNextHint);
+
+        if (waitForNextHint)
+        {
+            hintDialogueId = HintSystem.Hint();
+            if (hintDialogueId == prevhintDialogueId)
+            {
+                ShowHintMessage(Language.T(HintSystem.Hint()));
+            }
+            else
+            {
+                tryAfterDuration = Mathf.RoundToInt(waitForNextHintDuration - waitHintTimer);
+                tryAfterDuration += 1;
+                waitMessage.Remove(0, waitMessage.Length);
+                waitMessage.Append(Language.T("HINT_GENERIC_WHAIT_SOME_TIME_1"))
+                    .Append(" ");
+                if (tryAfterDuration > 60)
+                {
+                    remainingMinutes = Mathf.RoundToInt((tryAfterDuration / 60));
+                    waitMessage.Append(remainingMinutes.ToString())
+                        .Append(" ");
+
+                    if (remainingMinutes > 1)
+                    {
+                        waitMessage.Append(Language.T("HINT_GENERIC_WHAIT_SOME_TIME_MINUTES"));
+                    }
+                    else
+                    {
+                        waitMessage.Append(Language.T("HINT_GENERIC_WHAIT_SOME_TIME_MINUTE"));
+                    }
+                }
+                else
+                {
+
+                    waitMessage.Append(tryAfterDuration.ToString())
+                        .Append(" ");
+
+                    if (tryAfterDuration > 1)
+                    {
+                        waitMessage.Append(Language.T("HINT_GENERIC_WHAIT_SOME_TIME_SECONDS"));
+                    }
+                    else
+                    {
+                        waitMessage.Append(Language.T("HINT_GENERIC_WHAIT_SOME_TIME_SECOND"));
+                    }
+                }
+                ShowHintMessage(waitMessage.ToString());
+            }
+        }
+        else
+        {
+            prevhintDialogueId = hintDialogueId;
+            hintDialogueId = HintSystem.Hint();
+            ShowHintMessage(Language.T(HintSystem.Hint()));
+
+            if (
+                hintDialogueId != "HINT_GENERIC_OTHER_SCENE" ||
+                    (hintDialogueId == "HINT_GENERIC_OTHER_SCENE") && (prevHintScene != Engine.GetSceneManager().GetCurrentScene())
+                )
+            {
+                if (hintDialogueId != prevhintDialogueId)
+                {
+                    hintsCount += 1;
+                    prevHintScene = Engine.GetSceneManager().GetCurrentScene();
+                    if (hintsCount >= maxHintsPerSession)
+                    {
+                        WaitforNextHint();
+                    }
+                    else
+                    {
+                        StartGlobalHintTimer();
+                    }
+                }
+
+            }
+        }
+    }
+    //-------------------------------------------------------------------
+    void WaitforNextHint()
+    {
+        waitHintTimer = 0.0f;
+        waitForNextHint = true;
+    }
+    //-------------------------------------------------------------------
+    void StartGlobalHintTimer()
+    {
+        globalHintTimer = 0;
+        globalHint = true;
+    }
+    //-------------------------------------------------------------------
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CinematicInit : InteractiveObjectBehaviour
+{
+    public override void Behave()
+    {
+
+        Engine.SetActiveCamera(Engine.GetGUICamera());
+        Engine.SetTouchEnabled(false);
+    }
+}

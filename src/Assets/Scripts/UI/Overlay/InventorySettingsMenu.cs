@@ -1,0 +1,8 @@
+using Brisatec.UI;
+
+namespace Brisatec.UI
+{
+    public class InventorySettingsMenu : SettingsMenu
+    {
+    }
+}

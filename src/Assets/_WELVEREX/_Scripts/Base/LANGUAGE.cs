@@ -1,0 +1,7 @@
+public enum LANGUAGE
+{
+    English
+    ,Greek
+    ,German
+    ,Spanish
+}

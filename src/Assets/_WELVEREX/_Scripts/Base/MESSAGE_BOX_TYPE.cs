@@ -1,0 +1,5 @@
+public enum MESSAGE_BOX_TYPE
+{
+	SIMPLE
+	, RESET_GAME
+}

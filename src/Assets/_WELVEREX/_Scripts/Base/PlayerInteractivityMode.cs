@@ -1,0 +1,9 @@
+public enum PlayerInteractivityMode
+{
+	None
+	, MainMenuUI
+	, World
+	, InGameUI
+	, Conversation
+	, MultipleActions
+}

@@ -1,0 +1,5 @@
+public enum TELEPORTATION_TYPE
+{
+	APPEAR
+	, DISAPPEAR
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum iOSDeviceType
+{
+    iPhone
+    ,iPad
+    ,iPod
+    ,None
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Brisatec.UI
+{
+  public class MultipleActionsPanel : OverlayMenu
+  {
+  }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Prime31.MessageKit;
+using UnityEngine.Rendering;
+
+public class CharacterMeshRendererManager : MonoBehaviour
+{
+    [SerializeField]
+    private Renderer[] m_renderers;
+
+    private void Awake()
+    {
+        MessageKit.addObserver(200, checkLightProbeUsage);
+    }
+
+    private void OnDestroy()
+    {
+        MessageKit.removeObserver(200, checkLightProbeUsage);
+    }
+
+    private void checkLightProbeUsage()
+    {
+        // check if no light probe 
+        if (FindObjectOfType<LightProbeGroup>() == null)
+        {
+            setLightProbeUsage(LightProbeUsage.Off);
+        }
+        else
+        {
+            setLightProbeUsage(LightProbeUsage.BlendProbes);
+        }
+    }
+
+    private void setLightProbeUsage(LightProbeUsage usage)
+    {
+        for (int i = 0; i < m_renderers.Length; i++)
+        {
+            m_renderers[i].lightProbeUsage = usage;
+        }
+    }
+}
