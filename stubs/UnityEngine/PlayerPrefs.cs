@@ -1,0 +1,77 @@
+// Stand-in for Unity's UnityEngine.PlayerPrefs: int, float and string values by key, kept in memory and written to
+// PlayerPrefs.json under Application.persistentDataPath on Save (and when the application quits), read back from
+// there on first use (again after StandIn.Reset or a new persistentDataPath).
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public class PlayerPrefs
+    {
+        private static Dictionary<string, object> s_Values;
+
+        private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        // Stored as key -> [kind ("int", "float" or "string"), value as invariant text].
+        private static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (s_Values == null)
+                {
+                    s_Values = new Dictionary<string, object>();
+                    if (File.Exists(FilePath))
+                    {
+                        var stored = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(FilePath));
+                        foreach (KeyValuePair<string, string[]> pair in stored)
+                        {
+                            string text = pair.Value[1];
+                            s_Values[pair.Key] = pair.Value[0] == "int" ? int.Parse(text, CultureInfo.InvariantCulture)
+                                : pair.Value[0] == "float" ? float.Parse(text, CultureInfo.InvariantCulture) : (object)text;
+                        }
+                    }
+                }
+                return s_Values;
+            }
+        }
+
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+
+        public static void SetInt(string key, int value) => Values[key] = value;
+
+        public static float GetFloat(string key, float defaultValue = 0f) =>
+            Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+
+        public static void SetFloat(string key, float value) => Values[key] = value;
+
+        public static string GetString(string key, string defaultValue = "") =>
+            Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+
+        public static void SetString(string key, string value) => Values[key] = value;
+
+        public static void DeleteKey(string key) => Values.Remove(key);
+
+        public static void DeleteAll() => Values.Clear();
+
+        public static void Save()
+        {
+            if (s_Values == null)
+            {
+                return;
+            }
+            Dictionary<string, string[]> stored = new Dictionary<string, string[]>();
+            foreach (KeyValuePair<string, object> pair in s_Values)
+            {
+                string kind = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
+                stored[pair.Key] = new[] { kind, System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture) };
+            }
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(stored));
+        }
+
+        internal static void Reset() => s_Values = null;
+    }
+}
