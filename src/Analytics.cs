@@ -1,5 +1,4 @@
 using UnityEngine;
-using Engine;
 using System.Collections;
 using SimpleJSON;
 using Brisatec;
@@ -8,7 +7,7 @@ namespace WELVEREX.Analytics
 {
 	public class Analytics : MonoBehaviour 
 	{
-		const string url_server = "http://stats-server.example/games/index.php";
+		[SerializeField] string url_server = "http://stats-server.example/games/index.php";
 
 		public float sendDataRate = 120.0f;
 

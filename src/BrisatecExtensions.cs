@@ -4,29 +4,28 @@ using UnityEngine.Audio;
 using Brisatec.Settings;
 using Brisatec.Inputs;
 
-using Engine.Settings;
 using WELVEREX.FX.WaterFX;
 
 public static class BrisatecExtensions
 {
     public static Sprite GetSprite(this UIImageType uiImageType)
     {
-        return UISettings.GetSprite(uiImageType);
+        return Engine.Settings.UISettings.GetSprite(uiImageType);
     }
 
     public static Sprite GetSprite(this CURSOR_TYPE cursorImageType)
     {
-        return CursorSettings.GetSprite(cursorImageType);
+        return Engine.Settings.CursorSettings.GetSprite(cursorImageType);
     }
 
     public static Sprite GetSprite(this INVENTORY_ITEM inventoryItemType)
     {
-        return InventorySettings.GetSprite(inventoryItemType);
+        return Engine.Settings.InventorySettings.GetSprite(inventoryItemType);
     }
 
 	public static KeyCode GetKeyCode(this HotkeyType hotkeyType)
 	{
-		return HotkeySettings.GetKeyCode(hotkeyType);
+		return Engine.Settings.HotkeySettings.GetKeyCode(hotkeyType);
 	}
 
     public static AudioMixerGroup GetAudioGroup(this WELVEREX_AUDIO_CHANNEL channelType)

@@ -5,8 +5,6 @@ using System.Collections;
 
 using Prime31.MessageKit;
 
-using Engine.IO;
-using Engine.Settings;
 
 using WELVEREX.FX.WaterFX;
 

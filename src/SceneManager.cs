@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 using Prime31.MessageKit;
 
-using Engine.IO;
-using Engine.Settings;
 
 using WELVEREX.FX.AdditiveScenes;
 
@@ -78,7 +76,7 @@ public class SceneManager : MonoBehaviour
 
 	bool m_OpenPurchaseMenu;
 
-	public void ChangeScene(SCENE scene, LOCATION location, bool enableSaveGame)
+	public void ChangeScene(SCENE scene, LOCATION location, bool enableSaveGame = true)
 	{
 		m_OpenPurchaseMenu = false;
 		

@@ -72,7 +72,7 @@ public class InteractWithWorld : MonoBehaviour
             else
             {
                 //did not hit walkable object or interactive object but hit something..
-                if (Engine.GetInventory().GetSelectedItem() != InvItemName.NONE_CMD)
+                if (Engine.GetInventory().GetSelectedItem() != INVENTORY_ITEM.NULL)
                 {
                     StartCoroutine(Engine.GetInventory().RejectSelectedItem());
                 }
@@ -80,7 +80,7 @@ public class InteractWithWorld : MonoBehaviour
         }
         else //did not hit anything propper
         {
-            if (Engine.GetInventory().GetSelectedItem() != InvItemName.NONE_CMD)
+            if (Engine.GetInventory().GetSelectedItem() != INVENTORY_ITEM.NULL)
             {
                 StartCoroutine(Engine.GetInventory().RejectSelectedItem());
             }

@@ -8,7 +8,7 @@ public class BetaMessageScene : MonoBehaviour {
 
     private void GoToScene(int scene)
     {
-            SceneManager.LoadScene(scene);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 
        }
     void Update()

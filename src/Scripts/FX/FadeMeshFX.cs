@@ -31,7 +31,7 @@ public class FadeMeshFX : MonoBehaviour
         return FadeToAlpha(_duration, 0f);
     }
 
-    public float FadeIn(float _duration)
+    public float FadeIn(float _duration = 1f)
     {
         fadeType = FADE_TYPE.IN;
         return FadeToAlpha(_duration, 1f);

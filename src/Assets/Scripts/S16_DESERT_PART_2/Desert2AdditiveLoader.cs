@@ -14,12 +14,12 @@ public class Desert2AdditiveLoader : MonoBehaviour
 
 	private void OnDestroy ()
 	{		
-		SceneManager.UnloadSceneAsync(levelName);
+		UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(levelName);
 	}
 
 	private IEnumerator LoadDesertPart2 ()
 	{
-		var async = SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);
+		var async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);
 
 		yield return async;
 	}

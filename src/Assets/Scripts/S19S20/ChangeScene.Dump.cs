@@ -17,7 +17,7 @@ public class DumpInit : InteractiveObjectBehaviour {
     private bool m_IsIntro;
 
 	public override void Behave() {
-        m_IsIntro = LevelManager.CurrentLevel == LEVEL.LEVEL_INTRO && !Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S19_INTRO_GAME_TITLES_DONE);
+        m_IsIntro = LevelManager.CurrentLevel == LEVEL.INTRO && !Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S19_INTRO_GAME_TITLES_DONE);
 
         gameTitlesFadeFX[0].HideInstantly();
         gameTitlesFadeFX[1].HideInstantly();
@@ -37,7 +37,7 @@ public class DumpInit : InteractiveObjectBehaviour {
 
 		if (Engine.GetSceneManager ().GetPrevScene () == SCENE.BRIDGE)
         {
-			if( LevelManager.CurrentLevel == LEVEL.LEVEL_INTRO )
+			if( LevelManager.CurrentLevel == LEVEL.INTRO )
 			{
 				WELVEREX_GameAnalytics.SubmitGameProgress( WELVEREX_GameAnalytics.GAME_PROGRESS.Intro_Dump );
 			}

@@ -133,7 +133,7 @@ public class S19BridgeBehaviour : InteractiveObjectBehaviour
         characterFallBehaviour.Fall();
         gcFishBehaviour.Jump();
 
-        if (LevelManager.CurrentLevel == LEVEL.LEVEL_INTRO)
+        if (LevelManager.CurrentLevel == LEVEL.INTRO)
         {
             StartCoroutine(UniversalEditionIntroFinale());    
         }

@@ -13,7 +13,7 @@ public class SmokestackExtAdditiveLoader : MonoBehaviour
 	
 	IEnumerator LoadAdditiveScene()
 	{
-		AsyncOperation async = SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);
+		AsyncOperation async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);
 		yield return async;
 	}
 }

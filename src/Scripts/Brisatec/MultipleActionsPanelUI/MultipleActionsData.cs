@@ -15,7 +15,7 @@ namespace Brisatec.UI
 
     public class ButtonData
     {
-      public ButtonData(Sprite buttonImage, Action buttonAction, bool enableTouchOnEnd)
+      public ButtonData(Sprite buttonImage, Action buttonAction, bool enableTouchOnEnd = false)
       {
         ButtonImage = buttonImage;
         ButtonAction = buttonAction;

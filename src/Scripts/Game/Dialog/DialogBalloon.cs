@@ -106,7 +106,7 @@ public class DialogBalloon : MonoBehaviour
 		return Pop(dialogueId, playerDialogueBalloonPivot, Engine.GetPlayerCamera(), _cameraFocusOnPivot);
 	}
 
-	public float Pop(string dialogueId, Camera _camera, bool _cameraFocusOnPivot)
+	public float Pop(string dialogueId, Camera _camera, bool _cameraFocusOnPivot = true)
 	{
 		return Pop(dialogueId, playerDialogueBalloonPivot, _camera, _cameraFocusOnPivot);
 	}

@@ -214,7 +214,7 @@ public class S12BushBehaviour : InteractiveObjectBehaviour
 	/// </summary>
 	private void Start()
 	{
-		if (LevelManager.CurrentLevel == LEVEL.ONBOARDING 
+		if (LevelManager.CurrentLevel == LEVEL.INTRO 
 		    || LevelManager.CurrentLevel == LEVEL.LEVEL_1 
 		    || (LevelManager.CurrentLevel == LEVEL.LEVEL_2 && !Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S12_BUSH_AWAKEN)))
 		{
@@ -256,7 +256,7 @@ public class S12BushBehaviour : InteractiveObjectBehaviour
 	/// <returns>The dialogue.</returns>
 	/// <param name="dialogueId">Dialogue identifier.</param>
 	/// <param name="cameraFocusOnCharacter">If set to <c>true</c> camera focus on character.</param>
-	public float PopDialogue(string dialogueId, bool cameraFocusOnCharacter)
+	public float PopDialogue(string dialogueId, bool cameraFocusOnCharacter = true)
 	{
 		return Engine.GetDialogBallon().Pop(dialogueId, bushDialogueBallonPivot, cameraFocusOnCharacter);
 	}

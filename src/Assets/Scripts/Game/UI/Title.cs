@@ -86,7 +86,7 @@ public class Title : MonoBehaviour
 	
 	public string GetDialogueId (LEVEL level)
 	{
-		if (level == LEVEL.LETTER)
+		if (level == LEVEL.INTRO)
 		{
 			return GetDialogueId(TITLE.INTRO);		
 		}

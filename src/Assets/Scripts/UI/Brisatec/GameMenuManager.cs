@@ -141,7 +141,7 @@ namespace Brisatec.UI
             if (Engine.IsTouchEnabled() == false)
                 return false;
 
-            if (PlayerInteractivityManager.PlayerInteractivityMode == PlayerInteractivityMode.NotSet)
+            if (PlayerInteractivityManager.PlayerInteractivityMode == PlayerInteractivityMode.None)
                 return false;
 
             if (m_NarrativeMenu.IsOpen == true)

@@ -54,7 +54,7 @@ public class MineInit : InteractiveObjectBehaviour
 
 		Engine.GetCameraManager().CinematicMaskClose();
 
-		if (	LevelManager.CurrentLevel == LEVEL.LEVEL_0 &&
+		if (	LevelManager.CurrentLevel == LEVEL.INTRO &&
 				!Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S00_TUTORIAL_INVENTORY_CLOSE_DONE) )
 		{
 			tutorialBehaviour.Behave();
@@ -100,7 +100,7 @@ public class MineInit : InteractiveObjectBehaviour
 
 	bool CheckTutorial()
 	{
-		if (	LevelManager.CurrentLevel == LEVEL.LEVEL_0 && 
+		if (	LevelManager.CurrentLevel == LEVEL.INTRO && 
 				!Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S00_TUTORIAL_INVENTORY_CLOSE_DONE) &&
 				Engine.IsTutorialEnabled() )
 		{
@@ -131,7 +131,7 @@ public class MineInit : InteractiveObjectBehaviour
 
 		StartCoroutine( elevatorBehaviour.ElevatorDoorsClose() );
 
-		if (	LevelManager.CurrentLevel == LEVEL.LEVEL_0 &&
+		if (	LevelManager.CurrentLevel == LEVEL.INTRO &&
 				!Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S17_NEW_INTRO_DONE) ) 
 		{
 			Engine.SetActiveCamera( Engine.GetPlayerCamera() );

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Brisatec;
 using Brisatec.UI;
+using Settings = Brisatec.Settings;
 
 
 [AddComponentMenu("Behaviours/S17-Mine/S17ElevatorBasketBehaviour")]
@@ -58,7 +59,7 @@ public class S17ElevatorBasketBehaviour : InteractiveObjectBehaviour
 
 		Engine.SetActiveCamera( Engine.GetPlayerCamera() );
 
-		if ( LevelManager.CurrentLevel == LEVEL.LEVEL_0 )
+		if ( LevelManager.CurrentLevel == LEVEL.INTRO )
 		{
 			Engine.OpenMultipleActionsPanel(elevatorBasketLiteMultipleActionsData);
 		}

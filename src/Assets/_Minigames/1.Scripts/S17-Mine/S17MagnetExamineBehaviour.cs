@@ -5,7 +5,7 @@ public class S17MagnetExamineBehaviour : InteractiveObjectBehaviour
 
 	public override void Behave()
 	{
-		if ( LevelManager.CurrentLevel == LEVEL.LEVEL_0 )
+		if ( LevelManager.CurrentLevel == LEVEL.INTRO )
 		{
 			Engine.GetDialogBallon().Pop( "D17_MAGNET_INTRO_LEVEL" );
 		}

@@ -13,7 +13,7 @@ public class BridgeInit : InteractiveObjectBehaviour
 
 	public override void Behave()
 	{
-		m_IsIntro = 	LevelManager.CurrentLevel == LEVEL.LEVEL_0 &&
+		m_IsIntro = 	LevelManager.CurrentLevel == LEVEL.INTRO &&
 						!Engine.GetGameObjectsState().GetState( FLAG_STATE_ID.S19_INTRO_GAME_TITLES_DONE );
 
 		Engine.GetPlayerCamera().backgroundColor 	= cameraBGColor;

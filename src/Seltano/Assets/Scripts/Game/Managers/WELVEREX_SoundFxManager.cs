@@ -15,7 +15,7 @@ public static class WELVEREX_SoundFxManager {
         taskPanelAudioClip = Resources.Load("SoundFx/TASK_PANEL_OPEN") as AudioClip;
     }
 
-    public static void PlaySoundFx(GUI_SOUND_FX guiSoundFX, float volume) {
+    public static void PlaySoundFx(GUI_SOUND_FX guiSoundFX, float volume = 1) {
         switch (guiSoundFX) {
             case GUI_SOUND_FX.CHOOSE_INV_ITEM:
                 PlaySoundFx(chooseInvItemAudioClip, 1, volume);

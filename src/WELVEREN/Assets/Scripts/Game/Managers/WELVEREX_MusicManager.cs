@@ -71,7 +71,7 @@ public class WELVEREX_MusicManager : MonoBehaviour
         return PlayForegroundMusic(musicClip, volume, 1, 0, false, false);
     }
 
-    public static WELVEREX_AudioLayer PlayForegroundMusic(AudioClip musicClip, float maxVolume, float volumeScale, float delay, bool loop, bool overlap) {
+    public static WELVEREX_AudioLayer PlayForegroundMusic(AudioClip musicClip, float maxVolume, float volumeScale, float delay = 0, bool loop = false, bool overlap = false) {
 
         if (!overlap)
         {
@@ -86,13 +86,17 @@ public class WELVEREX_MusicManager : MonoBehaviour
         return PlayForegroundMusic(musicClip, volume, 1, 0, false, false);
     }
 
-    public static WELVEREX_AudioLayer PlayForegroundMusic(MUSIC_CLIP musicClip, float maxVolume, float volumeScale, float delay, bool loop, bool overlap) {
+    public static WELVEREX_AudioLayer PlayForegroundMusic(MUSIC_CLIP musicClip, float maxVolume = 1, float volumeScale = 1, float delay = 0, bool loop = false, bool overlap = false, float fadInTime = 0) {
 
         if (!overlap) {
             StopForegroundMusic(0.1f);
         }
 
-        return PlayMusic(musicClip, maxVolume, volumeScale, delay, loop, WELVEREX_AUDIO_CHANNEL.MUSIC_FOREGROUND);
+        WELVEREX_AudioLayer audioLayer = PlayMusic(musicClip, maxVolume, fadInTime > 0 ? 0 : volumeScale, delay, loop, WELVEREX_AUDIO_CHANNEL.MUSIC_FOREGROUND);
+        if (fadInTime > 0) {
+            audioLayer.FadeIn(fadInTime);
+        }
+        return audioLayer;
     }
 
     public static void StopAllMusic(float fadeOutDuration) {

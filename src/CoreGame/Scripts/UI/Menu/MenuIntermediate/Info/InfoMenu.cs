@@ -60,7 +60,7 @@ namespace Brisatec.UI
 
         private void openWELVEREX()
         {
-            URLManager.OpenURL(URL.cyvenor);
+            URLManager.OpenURL(URL.beyondthosehills);
         }
 
         private void openCredits()
@@ -70,7 +70,7 @@ namespace Brisatec.UI
 
         private void openTheBrisatecHomePageButton()
         {
-            URLManager.OpenURL(URL.TheBrisatec);
+            URLManager.OpenURL(URL.ZalvoNia);
         }
 
         private void openRatingPage()

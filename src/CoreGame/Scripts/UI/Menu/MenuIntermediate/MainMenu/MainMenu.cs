@@ -119,7 +119,7 @@ namespace Brisatec.UI
             {
                 return;
             }
-            OpenUrlBehaviour.OpenUrl(OpenUrlBehaviour.URL.AppStore_Universal);
+            URLManager.OpenURL(URL.AppStore_Universal);
         }
         #endregion
 

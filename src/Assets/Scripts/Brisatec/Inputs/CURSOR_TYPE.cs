@@ -1,0 +1,12 @@
+namespace Brisatec.Inputs
+{
+	public enum CURSOR_TYPE
+	{
+		NULL
+		, DEFAULT
+		, ACTION
+		, GO_TO
+		, ITEM
+		, UI
+	}
+}

@@ -1,0 +1,12 @@
+namespace Brisatec.Settings
+{
+    public enum HotkeyType
+    {
+        CameraRotation,
+        EscapeMenu,
+        FastForward,
+        InventoryMenu,
+        SkipDialogue,
+        TaskMenu
+    }
+}

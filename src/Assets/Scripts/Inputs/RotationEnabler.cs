@@ -1,0 +1,9 @@
+namespace Brisatec.Inputs
+{
+    public enum RotationEnabler
+    {
+        None,
+        Keyboard,
+        Mouse
+    }
+}

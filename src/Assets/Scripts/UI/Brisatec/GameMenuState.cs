@@ -1,0 +1,10 @@
+namespace Brisatec.UI
+{
+    public enum GameMenuState
+    {
+        None,
+        Inventory,
+        Task,
+        Escape
+    }
+}

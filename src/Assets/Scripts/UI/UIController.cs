@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Brisatec.LUXBOX.Windows
+{
+    public class UIController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public enum CinematicParam
+{
+	FastForwardEnabled
+	, FastForwardDisabled
+}

@@ -1,0 +1,5 @@
+public enum DIALOGUE_TYPE
+{
+	EXAMINE
+	, CONVERSATION
+}

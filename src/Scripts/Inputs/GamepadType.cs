@@ -1,0 +1,7 @@
+namespace Brisatec.Inputs {
+
+    public enum GamepadType {
+        None,
+        XboxOneWindow
+    }
+}

@@ -1,0 +1,8 @@
+namespace Brisatec.Inputs {
+
+    public enum InputControllerType {
+        Desktop,
+        Touch,
+        XboxOne
+    }
+}
