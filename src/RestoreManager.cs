@@ -19,13 +19,17 @@ public static class RestoreManager
 
 	public static SCENE RestoreGameData(LEVEL level)
 	{
+		return RestoreGameData(level, IOManager.RestoreGame (level));
+	}
+
+	public static SCENE RestoreGameData(LEVEL level, ArrayList arrayList)
+	{
 		Engine.GetTaskManager().Init(level);
 		Engine.GetInventory ().InitInventory();
 		
 		string[] items = new string[2];
 		int itemsIndex = 0;
 		
-		ArrayList arrayList = IOManager.RestoreGame (level);
 		if(arrayList == null) 
 			return SCENE.NULL;
 		
