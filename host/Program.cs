@@ -2,6 +2,7 @@
 // the code that builds them (Scenes), loads the first scene and runs the frames at a fixed frame time until the game
 // quits (Application.Quit) or the given seconds have passed. Debug output goes to the console.
 //   dotnet run --project host -- [--data <folder>] [--seconds <n>] [--stats <url>]
+// Without --stats, the stats server's stand-in (stubs/StatsServer) is started on this machine for the run.
 using System;
 using System.Globalization;
 using System.IO;
@@ -15,8 +16,8 @@ namespace Host
 
         public const float FRAME_TIME = 1f / 30f;
 
-        // The stats server the analytics client posts to (WELVEREX.Analytics.Analytics): nothing listens here unless
-        // a stand-in server is started on this machine.
+        // The stats server the analytics client posts to (WELVEREX.Analytics.Analytics) when a launch names none: a
+        // loopback address where nothing listens (a run without --stats starts the stand-in server instead).
         public const string DEFAULT_STATS_SERVER = "http://127.0.0.1:8090/games/index.php";
 
         public static readonly string DefaultDataPath =
@@ -27,7 +28,7 @@ namespace Host
         public static int Main(string[] args)
         {
             string dataPath = DefaultDataPath;
-            string statsServer = DEFAULT_STATS_SERVER;
+            string statsServer = null;
             float seconds = float.PositiveInfinity;
 
             for (int i = 0; i < args.Length; i++)
@@ -51,8 +52,20 @@ namespace Host
                 i++;
             }
 
+            StatsServer statsServerStandIn = null;
+            if (statsServer == null)
+            {
+                statsServerStandIn = new StatsServer();
+                statsServer = statsServerStandIn.Start();
+            }
+
             Boot(dataPath, statsServer);
             Run(seconds);
+
+            if (statsServerStandIn != null)
+            {
+                statsServerStandIn.Stop();
+            }
             return 0;
         }
 
