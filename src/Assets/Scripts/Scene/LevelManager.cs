@@ -61,15 +61,15 @@ public static class LevelManager {
 
 	//! Lock all levels
 	public static void LockAllLevels () {
-		SetLevelStatus ( LEVEL.INTRO , 1 ) ;
-		SetLevelStatus ( LEVEL.LEVEL_1 , 1 ) ;
-		SetLevelStatus ( LEVEL.LEVEL_2 , 1 ) ;
-		SetLevelStatus ( LEVEL.LEVEL_3 , 1 ) ;
-		SetLevelStatus ( LEVEL.LEVEL_4 , 1 ) ;
-		SetLevelStatus ( LEVEL.LEVEL_5 , 1 ) ;
-		SetLevelStatus ( LEVEL.LEVEL_6 , 1 ) ;
+		SetLevelStatus ( LEVEL.INTRO , 0 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_1 , 0 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_2 , 0 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_3 , 0 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_4 , 0 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_5 , 0 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_6 , 0 ) ;
 
-		SetLevelStatus ( LEVEL.LEVEL_7 , 1 ) ;
+		SetLevelStatus ( LEVEL.LEVEL_7 , 0 ) ;
 	}
 
 	//! Unlock specific level
