@@ -151,6 +151,11 @@ namespace Host
             {
                 balloon.colliders[i] = Make<BoxCollider>("Collider " + i, balloon.transform);
             }
+            // The tap areas of a shown balloon: a tap on one hides it (InteractWithWorld).
+            for (int i = 2; i < balloon.colliders.Length; i++)
+            {
+                Set(balloon.colliders[i].gameObject.AddComponent<InteractiveObject>(), "tags", new List<string> { "DIALOG_BALLOON" });
+            }
             balloon.playerDialogueBalloonPivot = Make("Dialog Balloon Pivot", character).transform;
             balloon.genericDialogueBalloonPivot = Make("Generic Dialog Balloon Pivot", root).transform;
             balloon.cameraRotateFxAudioSource = balloon.gameObject.AddComponent<AudioSource>();
@@ -180,7 +185,8 @@ namespace Host
             InventoryItem item = Make<InventoryItem>("Item", items);
             Set(item, "button", item.gameObject.AddComponent<Button>(), "itemImage", Make<Image>("Image", item.transform));
             Set(inventoryMenu, "m_InventoryMainContainer", items.gameObject, "itemTemplate", item, "itemContainer", items,
-                "canvasGroup", inventoryMenu.gameObject.AddComponent<CanvasGroup>(), "m_TaskMenu", taskMenu);
+                "canvasGroup", inventoryMenu.gameObject.AddComponent<CanvasGroup>(), "m_TaskMenu", taskMenu,
+                "navigationManager", inventoryMenu.gameObject.AddComponent<UINavigationManager>());
 
             NarrativeMenu narrativeMenu = Menu<NarrativeMenu>("Narrative Menu", hud);
             Set(narrativeMenu, "m_HeaderText", Make<Text>("Header", narrativeMenu.transform),
