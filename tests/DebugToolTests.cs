@@ -30,7 +30,7 @@ public class DebugToolTests
     static void GoToTheRoomSnapshot(string data)
     {
         PlayTheIntro(data);
-        TaskTests.RegisterScene(SCENE.ROOM);
+        Game.RegisterScene(SCENE.ROOM);
         GoToButtonBehaviour button = Button("room");
         button.level = LEVEL.LEVEL_1;
 
@@ -51,7 +51,7 @@ public class DebugToolTests
     static void AutoPlay(string data)
     {
         PlayTheIntro(data);
-        TaskTests.RegisterScene(SCENE.DESERT_RELICS);
+        Game.RegisterScene(SCENE.DESERT_RELICS);
         // The lever the action file pulls, and the debug menu's auto player set to the file.
         GameObject lever = new GameObject("Lever");
         ChangeObjectStateFlag pull = lever.AddComponent<ChangeObjectStateFlag>();

@@ -59,4 +59,29 @@ public static class Game
             return engine == null ? GameState.Null : ((GameStateManager)manager.GetValue(engine)).GameState;
         }
     }
+
+    // A scene of the build made with the least SceneManager's scene change looks up: the DEFAULT_LOCATION
+    // LocationController with the player's and camera's places, and "_INIT" (given its behaviour by content, if any).
+    public static void RegisterScene(SCENE scene, Action<GameObject> content = null)
+    {
+        StandIn.RegisterScene(scene.ToString(), () =>
+        {
+            LocationController location = Scenes.Make<LocationController>(LOCATION.DEFAULT_LOCATION.ToString());
+            location.transform.position = new Vector3(5f, 0f, 5f);
+            location.playerInitTransform = Scenes.Make("Player", location.transform).transform;
+            location.cameraInitPosition = Scenes.Make("Camera", location.transform).transform;
+            location.cameraInitPosition.localPosition = new Vector3(0f, 1.5f, -4f);
+            location.cameraInitLookAtPositio = Scenes.Make("Camera Look At", location.transform).transform;
+            location.cameraInitLookAtPositio.localPosition = new Vector3(0f, 1f, 0f);
+            GameObject init = Scenes.Make("_INIT");
+            if (content != null)
+            {
+                content(init);
+            }
+            if (init.GetComponent<InteractiveObjectBehaviour>() == null)
+            {
+                init.AddComponent<InteractiveObjectBehaviour>();
+            }
+        });
+    }
 }

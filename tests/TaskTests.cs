@@ -83,7 +83,7 @@ public class TaskTests
     static void EndTheIntro(string data)
     {
         PlayTheIntro(data);
-        RegisterScene(SCENE.ROOM);
+        Game.RegisterScene(SCENE.ROOM);
         // What the intro leaves behind.
         Engine.GetInventory().AddItem(INVENTORY_ITEM.TRAP_DOOR_KEY);
         Engine.GetGameObjectsState().SetState(FLAG_STATE_ID.S11_TRAP_DOOR_UNLOCKED);
@@ -124,8 +124,8 @@ public class TaskTests
         SCENE nextScene = (SCENE)nextSceneIndex;
         LEVEL nextLevel = level + 1;
         SCENE scene = level == LEVEL.LEVEL_1 ? SCENE.ROOM : level == LEVEL.LEVEL_3 ? SCENE.DESERT_RELICS : SCENE.DUMP;
-        RegisterScene(scene);
-        RegisterScene(nextScene);
+        Game.RegisterScene(scene);
+        Game.RegisterScene(nextScene);
         Engine.GetTaskManager().GoToLevel(level);
         Assert.True(Game.RunUntil(() => Game.InScene(scene) && Game.State == GameState.Play, 10));
 
@@ -141,8 +141,8 @@ public class TaskTests
     static void BeginLevelOneFromTheCliff(string data)
     {
         PlayTheIntro(data);
-        RegisterScene(SCENE.CLIFF);
-        RegisterScene(SCENE.ROOM);
+        Game.RegisterScene(SCENE.CLIFF);
+        Game.RegisterScene(SCENE.ROOM);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_2);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Game.State == GameState.Play, 10));
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S11_LAMP_ON));
@@ -164,21 +164,6 @@ public class TaskTests
 
     // A scene the host does not build, with only what SceneManager's change looks up in it: the location it puts
     // the player and the camera at, and the _INIT it runs.
-    internal static void RegisterScene(SCENE scene)
-    {
-        StandIn.RegisterScene(scene.ToString(), () =>
-        {
-            LocationController location = Scenes.Make<LocationController>(LOCATION.DEFAULT_LOCATION.ToString());
-            location.transform.position = new Vector3(5f, 0f, 5f);
-            location.playerInitTransform = Scenes.Make("Player", location.transform).transform;
-            location.cameraInitPosition = Scenes.Make("Camera", location.transform).transform;
-            location.cameraInitPosition.localPosition = new Vector3(0f, 1.5f, -4f);
-            location.cameraInitLookAtPositio = Scenes.Make("Camera Look At", location.transform).transform;
-            location.cameraInitLookAtPositio.localPosition = new Vector3(0f, 1f, 0f);
-            Scenes.Make<InteractiveObjectBehaviour>("_INIT");
-        });
-    }
-
     // The task menu's rows shown: their text, "(done)" when ticked.
     internal static string[] Rows()
     {
