@@ -186,7 +186,11 @@ namespace Host
             Set(item, "button", item.gameObject.AddComponent<Button>(), "itemImage", Make<Image>("Image", item.transform));
             Set(inventoryMenu, "m_InventoryMainContainer", items.gameObject, "itemTemplate", item, "itemContainer", items,
                 "canvasGroup", inventoryMenu.gameObject.AddComponent<CanvasGroup>(), "m_TaskMenu", taskMenu,
-                "navigationManager", inventoryMenu.gameObject.AddComponent<UINavigationManager>());
+                "navigationManager", inventoryMenu.gameObject.AddComponent<UINavigationManager>(),
+                "m_MainMenuButton", Make<Button>("Main Menu Button", inventoryMenu.transform),
+                "m_TaskMenuButton", Make<Button>("Task Button", inventoryMenu.transform),
+                "m_SettingsMenuButton", Make<Button>("Settings Button", inventoryMenu.transform),
+                "m_SettingsMenu", BuildInventorySettingsMenu(inventoryMenu.transform));
 
             NarrativeMenu narrativeMenu = Menu<NarrativeMenu>("Narrative Menu", hud);
             Set(narrativeMenu, "m_HeaderText", Make<Text>("Header", narrativeMenu.transform),
@@ -249,6 +253,17 @@ namespace Host
                     "m_text", Make<Text>("Text", boxes[i].transform), "m_selectPointer", Make("Select Pointer", boxes[i].transform));
             }
             Set(conversation, "m_actionBoxArray", boxes, "m_Animator", AnimatorOf(conversation));
+        }
+
+        // The inventory's settings panel: the invert-look and tap-indicator toggles and its close button.
+        private static InventorySettingsMenu BuildInventorySettingsMenu(Transform inventoryMenu)
+        {
+            InventorySettingsMenu settings = Menu<InventorySettingsMenu>("Settings Menu", inventoryMenu);
+            Set(settings,
+                "invertLookAxisToggle", Make<Toggle>("Invert Look Axis Toggle", settings.transform),
+                "tapIndicatorToggle", Make<Toggle>("Tap Indicator Toggle", settings.transform),
+                "closeButton", Make<Button>("Close Button", settings.transform));
+            return settings;
         }
 
         private static ActionButton ActionButton(string name, Transform parent)

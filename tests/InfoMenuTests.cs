@@ -86,11 +86,11 @@ public class InfoMenuTests
         MainMenu(data);
         Press("Info Button");
         // The main menu's buttons are still there under the info panel: the settings button does nothing now.
-        Press("Settings Button");
+        Press("Main/Settings Button");
         Assert.False(IsOpen("Settings"));
 
         Press("Info/Close Button");
-        Press("Settings Button");
+        Press("Main/Settings Button");
         Assert.True(IsOpen("Settings"));
         Assert.False(IsOpen("Main"));
     }
