@@ -1,0 +1,298 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Brisatec.UI;
+using Host;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static FLAG_STATE_ID;
+using static INVENTORY_ITEM;
+
+// S21 Village (level 4, intros done, the hamster at its pot): milk, cheese machine (CHEESE_MAKING), hamster caught, shown
+// to Solm (CATH_HAMSTER) and put in the wheel, pulling the cable car (gears, rope and cable scrolling) to the valley;
+// the snow mountain takes two quarters of milk, the ride back down, too little milk for the top.
+public class VillageTests
+{
+    [Fact]
+    public void TheMilkMakesCheeseThatLuresTheHamsterIntoTheWheelWhichPullsTheCableCarUp()
+    {
+        NewProcess.Run(typeof(VillageTests), nameof(FixTheCableCar), Game.NewDataFolder());
+    }
+
+    [Fact]
+    public void TheSnowMountainTakesTwoQuartersOfMilkAndTheCableCarBringsMiiBack()
+    {
+        NewProcess.Run(typeof(VillageTests), nameof(RideToTheSnowAndBack), Game.NewDataFolder());
+    }
+
+    static void FixTheCableCar(string data)
+    {
+        EnterTheVillage(data, 0, S21_HAMSTER_INTRO_DONE);
+        GameObjectsState flags = Engine.GetGameObjectsState();
+        S21CableCarBehaviour cableCar = Find<S21CableCarBehaviour>();
+        Transform milk = Find<S21MilkReservoirBehaviour>().scaleLerpAnimation.transform;
+
+        // The jar's bottle filled at the cow and poured into the reservoir, which fills.
+        Engine.GetInventory().AddItem(BOTTLE_EMPTY);
+        Use(BOTTLE_EMPTY, Find<S21CowBehaviour>());
+        Assert.True(Game.RunUntil(() => WELVEREX_Inventory.HasItem(BOTTLE_MILK) && Engine.IsTouchEnabled(), 10));
+        Use(BOTTLE_MILK, Find<S21MilkReservoirBehaviour>());
+        Await(S21_MILK_VOLUME_4, 5);
+        Assert.Equal(Vector3.one, milk.localScale);
+
+        // The cable car without the hamster: its lever works the cheese machine, using a quarter of the milk.
+        Ride(cableCar, 0);
+        Await(S21_CHEESE_MACHINE_USED, 20);
+        Assert.True(Achieved("CHEESE_MAKING"));
+        Assert.True(flags.GetState(S21_MILK_VOLUME_3));
+        Assert.Equal(0.75f, milk.localScale.y, 3);
+
+        // The cheese left in the pot: the hamster eats it and is caught, then shown to Solm.
+        Tap(Find<S21CheeseBehaviour>());
+        Await(S21_CHEESE_TAKEN, 5);
+        Use(CHEESE, Find<S21HamsterPotHoleBehaviour>());
+        Await(S21_CHEESE_GIVEN_TO_HAMSTER, 10);
+        Tap(Find<S21HamsterBehaviour>());
+        Await(S21_HAMSTER_TAKEN, 5);
+        Use(HAMSTER, Find<S21CreatureBehaviour>());
+        Await(S21_HAMSTER_GIVEN_TO_SOLM, 90);
+        Assert.True(Achieved("CATH_HAMSTER"));
+
+        // In the wheel, the hamster makes the cable car run: gears turn, the engine's rope and the cable scroll.
+        S21WheelBehaviour wheel = Find<S21WheelBehaviour>();
+        Use(HAMSTER, wheel);
+        Assert.True(flags.GetState(S21_HAMSTER_IN_WHEEL));
+        Ride(cableCar, 0);
+        Assert.True(Game.RunUntil(() => cableCar.cableTextureScroll.scroll && wheel.engineRopeScroll.scroll, 15));
+        StandIn.RunSeconds(1f);
+        Assert.True(Offset(cableCar.cableTextureScroll) < -1f && Offset(wheel.engineRopeScroll) > 0.5f);
+        Assert.All(wheel.autoRotateGears, gear => Assert.NotEqual(Quaternion.identity, gear.transform.rotation));
+        Reach(SCENE.MOUNTAIN_VALLEY);
+        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
+        Assert.Contains("STATE#S21_CABLE_CAR_USED", game);
+        Assert.Contains("COMPLETED_TASK#LEVEL3_FIX_CABLE_CAR", game);
+    }
+
+    static void RideToTheSnowAndBack(string data)
+    {
+        EnterTheVillage(data, 3, S21_HAMSTER_IN_WHEEL, S21_CHEESE_MACHINE_USED, S21_CABLE_CAR_USED,
+            S26_SNOW_MOUNTAIN_VISITED);
+        GameObjectsState flags = Engine.GetGameObjectsState();
+        Game.RegisterScene(SCENE.SNOW_MOUNTAIN);
+
+        // Up to the top (the panel's second button): three quarters of milk to one, the cable scrolling up.
+        S21CableCarBehaviour cableCar = Find<S21CableCarBehaviour>();
+        Ride(cableCar, 1);
+        Assert.True(Game.RunUntil(() => cableCar.cableTextureScroll.scroll, 3));
+        Assert.Equal(-1.5f, cableCar.cableTextureScroll.speedZ);
+        Reach(SCENE.SNOW_MOUNTAIN);
+        Assert.True(flags.GetState(S21_MILK_VOLUME_1));
+
+        // Back down: the cable scrolls the other way during the ride, then stops; Mii is put on the ground.
+        Engine.GetSceneManager().ChangeScene(SCENE.VILLAGE, LOCATION.DEFAULT_LOCATION, true);
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.VILLAGE) && (cableCar = Find<S21CableCarBehaviour>()) != null
+            && cableCar.cableTextureScroll.scroll, 10));
+        Assert.Equal(1.5f, cableCar.cableTextureScroll.speedZ);
+        Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 15));
+        Assert.False(cableCar.cableTextureScroll.scroll);
+        Assert.Equal(cableCar.playerDefaultLocation.position, Engine.GetCharacterMotor().transform.position);
+
+        // One quarter is not enough for the top: the cable car says so and stays.
+        Ride(cableCar, 1);
+        Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 2));
+        Assert.Equal("The cable car needs milk.",
+            GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true).text);
+        StandIn.RunSeconds(7f);
+        Assert.True(Game.InScene(SCENE.VILLAGE) && flags.GetState(S21_MILK_VOLUME_1));
+    }
+
+    // A first start played until the intro gives touch, level 4 begun in the dump, then the village entered from it with
+    // its chapter and valley intros done, the quarters of milk in the reservoir and the states given.
+    static void EnterTheVillage(string data, int milk, params FLAG_STATE_ID[] states)
+    {
+        Game.Boot(data);
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.RegisterScene(SCENE.DUMP);
+        Game.RegisterScene(SCENE.VILLAGE, Village);
+        Game.RegisterScene(SCENE.MOUNTAIN_VALLEY);
+        Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_4);
+        Reach(SCENE.DUMP);
+        foreach (FLAG_STATE_ID state in states.Append(S21_CHAPTER_3_INTRO_DONE).Append(S21_VILLAGE_INTRO_DONE))
+        {
+            Engine.GetGameObjectsState().SetState(state);
+        }
+        S21MilkReservoirBehaviour.SetMilkFlagState(milk);
+        Engine.GetSceneManager().ChangeScene(SCENE.VILLAGE, LOCATION.DEFAULT_LOCATION, true);
+        Reach(SCENE.VILLAGE);
+        Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 5));
+    }
+
+    #region Scene content
+
+    // The village's market and control room along a street before the camera; every cinematic one 4 s shot.
+    static void Village(GameObject init)
+    {
+        VillageInit village = init.AddComponent<VillageInit>();
+        CinematicCameraController ccc = village.cccVillageIntro = Scenes.Make<CinematicCameraController>("Shot");
+        Transform shot = Place("Shot Camera", new Vector3(5f, 1.5f, 1f));
+        ccc.cameraLocations = Enumerable.Repeat(new CinematicCameraController.CameraLocation
+        {
+            location = shot, lookAt = Place("Look At", new Vector3(5f, 1f, 5f)), duration = 4f
+        }, 2).ToArray();
+        village.introCamera = Scenes.Make<Camera>("Intro Camera");
+        village.villageInCollider = Scenes.Make<BoxCollider>("Village In");
+        village.villageOutCollider = Scenes.Make<BoxCollider>("Village Out");
+
+        S21CreatureBehaviour solm = Thing<S21CreatureBehaviour>("Solm", 2f, 1.5f, HAMSTER);
+        solm.creatureDialogPivot = Scenes.Make("Solm Pivot", solm.transform).transform;
+
+        S21HamsterPotHoleBehaviour pot = Thing<S21HamsterPotHoleBehaviour>("Pot Hole", 7f, 0f, CHEESE);
+        S21HamsterBehaviour hamster = Thing<S21HamsterBehaviour>("Hamster", 8f, 0f);
+        hamster.hamsterMeshRenderer = hamster.gameObject.AddComponent<SkinnedMeshRenderer>();
+        hamster.eyesMeshRenderer = Scenes.Make<MeshRenderer>("Hamster Eyes", hamster.transform);
+        hamster.cheeseMeshRenderer = pot.cheeseMeshRenderer = Scenes.Make<MeshRenderer>("Pot Cheese", pot.transform);
+        hamster.animator = hamster.gameObject.AddComponent<Animator>();
+        hamster.hamsterAudioLayer = hamster.gameObject.AddComponent<WELVEREX_AudioLayer>();
+        hamster.eatAnimationClip = Clip(hamster, "hamster-eat", 1f);
+        hamster.marketPotLocation = hamster.cheeseLocation = Place("Pot", hamster.transform.position);
+        hamster.wheelLocation = Place("In Wheel", new Vector3(4f, 1.5f, 6f));
+        pot.cccFeedHamster = ccc;
+        pot.hamsterBehaviour = hamster;
+
+        S21CowBehaviour cow = Thing<S21CowBehaviour>("Cow", 3f, 0f, BOTTLE_EMPTY);
+        cow.gameObject.AddComponent<Animator>();
+        cow.milkPS = Scenes.Make<ParticleSystem>("Milk Jet", cow.transform);
+        cow.milkAudioSource = cow.gameObject.AddComponent<AudioSource>();
+
+        S21MilkReservoirBehaviour reservoir = Thing<S21MilkReservoirBehaviour>("Reservoir", 4f, 0f, BOTTLE_MILK);
+        reservoir.scaleLerpAnimation = Scenes.Make<TransformLerpAnimation>("Milk", reservoir.transform);
+        reservoir.scaleLerpAnimation.tranformType = TransformLerpAnimation.TRANSFORM_TYPE.SCALE;
+        reservoir.fillAudioSource = reservoir.gameObject.AddComponent<AudioSource>();
+        StandIn.SetClipLength(reservoir.fillAudioSource.clip = new AudioClip(), 1f);
+
+        S21CheeseBehaviour cheese = Thing<S21CheeseBehaviour>("Cheese", 6f, 0f);
+        cheese.gameObject.AddComponent<MeshRenderer>();
+        cheese.cheeseAnimationClip = Clip(cheese, "cheese-out", 1f);
+
+        S21WheelBehaviour wheel = Thing<S21WheelBehaviour>("Wheel", 4f, 1.5f, HAMSTER);
+        wheel.hamsterBehvaiour = hamster;
+        wheel.autoRotateGears = new[] { Scenes.Make<AutoRotate>("Gear 1"), Scenes.Make<AutoRotate>("Gear 2") };
+        wheel.engineRopeScroll = Scroll("Engine Rope");
+        wheel.engineRopeScroll.speedZ = 1f;
+        wheel.wheelAudioLayer = wheel.gameObject.AddComponent<WELVEREX_AudioLayer>();
+
+        // The first ride waits 1 s (the shot less 3) and lasts 5 s (the clip less 1): the 4 s of the hamster's shot fit.
+        S21CableCarBehaviour cableCar = village.cableCarBehaviour = Thing<S21CableCarBehaviour>("Cable Car", 6f, 1.5f);
+        cableCar.cccFromMountainValley = cableCar.cccToMountainValley = ccc;
+        cableCar.cableCarAnimationClip = Clip(cableCar, "cable-car-ride", 6f);
+        cableCar.playerUpPosition = cableCar.playerDownPosition = Place("Cable Car Cabin", new Vector3(6f, 3f, 7f));
+        cableCar.playerDefaultLocation = Place("Cable Car Station", new Vector3(7f, 0f, 4f));
+        cableCar.cameraDefaultLocation = shot;
+        cableCar.cableTextureScroll = Scroll("Cable");
+
+        S21CheeseMachineBehaviour machine = Scenes.Make<S21CheeseMachineBehaviour>("Cheese Machine");
+        ColliderEnableBehaviour colliders = Scenes.Make<ColliderEnableBehaviour>("Machine Colliders");
+        colliders.enableColliders = colliders.disableColliders = new Collider[0];
+        Scenes.Set(machine, "cheeseBehaviour", cheese, "milkReservoirBehaviour", reservoir, "wheelBehaviour", wheel,
+            "cableCarBehaviour", cableCar, "cccControlRoomIn", ccc, "cccProduceCheese", ccc, "cccHamsterMovingCableCar", ccc,
+            "smokePS", Scenes.Make<ParticleSystem>("Smoke"), "machineAudioSource", machine.gameObject.AddComponent<AudioSource>(),
+            "colliderEnableBehaviour", colliders);
+        Scenes.Set(cableCar, "leverAnimationBehaviour", Scenes.Make<PlayAnimationBehaviour>("Lever"), "cheeseMachineBehaviour", machine);
+    }
+
+    // A tappable object at (x, y) along the street.
+    static T Thing<T>(string name, float x, float y, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
+    {
+        GameObject thing = Scenes.Make(name);
+        thing.layer = Engine.INTERACTIVE_OBJECT_LAYER;
+        thing.transform.position = new Vector3(x, y, 6f);
+        thing.AddComponent<BoxCollider>();
+        T behaviour = thing.AddComponent<T>();
+        Scenes.Set(thing.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
+            "itemInteraction", items, "tags", new List<string>());
+        return behaviour;
+    }
+
+    static TextureScroll Scroll(string name)
+    {
+        GameObject scrolled = Scenes.Make(name);
+        scrolled.AddComponent<MeshRenderer>();
+        return scrolled.AddComponent<TextureScroll>();
+    }
+
+    static Transform Place(string name, Vector3 position)
+    {
+        Transform place = Scenes.Make(name).transform;
+        place.position = position;
+        return place;
+    }
+
+    // A blank clip of the length added to the object's Animation.
+    static AnimationClip Clip(Component animated, string name, float length)
+    {
+        AnimationClip clip = new AnimationClip { name = name };
+        StandIn.SetClipLength(clip, length);
+        (animated.GetComponent<Animation>() ?? animated.gameObject.AddComponent<Animation>()).AddClip(clip, name);
+        return clip;
+    }
+
+    #endregion
+
+    #region Playing
+
+    // The item chosen as the inventory's item button does, then the object tapped.
+    static void Use(INVENTORY_ITEM item, Component target)
+    {
+        Engine.GetInventory().SelectItem(item);
+        StandIn.RunFrames(1);
+        Tap(target);
+    }
+
+    // Once the camera has stopped turning (to a balloon's speaker).
+    static void Tap(Component target)
+    {
+        Quaternion turn = Quaternion.identity;
+        Game.RunUntil(() => turn == (turn = Engine.GetActiveCamera().transform.rotation), 5);
+        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
+        StandIn.RunFrames(3);
+    }
+
+    // The cable car tapped and one of its panel's destinations pressed.
+    static void Ride(S21CableCarBehaviour cableCar, int button)
+    {
+        Tap(cableCar);
+        Assert.True(Game.RunUntil(() => Game.State == GameState.MultipleActionsPanel, 1));
+        ActionButton[] buttons = GameObject.Find("Multiple Actions/Buttons").GetComponentsInChildren<ActionButton>();
+        buttons[button].GetComponent<Button>().onClick.Invoke();
+    }
+
+    static void Reach(SCENE scene)
+    {
+        Assert.True(Game.RunUntil(() => Game.InScene(scene) && Game.State == GameState.Play, 15));
+    }
+
+    // The state set by what was done, and touch given back.
+    static void Await(FLAG_STATE_ID state, float seconds)
+    {
+        Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(state) && Engine.IsTouchEnabled(), seconds));
+    }
+
+    static T Find<T>() where T : Object
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
+    static float Offset(TextureScroll scroll)
+    {
+        return scroll.GetComponent<Renderer>().material.mainTextureOffset.y;
+    }
+
+    static bool Achieved(string id)
+    {
+        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
+    }
+
+    #endregion
+}
