@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop (internal; driven by StandIn.RunFrames): the lifecycle calls to MonoBehaviours,
 // coroutines, destruction and the order of a frame. A frame: advance Time; do pending scene loads; Start for the
-// components not started yet; FixedUpdate (as many fixed steps as the frame's game time holds); Update; resume the
+// components not started yet; mouse events on colliders; FixedUpdate (as many fixed steps as the frame's game time
+// holds); Update; resume the
 // coroutines waiting on null, time, operations or custom instructions; LateUpdate; resume those waiting for the end
 // of the frame; destroy what Destroy marked; clear the frame's input.
 // Exceptions thrown by the game's methods are logged (Debug.LogException) and the loop goes on, as in Unity.
@@ -21,6 +22,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         private static int s_Deferred;
         private static double s_FixedClock;
+        private static GameObject s_MouseDownTarget;
         internal static int s_AssetDepth;
 
         internal static SceneData SceneForNewObjects => s_AssetDepth > 0 ? SceneData.Asset : SceneData.ForNewObjects;
@@ -43,6 +45,7 @@ namespace UnityEngine
                     }
                 }
             }
+            SendMouseEvents();
             Time.s_InFixedStep = true;
             while (s_FixedClock + Time.fixedDeltaTime <= Time.s_Time + 1E-9)
             {
@@ -63,6 +66,49 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
+        }
+
+        // Unity's mouse events on colliders, with the first touch taken as the mouse (as Unity simulates it on touch
+        // devices): pressed over a collider and let go over the same one, its scripts get OnMouseUpAsButton. The
+        // collider is the first hit through the enabled cameras, the deepest first.
+        private static void SendMouseEvents()
+        {
+            bool touch = Input.touchCount > 0;
+            TouchPhase phase = touch ? Input.GetTouch(0).phase : TouchPhase.Stationary;
+            bool down = touch ? phase == TouchPhase.Began : Input.GetMouseButtonDown(0);
+            bool up = touch ? phase == TouchPhase.Ended || phase == TouchPhase.Canceled : Input.GetMouseButtonUp(0);
+            if (!down && !up)
+            {
+                return;
+            }
+            Vector3 position = touch ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
+            GameObject target = null;
+            List<Camera> cameras = new List<Camera>(Object.FindObjectsOfType<Camera>());
+            cameras.Sort((a, b) => b.depth.CompareTo(a.depth));
+            foreach (Camera camera in cameras)
+            {
+                if (camera.enabled && Physics.Raycast(camera.ScreenPointToRay(position), out RaycastHit hit, camera.farClipPlane))
+                {
+                    target = hit.collider.gameObject;
+                    break;
+                }
+            }
+            if (down)
+            {
+                s_MouseDownTarget = target;
+                return;
+            }
+            if (target != null && target == s_MouseDownTarget)
+            {
+                foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+                {
+                    if (mb.isActiveAndEnabled)
+                    {
+                        Call(mb, "OnMouseUpAsButton");
+                    }
+                }
+            }
+            s_MouseDownTarget = null;
         }
 
         private static void CallAll(string method)
@@ -579,6 +625,7 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_FixedClock = 0;
+            s_MouseDownTarget = null;
         }
     }
 }
