@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,8 +18,7 @@ public class AchievementTests
 
     static void UnlockTheTrapDoor(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
 
         // The room's locker in front of the player, and the key held over it (S11LockerBehaviour finds it by name).
         Camera camera = Engine.GetActiveCamera();
@@ -47,11 +45,11 @@ public class AchievementTests
         StandIn.Tap(camera.WorldToScreenPoint(locker.transform.position));
         Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S11_TRAP_DOOR_UNLOCKED), 5));
 
-        XElement achievement = Achievement(data, ACHIEVEMENT_ID.UNLOCK_TRAP_DOOR);
+        XElement achievement = Game.Achievement(data, ACHIEVEMENT_ID.UNLOCK_TRAP_DOOR);
         Assert.Equal("true", achievement.Element("completed").Value);
         Assert.Equal(100.0, (double)achievement.Element("percentCompleted"));
         // A chapter 1 achievement: the chapter's own moves on by its share (one of seven).
-        Assert.Equal(100.0 / 7, (double)Achievement(data, ACHIEVEMENT_ID.CHAPTER_1_COMPLETED).Element("percentCompleted"), 9);
+        Assert.Equal(100.0 / 7, (double)Game.Achievement(data, ACHIEVEMENT_ID.CHAPTER_1_COMPLETED).Element("percentCompleted"), 9);
 
         // The HUD's achievement box takes the notice from the queue and shows it.
         TextMesh notice = GameObject.Find("ACHIEVEMENT Message Box").GetComponentInChildren<TextMesh>();
@@ -63,7 +61,7 @@ public class AchievementTests
     {
         Game.Boot(data);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MAIN_MENU)));
-        Assert.True(WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == "UNLOCK_TRAP_DOOR").completed);
+        Assert.True(Game.Achieved("UNLOCK_TRAP_DOOR"));
 
         string file = Path.Combine(data, "Settings", "achievements.xml");
         string before = File.ReadAllText(file);
@@ -73,15 +71,9 @@ public class AchievementTests
 
         // Partial progress that would reach 100 stops at 95: only the report of the achievement itself completes it.
         WELVEREX_AchievementManager.ReportAchievementProgress(ACHIEVEMENT_ID.CHAPTER_1_COMPLETED, 90.0);
-        XElement chapter = Achievement(data, ACHIEVEMENT_ID.CHAPTER_1_COMPLETED);
+        XElement chapter = Game.Achievement(data, ACHIEVEMENT_ID.CHAPTER_1_COMPLETED);
         Assert.Equal(95.0, (double)chapter.Element("percentCompleted"));
         Assert.Equal("false", chapter.Element("completed").Value);
         Assert.Null(WELVEREX_AchievementManager.GetAchievementMessageFromQueue());
-    }
-
-    static XElement Achievement(string data, ACHIEVEMENT_ID id)
-    {
-        return XDocument.Load(Path.Combine(data, "Settings", "achievements.xml")).Descendants("Achievement")
-            .Single(a => (string)a.Attribute("id") == id.ToString());
     }
 }

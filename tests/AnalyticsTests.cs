@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -31,14 +30,13 @@ public class AnalyticsTests
 
     static void PlayTheIntro(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
 
         // Two hints asked, the second while the player has to wait (HintButtonBehaviour), then the game saved.
         WELVEREX_GameAnalytics.TrackHintSystem(false);
         WELVEREX_GameAnalytics.TrackHintSystem(true);
         IOManager.SaveGame();
-        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.INTRO));
+        string[] game = Game.Save(data, LEVEL.INTRO);
         Assert.Contains("GA_ASK_HINT#2", game);
         Assert.Contains("GA_BLOCKED_HINT#1", game);
         // Played since the intro began, after the splash screen and the fade.
@@ -53,11 +51,10 @@ public class AnalyticsTests
 
     static void ContinueTheIntro(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MAIN_MENU) && Game.State == GameState.MainMenu));
+        Game.MainMenu(data);
         GameObject.Find("Play Button").GetComponent<Button>().onClick.Invoke();
 
-        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.INTRO));
+        string[] game = Game.Save(data, LEVEL.INTRO);
         Assert.Equal(2, WELVEREX_GameAnalytics.askHintsPerChapter);
         Assert.Equal(1, WELVEREX_GameAnalytics.blockedHintsPerChapter);
         Assert.Equal(SavedDuration(game), WELVEREX_GameAnalytics.AddGameplayDuration());

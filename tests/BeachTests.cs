@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Xml.Linq;
 using Host;
 using TMPro;
 using UnityEngine;
@@ -33,14 +31,14 @@ public class BeachTests
         Assert.False(cave.Water.enabled);
         Assert.False(cave.Constellation.enabled);
         Assert.Equal(0f, cave.Constellation.material.GetColor("_Color").a);
-        Assert.True(Game.RunUntil(() => Game.State == GameState.Play && Engine.IsTouchEnabled(), 5));
+        Assert.True(Game.RunUntil(() => Game.Playable(), 5));
 
         // Into the cave: its water shows, and the fish shows itself after a while; tapped, it gives the task.
-        Tap(cave.Entrance);
+        Game.Tap(cave.Entrance);
         Assert.True(cave.Water.enabled);
         Assert.True(Game.RunUntil(() => cave.FishPivot.GetComponent<Animator>().GetBool("ShowTrigger"), 6));
         StandIn.RunSeconds(1f);
-        Tap(cave.Fish);
+        Game.Tap(cave.Fish);
         TaskManager tasks = Engine.GetTaskManager();
         Assert.Equal("LEVEL3_HELP_CAVE_FISH", tasks.GetArrayListsItemToString(tasks.GetArrayListSize() - 1));
         DialogBalloon balloon = Object.FindObjectOfType<DialogBalloon>();
@@ -50,7 +48,7 @@ public class BeachTests
 
         // The main stalagmite: its drop falls to the water and the main bubble appears where it lies; the fish jumps.
         Vector3 dropStart = cave.Drops[0].transform.position;
-        Tap(cave.Stalagmites[0]);
+        Game.Tap(cave.Stalagmites[0]);
         Assert.True(Game.RunUntil(() => cave.Drops[0].enabled, 1));
         StandIn.RunFrames(2);
         float fallen = cave.Drops[0].transform.position.y;
@@ -63,14 +61,14 @@ public class BeachTests
         ShowBubble(cave, 2);
 
         // Bubble 1 pushed into the main bubble merges with it: it vanishes and the main bubble grows to twice its size.
-        Tap(cave.Bubbles[1]);
+        Game.Tap(cave.Bubbles[1]);
         Assert.True(Game.RunUntil(() => !cave.Bubbles[1].GetComponent<MeshRenderer>().enabled, 2));
         Assert.True(cave.Bubbles[1].transform.position.x < BUBBLE_X[1]);
         Assert.True(Game.RunUntil(() => Mathf.Approximately(cave.Bubbles[0].transform.localScale.x, 2f), 1));
         Assert.True(Engine.IsTouchEnabled());
 
         // The second merge: the main bubble travels to the sea with the fish, which dives there; the constellation fades in.
-        Tap(cave.Bubbles[2]);
+        Game.Tap(cave.Bubbles[2]);
         Assert.True(Game.RunUntil(() => !Engine.IsTouchEnabled(), 2));
         Assert.False(cave.Bubbles[0].GetComponent<Collider>().enabled);
         Assert.False(cave.Fish.GetComponent<Collider>().enabled);
@@ -88,18 +86,16 @@ public class BeachTests
         Assert.False(cave.Water.enabled);
 
         Assert.Contains("LEVEL3_HELP_CAVE_FISH", Enumerable.Range(0, tasks.GetCompletedArrayListSize()).Select(tasks.GetCompletedArrayListsItemToString));
-        XElement achievement = XDocument.Load(Path.Combine(data, "Settings", "achievements.xml")).Descendants("Achievement")
-            .Single(a => (string)a.Attribute("id") == ACHIEVEMENT_ID.BUBBLE_PUZZLE.ToString());
-        Assert.Equal("true", achievement.Element("completed").Value);
+        Assert.Equal("true", Game.Achievement(data, ACHIEVEMENT_ID.BUBBLE_PUZZLE).Element("completed").Value);
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "GameProgress" && (string)e.Value["progress"] == "Chapter03_CompanionshipConstellation");
-        string[] save = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
+        string[] save = Game.Save(data, LEVEL.LEVEL_4);
         Assert.Contains("SCENE#BEACH", save);
         Assert.Contains("STATE#S22_BUBBLE_PUZZLE_DONE", save);
         Assert.Contains("COMPLETED_TASK#LEVEL3_HELP_CAVE_FISH", save);
-        Assert.True(Game.RunUntil(() => Game.State == GameState.Play && Engine.IsTouchEnabled(), 2));
+        Assert.True(Game.RunUntil(() => Game.Playable(), 2));
 
         // The puzzle done, the stalagmites drop no more.
-        Tap(cave.Stalagmites[0]);
+        Game.Tap(cave.Stalagmites[0]);
         StandIn.RunSeconds(0.5f);
         Assert.False(cave.Drops[0].enabled);
         Assert.False(cave.Bubbles[0].isEnabled);
@@ -108,10 +104,10 @@ public class BeachTests
     static void BurstTheMainBubble(string data)
     {
         Cave cave = EnterTheBeach(data, 1f);
-        Assert.True(Game.RunUntil(() => Game.State == GameState.Play && Engine.IsTouchEnabled(), 5));
+        Assert.True(Game.RunUntil(() => Game.Playable(), 5));
         ShowBubble(cave, 0);
         ShowBubble(cave, 1);
-        Tap(cave.Bubbles[1]);
+        Game.Tap(cave.Bubbles[1]);
         Assert.True(Game.RunUntil(() => !cave.Bubbles[1].GetComponent<MeshRenderer>().enabled, 2));
 
         // Risen to the surface, the main bubble bursts, and the fish shows itself.
@@ -124,13 +120,13 @@ public class BeachTests
         ShowBubble(cave, 0);
         Assert.Equal(Vector3.one, cave.Bubbles[0].transform.localScale);
         ShowBubble(cave, 2);
-        Tap(cave.Bubbles[2]);
+        Game.Tap(cave.Bubbles[2]);
         Assert.True(Game.RunUntil(() => !cave.Bubbles[2].GetComponent<MeshRenderer>().enabled, 2));
         StandIn.RunSeconds(0.5f);
         Assert.True(Engine.IsTouchEnabled());
         Assert.True(cave.Bubbles[0].GetComponent<Collider>().enabled);
         ShowBubble(cave, 1);
-        Tap(cave.Bubbles[1]);
+        Game.Tap(cave.Bubbles[1]);
         Assert.True(Game.RunUntil(() => !Engine.IsTouchEnabled(), 2));
         Assert.False(cave.Bubbles[0].GetComponent<Collider>().enabled);
     }
@@ -160,8 +156,7 @@ public class BeachTests
     // A first start's intro, then the beach (chapter 3, level 4) reached as a scene change; the cave as built.
     static Cave EnterTheBeach(string data, float splashHeight)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Cave cave = new Cave();
         Game.RegisterScene(SCENE.BEACH, init => Build(cave, init, splashHeight));
         LevelManager.CurrentLevel = LEVEL.LEVEL_4;
@@ -239,9 +234,7 @@ public class BeachTests
         // The main bubble's way out: its travel animation, the cameras, and what shows at its end.
         GameObject travelObject = Scenes.Make("Bubble Travel");
         travelObject.transform.position = new Vector3(0f, 2f, 3f);
-        AnimationClip travelClip = new AnimationClip { name = "bubble-travel" };
-        StandIn.SetClipLength(travelClip, 2f);
-        travelObject.AddComponent<Animation>().AddClip(travelClip, travelClip.name);
+        AnimationClip travelClip = Game.Clip(travelObject.transform, "bubble-travel", 2f);
         cave.ObservatoryPath = Scenes.Make<BoxCollider>("Observatory Path");
         cave.ObservatoryPath.enabled = false;
         ColliderEnableBehaviour colliderEnable = cave.ObservatoryPath.gameObject.AddComponent<ColliderEnableBehaviour>();
@@ -319,16 +312,10 @@ public class BeachTests
 
     #endregion
 
-    static void Tap(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
-    }
-
     // The stalagmite above the bubble tapped, until its drop has made the bubble.
     static void ShowBubble(Cave cave, int index)
     {
-        Tap(cave.Stalagmites[index]);
+        Game.Tap(cave.Stalagmites[index]);
         Assert.True(Game.RunUntil(() => cave.Bubbles[index].GetComponent<MeshRenderer>().enabled, 1));
     }
 

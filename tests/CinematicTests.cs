@@ -44,14 +44,6 @@ public class CinematicTests
 
     const float FRAME = Program.FRAME_TIME;
 
-    // A first start, left in Play once the intro's cinematic is over.
-    static void PlayAfterTheIntro(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Game.State == GameState.Cinematic));
-        Assert.True(Game.RunUntil(() => Game.State == GameState.Play));
-    }
-
     // A camera path through the places (camera, look-at, duration of the way there), started the frame after it is
     // made, as a scene's path has been.
     static CinematicCameraController Path(params (Vector3 camera, Vector3 lookAt, float duration)[] places)
@@ -88,7 +80,7 @@ public class CinematicTests
 
     static void Cinematic(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data);
         CameraManager cameras = Engine.GetCameraManager();
         Transform camera = Engine.GetPlayerCamera().transform;
         Transform pivot = Engine.GetPlayerCameraLookAtPivot();
@@ -126,7 +118,7 @@ public class CinematicTests
 
     static void PathOptions(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data);
         CameraManager cameras = Engine.GetCameraManager();
         Transform camera = Engine.GetPlayerCamera().transform;
         Transform pivot = Engine.GetPlayerCameraLookAtPivot();
@@ -190,7 +182,7 @@ public class CinematicTests
 
     static void FastForward(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data);
         CameraManager cameras = Engine.GetCameraManager();
         AudioMixer mixer = Engine.Settings.AudioSettings.Mixer;
         Animator indicator = GameObject.Find("Fast Forward Indicator").GetComponent<Animator>();
@@ -277,7 +269,7 @@ public class CinematicTests
 
     static void Fades(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data);
         CameraManager cameras = Engine.GetCameraManager();
         Image panel = GameObject.Find("Fade Panel").GetComponent<Image>();
         Animator fade = panel.GetComponent<Animator>();
@@ -302,7 +294,7 @@ public class CinematicTests
 
     static void Texts(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data);
 
         // The super title: the text, white unless given a colour, shown and hidden over its duration.
         Animator title = GameObject.Find("Super Title").GetComponent<Animator>();

@@ -1,7 +1,5 @@
-using System.IO;
 using System.Linq;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,16 +28,15 @@ public class CliffChapterOneTests
     // S11DoorBehaviour does before the chapter's intro; the intro plays and its narrative is closed.
     static void BeginChapterOne(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         Game.RegisterScene(SCENE.CLIFF, Cliff);
         Engine.GetTaskManager().NextLevel();
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play, 15));
         Engine.GetSceneManager().ChangeScene(SCENE.CLIFF, LOCATION.CLIFF_CHAPTER1_INTRO, false);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_CHAPTER_1_INTRO_DONE) && Engine.IsTouchEnabled(), 60));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_CHAPTER_1_INTRO_DONE) && Engine.IsTouchEnabled(), 60));
         Assert.Equal(Language.T("TITLE_CHAPTER_1"), GameObject.Find("Narrative Menu/Header").GetComponent<Text>().text);
-        Assert.Contains("TASK#LEVEL1_CLEAN_POND", Save(data));
+        Assert.Contains("TASK#LEVEL1_CLEAN_POND", Game.Save(data, LEVEL.LEVEL_1));
         GameObject.Find("Narrative Menu/Close Button").GetComponent<Button>().onClick.Invoke();
         Assert.True(Game.RunUntil(() => Game.State == GameState.Play, 2));
     }
@@ -48,30 +45,30 @@ public class CliffChapterOneTests
     static void Cliff(GameObject init)
     {
         LocationController intro = Scenes.Make<LocationController>(LOCATION.CLIFF_CHAPTER1_INTRO.ToString());
-        Scenes.Set(intro, "playerInitTransform", Place(Mii), "cameraInitPosition", Place(Eye),
-            "cameraInitLookAtPositio", Place(Mii));
+        Scenes.Set(intro, "playerInitTransform", Game.Place(Mii), "cameraInitPosition", Game.Place(Eye),
+            "cameraInitLookAtPositio", Game.Place(Mii));
         CliffInit cliff = init.AddComponent<CliffInit>();
         Scenes.Set(cliff, "dynamicDawnLight", Scenes.Make<Light>("Dawn"), "moonMeshRenderer", Scenes.Make<MeshRenderer>("Moon"),
             "windowMeshRenderer", Scenes.Make<MeshRenderer>("Window"), "airballoonSystem", Scenes.Make("Airballoon"),
             "colliders", new Collider[0], "introCamera", Scenes.Make<Camera>("Intro Camera"),
             "introSkydomCamera", Scenes.Make<MainCameraParenting>("Skydom Camera").gameObject.AddComponent<Camera>(),
-            "pathChapter1Intro", Walk(Mii), "pathMiiToPondChapter1Intro", Walk(Mii), "cameraIntitLocation", Place(Eye),
+            "pathChapter1Intro", Walk(Mii), "pathMiiToPondChapter1Intro", Walk(Mii), "cameraIntitLocation", Game.Place(Eye),
             "cccChapter1Intro", new[] { null, null, Ccc(2f) });
         cliff.introCamera.enabled = false;
         Animation shots = cliff.introCamera.gameObject.AddComponent<Animation>();
-        cliff.chapter1IntroCameraAnimationClip = new[] { Clip(shots, "intro-1", 1f), Clip(shots, "intro-2", 1f) };
+        cliff.chapter1IntroCameraAnimationClip = new[] { Game.Clip(shots, "intro-1", 1f), Game.Clip(shots, "intro-2", 1f) };
 
-        Transform wormHole = Place(new Vector3(0f, -50f, 0f));
+        Transform wormHole = Game.Place(new Vector3(0f, -50f, 0f));
         S12WormBehaviour worm = Tappable<S12WormBehaviour>(0, wormHole);
         Scenes.Set(worm, "body", worm.gameObject.AddComponent<SkinnedMeshRenderer>(), "eyes", Scenes.Make<MeshRenderer>("Eyes"),
             "worm", wormHole.gameObject, "wormDialoguePivot", worm.transform, "wormPopAudioSource", worm.GetComponent<AudioSource>());
-        Clip(worm.gameObject.AddComponent<Animation>(), "worm", 2f);
+        Game.Clip(worm.gameObject.AddComponent<Animation>(), "worm", 2f);
         Tappable<S12GroundBehaviour>(0).wormBehaviour = worm;
 
-        Place(Spot(1)).name = "Ant Parenting Point";
+        Game.Place(Spot(1)).name = "Ant Parenting Point";
         Tappable<S12CoffeeSeedBehaviour>(1).name = "coffee-seed(Clone)";
         S12GroundHoleBehaviour hole = Tappable<S12GroundHoleBehaviour>(2, null, INVENTORY_ITEM.COFFEE_SEED);
-        Place(Spot(2)).SetParent(hole.transform);
+        Game.Place(Spot(2)).SetParent(hole.transform);
         hole.goundHoleAudioSource = hole.GetComponent<AudioSource>();
 
         S12GutterUBehaviour gutter = Tappable<S12GutterUBehaviour>(3);
@@ -81,11 +78,11 @@ public class CliffChapterOneTests
             "gutterAudioSource", gutter.GetComponent<AudioSource>(), "groundHoleAudioSource", hole.goundHoleAudioSource);
         foreach (GameObject fall in falls)
         {
-            Clip(fall.AddComponent<Animation>(), "waterfall 1", 1f);
+            Game.Clip(fall.AddComponent<Animation>(), "waterfall 1", 1f);
         }
-        S12CoffeeTreeBehaviour tree = Tappable<S12CoffeeTreeBehaviour>(4, Place(Spot(4)));
+        S12CoffeeTreeBehaviour tree = Tappable<S12CoffeeTreeBehaviour>(4, Game.Place(Spot(4)));
         tree.transform.parent.name = "coffee-tree(Clone)";
-        Clip(tree.gameObject.AddComponent<Animation>(), "coffee-tree-bloom", 1f);
+        Game.Clip(tree.gameObject.AddComponent<Animation>(), "coffee-tree-bloom", 1f);
 
         S12WaterBehaviour pond = Tappable<S12WaterBehaviour>(5, null, INVENTORY_ITEM.CUP_EMPTY, INVENTORY_ITEM.CUP_WATER);
         Scenes.Set(pond, "waterMeshRenderer", pond.GetComponent<MeshRenderer>(),
@@ -93,24 +90,17 @@ public class CliffChapterOneTests
             "waterAudioLoop", Scenes.Make<AudioSource>("Loop").gameObject.AddComponent<WELVEREX_AudioLoop>());
         S12UDoorBehaviour door = Tappable<S12UDoorBehaviour>(6);
         Scenes.Set(door, "cmcDoor", Walk(Mii), "cccDoor", Ccc(2f), "cccMissingMo", new[] { Ccc(2f), Ccc(2f), Ccc(2f) },
-            "missimgMoCharacterLocation", new[] { Place(Mii), Place(Mii), Place(Mii) },
+            "missimgMoCharacterLocation", new[] { Game.Place(Mii), Game.Place(Mii), Game.Place(Mii) },
             "knockDoorAudioSource", door.GetComponent<AudioSource>());
     }
 
     static Vector3 Spot(int i) => new Vector3(-17.6f + 1.2f * i, 0.5f, 5f);
 
-    static Transform Place(Vector3 position)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = position;
-        return place;
-    }
-
     // A cinematic that holds the camera at the eye, looking at Mii.
     static CinematicCameraController Ccc(float duration)
     {
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("CCC");
-        var shot = new CinematicCameraController.CameraLocation { location = Place(Eye), lookAt = Place(Mii), duration = duration };
+        var shot = new CinematicCameraController.CameraLocation { location = Game.Place(Eye), lookAt = Game.Place(Mii), duration = duration };
         ccc.cameraLocations = new[] { shot, shot };
         return ccc;
     }
@@ -119,31 +109,17 @@ public class CliffChapterOneTests
     {
         CharacterMotionController path = Scenes.Make<CharacterMotionController>("Path");
         path.estimatedDuration = 1f;
-        path.characterLocation = new[] { Place(to) };
+        path.characterLocation = new[] { Game.Place(to) };
         return path;
-    }
-
-    static AnimationClip Clip(Animation animation, string name, float length)
-    {
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, length);
-        animation.AddClip(clip, name);
-        return clip;
     }
 
     // An object the player taps at a spot (or its parent's place), seen and heard.
     static T Tappable<T>(int spot, Transform parent = null, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
     {
-        GameObject target = Scenes.Make(typeof(T).Name, parent);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = parent == null ? Spot(spot) : parent.position;
-        target.AddComponent<BoxCollider>();
+        GameObject target = Game.Tappable(typeof(T).Name, parent == null ? Spot(spot) : parent.position, parent);
         target.AddComponent<MeshRenderer>();
         target.AddComponent<AudioSource>();
-        T behaviour = target.AddComponent<T>();
-        Scenes.Set(behaviour.GetComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", items, "tags", new System.Collections.Generic.List<string>());
-        return behaviour;
+        return Game.Interactive(target.AddComponent<T>(), items);
     }
 
     static void GrowCoffee(string data)
@@ -157,42 +133,42 @@ public class CliffChapterOneTests
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 5));
         StandIn.RunSeconds(3f);
-        Assert.False(Flag(FLAG_STATE_ID.S12_COFFEE_TREE_BLOOMED) || tree.enabled);
+        Assert.False(Game.Flag(FLAG_STATE_ID.S12_COFFEE_TREE_BLOOMED) || tree.enabled);
 
         // The seed the ant carries: taken (achievement), then planted in the ground hole.
         S12CoffeeSeedBehaviour seed = Find<S12CoffeeSeedBehaviour>();
         Assert.Equal("Ant Parenting Point", seed.transform.parent.name);
         Tap(seed);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_COFFEE_SEED_TAKEN) && Engine.IsTouchEnabled(), 5));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_COFFEE_SEED_TAKEN) && Engine.IsTouchEnabled(), 5));
         Assert.True(Has(INVENTORY_ITEM.COFFEE_SEED));
-        Assert.True(Achieved("COFFEE_BEAN"));
+        Assert.True(Game.Achieved("COFFEE_BEAN"));
         S12GroundHoleBehaviour hole = Find<S12GroundHoleBehaviour>();
         Use(INVENTORY_ITEM.COFFEE_SEED, hole);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_COFFEE_SEED_IN_GROUND) && Engine.IsTouchEnabled(), 3));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_COFFEE_SEED_IN_GROUND) && Engine.IsTouchEnabled(), 3));
         Assert.False(Has(INVENTORY_ITEM.COFFEE_SEED));
         Assert.Same(hole.transform.GetChild(0), seed.transform.parent);
 
         // Watered now, the seed gives way to the blooming tree, whose seeds are taken.
         Tap(gutter);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_COFFEE_TREE_BLOOMED), 10));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_COFFEE_TREE_BLOOMED), 10));
         Assert.True(seed == null && tree.enabled);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 3));
         Tap(tree);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_COFFEE_TREE_TAKEN) && Engine.IsTouchEnabled(), 5));
-        Assert.Contains("INV#COFFEE_SEEDS", Save(data));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_COFFEE_TREE_TAKEN) && Engine.IsTouchEnabled(), 5));
+        Assert.Contains("INV#COFFEE_SEEDS", Game.Save(data, LEVEL.LEVEL_1));
 
         // The ground shows the worm in one of its holes, its balloon over it: a tap there hides the balloon, the
         // next takes the worm.
         S12WormBehaviour worm = Find<S12WormBehaviour>();
         Tap(Find<S12GroundBehaviour>());
-        GameObject balloon = BalloonText().gameObject;
-        Assert.True(Game.RunUntil(() => BalloonText().text == Language.T("D12_WORM") && balloon.activeInHierarchy && Engine.IsTouchEnabled(), 2));
+        GameObject balloon = Game.Balloon().gameObject;
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == Language.T("D12_WORM") && balloon.activeInHierarchy && Engine.IsTouchEnabled(), 2));
         Assert.True(worm.transform.position.x < -7f);
         Tap(worm);
         Assert.False(balloon.activeInHierarchy);
         Tap(worm);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_WORM_TAKEN) && Engine.IsTouchEnabled(), 5));
-        Assert.Contains("INV#WORM", Save(data));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_WORM_TAKEN) && Engine.IsTouchEnabled(), 5));
+        Assert.Contains("INV#WORM", Game.Save(data, LEVEL.LEVEL_1));
         StandIn.RunSeconds(1.2f);
         Assert.True(worm == null);
     }
@@ -206,11 +182,11 @@ public class CliffChapterOneTests
 
         // The dirty pond: no water for the cup, which is rejected and kept; Mo's door is only looked at.
         Use(INVENTORY_ITEM.CUP_EMPTY, pond);
-        Assert.True(Game.RunUntil(() => BalloonText().text == Language.T("D12_TAKE_DIRTY_WATER") && Engine.IsTouchEnabled(), 3));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == Language.T("D12_TAKE_DIRTY_WATER") && Engine.IsTouchEnabled(), 3));
         Assert.Equal(INVENTORY_ITEM.NULL, Engine.GetInventory().GetSelectedItem());
         Assert.True(Has(INVENTORY_ITEM.CUP_EMPTY));
         Tap(door);
-        Assert.True(Game.RunUntil(() => BalloonText().text == Language.T("D12_MO_DOOR_EXAMINE_CHAP1_2"), 10));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == Language.T("D12_MO_DOOR_EXAMINE_CHAP1_2"), 10));
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 10));
         Assert.Equal(LEVEL.LEVEL_1, LevelManager.CurrentLevel);
 
@@ -218,9 +194,9 @@ public class CliffChapterOneTests
         // it, neither dirty nor empty: the cup is filled.
         Engine.GetGameObjectsState().UnsetState(FLAG_STATE_ID.S12_POND_DIRTY);
         Use(INVENTORY_ITEM.CUP_EMPTY, pond);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S12_CUP_WATER_FILLED) && Engine.IsTouchEnabled(), 5));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S12_CUP_WATER_FILLED) && Engine.IsTouchEnabled(), 5));
         Assert.False(Has(INVENTORY_ITEM.CUP_EMPTY));
-        Assert.Contains("INV#CUP_WATER", Save(data));
+        Assert.Contains("INV#CUP_WATER", Game.Save(data, LEVEL.LEVEL_1));
 
         // Mo's door now: Mii knocks, Mo is missing; chapter 1 is completed and level 2 begins on the cliff.
         Game.RegisterScene(SCENE.CLIFF);
@@ -229,7 +205,7 @@ public class CliffChapterOneTests
         Text super = GameObject.Find("Super Title/Text").GetComponent<Text>();
         Assert.True(Game.RunUntil(() => super.text == Language.T("D12_MISSING_MO_SUPER_3"), 60));
         Assert.True(Game.RunUntil(() => LevelManager.CurrentLevel == LEVEL.LEVEL_2, 60));
-        Assert.True(Achieved("CHAPTER_1_COMPLETED"));
+        Assert.True(Game.Achieved("CHAPTER_1_COMPLETED"));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Game.State == GameState.Play, 10));
         Assert.Null(Find<S12UDoorBehaviour>());
     }
@@ -245,21 +221,11 @@ public class CliffChapterOneTests
     // A tap once the camera has turned to what it looks at.
     static void Tap(Component target)
     {
-        Transform lookAt = GameObject.Find("Player Camera Look At").transform;
-        Game.RunUntil(() => Vector3.Distance(lookAt.position, Engine.GetPlayerCameraLookAtPivot().position) < 0.01f, 5);
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
+        Game.LookAtCaughtUp(5);
+        Game.Tap(target);
     }
 
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     static bool Has(INVENTORY_ITEM item) => WELVEREX_Inventory.HasItem(item);
-
-    static bool Flag(FLAG_STATE_ID flag) => Engine.GetGameObjectsState().GetState(flag);
-
-    static bool Achieved(string id) => WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
-
-    static TextMeshProUGUI BalloonText() => GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true);
-
-    static string[] Save(string data) => File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_1));
 }

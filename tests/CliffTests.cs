@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Host;
 using TMPro;
@@ -31,8 +30,7 @@ public class CliffTests
     // plays until it shows the chapter's narrative, which the player closes.
     static void BeginLevelTwo(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF, Cliff);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_2);
         Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S12_CHAPTER_2_INTRO_DONE), 120));
@@ -56,7 +54,7 @@ public class CliffTests
         cliff.cameraFOVLerpAnim = init.AddComponent<LerpAnimation>();
         cliff.cccInit = Ccc("Init", 1f);
         cliff.cccChapter2Intro = new[] { Ccc("Intro Arrival", 2f), Ccc("Intro Bush", 2f), Ccc("Intro Mii", 2f) };
-        cliff.chapter2MiiInitLocation = Place("Mii Init", new Vector3(5f, 0f, 4f));
+        cliff.chapter2MiiInitLocation = Game.Place(new Vector3(5f, 0f, 4f), "Mii Init");
         cliff.pathChapter2Intro = Walk("Mii Intro Path", 0f, new Vector3(6f, 0f, 4f));
         Bamboo();
     }
@@ -65,12 +63,12 @@ public class CliffTests
     // paths and cinematic of her awakening, and the cup of coffee poured over her (a level 2 resource of the cliff).
     static S12BushBehaviour Jo(CliffInit cliff)
     {
-        GameObject jo = Tappable("Jo", new Vector3(4f, 0f, 7f));
+        GameObject jo = Game.Tappable("Jo", new Vector3(4f, 0f, 7f));
         CharacterMotor motor = jo.AddComponent<CharacterMotor>();
         GameObject pivot = Scenes.Make("Jo Pivot", jo.transform);
         Animation animation = pivot.AddComponent<Animation>();
-        Scenes.Set(motor, "characterPivot", pivot, "baseIdleAnimation", Clip(animation, "jo-idle", 0f),
-            "secondaryIdleAnimation", new AnimationClip[0], "walkAnimation", Clip(animation, "jo-walk", 1f));
+        Scenes.Set(motor, "characterPivot", pivot, "baseIdleAnimation", Game.Clip(animation, "jo-idle", 0f),
+            "secondaryIdleAnimation", new AnimationClip[0], "walkAnimation", Game.Clip(animation, "jo-walk", 1f));
         GameObject eyes = Scenes.Make("Jo Eyes", pivot.transform);
         SleepParticleFX sleep = Scenes.Make<SleepParticleFX>("Zzz", jo.transform);
         sleep.zPS = Scenes.Make<ParticleSystem>("Zzz Particles", sleep.transform);
@@ -79,36 +77,36 @@ public class CliffTests
         S12BushBehaviour bush = jo.AddComponent<S12BushBehaviour>();
         Scenes.Set(bush,
             "bush", pivot, "bushCharacterMotor", motor, "bushEyes", eyes, "sleepParicleFX", sleep,
-            "sleepAnimation", Clip(animation, "jo-sleep", 1f), "eyesAnimation", Clip(eyes.AddComponent<Animation>(), "jo-eyes", 1f),
+            "sleepAnimation", Game.Clip(animation, "jo-sleep", 1f), "eyesAnimation", Game.Clip(eyes.AddComponent<Animation>(), "jo-eyes", 1f),
             "bushDialogueBallonPivot", Scenes.Make("Jo Dialog Pivot", jo.transform).transform,
-            "houseLocaiton", Place("Jo House", jo.transform.position), "treeLocaiton", Place("Jo Tree", new Vector3(7f, 0f, 8f)),
+            "houseLocaiton", Game.Place(jo.transform.position, "Jo House"), "treeLocaiton", Game.Place(new Vector3(7f, 0f, 8f), "Jo Tree"),
             "pathAwake", Walk("Jo Awake Path", 2f, new Vector3(5f, 0f, 6f)),
             "pathTree", Walk("Jo Tree Path", 1f, new Vector3(7f, 0f, 8f)),
             "cccAwake", Ccc("Jo Awake", 3f), "cliffInit", cliff,
             "bushAudioSource", jo.AddComponent<AudioSource>(), "treeAudioClip", new AudioClip(),
             "flute", Scenes.Make<MeshRenderer>("Jo Flute").transform);
-        Interactive(bush, INVENTORY_ITEM.CUP_COFFEE, INVENTORY_ITEM.CORNS);
+        Game.Interactive(bush, INVENTORY_ITEM.CUP_COFFEE, INVENTORY_ITEM.CORNS);
 
         GameObject cup = Scenes.Make("coffee-cup-spill-cliff(Clone)");
-        StandIn.SetField(cup.AddComponent<CoffeeCupSpillAnimation>(), "spillAnimationClip", Clip(cup.AddComponent<Animation>(), "cup-spill", 1.5f));
+        StandIn.SetField(cup.AddComponent<CoffeeCupSpillAnimation>(), "spillAnimationClip", Game.Clip(cup.AddComponent<Animation>(), "cup-spill", 1.5f));
         return bush;
     }
 
     // The bamboo fence with its flute, the saw beside it (it names itself for the fence to find) and the cut's cinematic.
     static void Bamboo()
     {
-        GameObject fence = Tappable("Bamboo Fence", new Vector3(3f, 0.5f, 4f));
+        GameObject fence = Game.Tappable("Bamboo Fence", new Vector3(3f, 0.5f, 4f));
         S12BambooFenchBehaviour bamboo = fence.AddComponent<S12BambooFenchBehaviour>();
         bamboo.flute = Scenes.Make<MeshRenderer>("Bamboo Flute", fence.transform).gameObject;
         bamboo.cccCutFlute = Ccc("Cut Flute", 4f);
         bamboo.takeFluteAudioClip = new AudioClip();
-        Interactive(bamboo, INVENTORY_ITEM.SAW);
+        Game.Interactive(bamboo, INVENTORY_ITEM.SAW);
 
         S12SawBehaviour saw = Scenes.Make<S12SawBehaviour>("Saw");
         saw.saw = Scenes.Make<MeshRenderer>("Saw Blade", saw.transform).gameObject;
         saw.saw.AddComponent<OscillateAnimation>();
         saw.sawAudioSource = saw.gameObject.AddComponent<AudioSource>();
-        saw.sawCutFluteAnimationClip = Clip(saw.gameObject.AddComponent<Animation>(), "saw-cut-flute", 3.5f);
+        saw.sawCutFluteAnimationClip = Game.Clip(saw.gameObject.AddComponent<Animation>(), "saw-cut-flute", 3.5f);
         saw.pSytem = Scenes.Make<ParticleSystem>("Sawdust", saw.transform);
     }
 
@@ -136,7 +134,7 @@ public class CliffTests
         Assert.Equal(lines.Select(Language.T).Where((text, i) => i == 0 || text != Language.T(lines[i - 1])), shown);
         Assert.Equal(jo.treeLocaiton.position, jo.transform.position);
 
-        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_2));
+        string[] game = Game.Save(data, LEVEL.LEVEL_2);
         Assert.Contains("STATE#S12_BUSH_AWAKEN", game);
         Assert.Contains("INV#CUP_EMPTY", game);
         Assert.DoesNotContain("INV#CUP_COFFEE", game);
@@ -145,8 +143,8 @@ public class CliffTests
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "GameProgress" && (string)e.Value["progress"] == "Chapter02_02WakeJo");
 
         // Awake and not fed, Jo asks for food.
-        Tap(jo);
-        Assert.Contains(BalloonText().text, Enumerable.Range(1, 3).Select(i => Language.T("D12_BUSH_STARVING_" + i)));
+        Game.Tap(jo);
+        Assert.Contains(Game.Balloon().text, Enumerable.Range(1, 3).Select(i => Language.T("D12_BUSH_STARVING_" + i)));
 
         // Back on the cliff from the smokestack, Jo is awake at the tree.
         Game.RegisterScene(SCENE.SMOKESTACK);
@@ -175,8 +173,8 @@ public class CliffTests
         Assert.False(bamboo.flute.GetComponent<MeshRenderer>().enabled);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 5));
         Assert.True(blade == null);
-        Assert.Contains("STATE#S12_FLUTE_TAKEN", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_2)));
-        Assert.True(WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == "FLUTE_FROM_REED").completed);
+        Assert.Contains("STATE#S12_FLUTE_TAKEN", Game.Save(data, LEVEL.LEVEL_2));
+        Assert.True(Game.Achieved("FLUTE_FROM_REED"));
 
         // The flute given away (to Jo) and the saw used again: rejected, no second flute.
         Engine.GetInventory().RemoveItem(INVENTORY_ITEM.FLUTE);
@@ -189,20 +187,13 @@ public class CliffTests
 
     #region Scene content
 
-    static Transform Place(string name, Vector3 position)
-    {
-        Transform place = Scenes.Make(name).transform;
-        place.position = position;
-        return place;
-    }
-
     // A cinematic that holds the camera where the scene puts it for its duration.
     static CinematicCameraController Ccc(string name, float duration)
     {
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>(name);
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place(name + " Camera", CameraPlace), lookAt = Place(name + " Look At", CameraLookAt), duration = duration
+            location = Game.Place(CameraPlace, name + " Camera"), lookAt = Game.Place(CameraLookAt, name + " Look At"), duration = duration
         };
         ccc.cameraLocations = new[] { shot, shot };
         return ccc;
@@ -212,31 +203,8 @@ public class CliffTests
     {
         CharacterMotionController path = Scenes.Make<CharacterMotionController>(name);
         path.estimatedDuration = estimatedDuration;
-        path.characterLocation = locations.Select((position, i) => Place(name + " " + i, position)).ToArray();
+        path.characterLocation = locations.Select((position, i) => Game.Place(position, name + " " + i)).ToArray();
         return path;
-    }
-
-    static AnimationClip Clip(Animation animation, string name, float length)
-    {
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, length);
-        animation.AddClip(clip, name);
-        return clip;
-    }
-
-    static GameObject Tappable(string name, Vector3 position)
-    {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
-        return target;
-    }
-
-    static void Interactive(InteractiveObjectBehaviour behaviour, params INVENTORY_ITEM[] items)
-    {
-        Scenes.Set(behaviour.GetComponent<InteractiveObject>(), "behaviour", new[] { behaviour }, "itemInteraction", items,
-            "tags", new List<string>());
     }
 
     #endregion
@@ -249,24 +217,13 @@ public class CliffTests
         Engine.GetInventory().AddItem(item);
         Engine.GetInventory().SelectItem(item);
         StandIn.RunFrames(1);
-        Tap(target);
-    }
-
-    static void Tap(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
-    }
-
-    static TextMeshProUGUI BalloonText()
-    {
-        return GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true);
+        Game.Tap(target);
     }
 
     // Adds the balloon's text when it shows a new one; always true (for RunUntil's condition).
     static bool Shown(List<string> shown)
     {
-        TextMeshProUGUI text = BalloonText();
+        TextMeshProUGUI text = Game.Balloon();
         if (text.gameObject.activeInHierarchy && (shown.Count == 0 || shown[shown.Count - 1] != text.text))
         {
             shown.Add(text.text);

@@ -91,9 +91,9 @@ public class ComicTests
         Assert.True(Game.RunUntil(() => Shown(comic.panel[3]) && Shown(comic.panel[4]), 30));
         Assert.Equal("Mii looks at the houses.", comic.dialogBox[0].textMesh.text);
         // Nobody home in the game's balloon; then rock and sky.
-        Assert.True(Game.RunUntil(() => Balloon() == "Nobody is home.", 30));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == "Nobody is home.", 30));
         Assert.True(Game.RunUntil(() => Shown(comic.panel[5]) && Shown(comic.panel[6]), 15));
-        Assert.Equal("Someone is missing.", Balloon());
+        Assert.Equal("Someone is missing.", Game.Balloon().text);
         Assert.Equal("", comic.dialogBox[0].textMesh.text);
 
         // The next level after the intro: level 1 in the room.
@@ -149,10 +149,5 @@ public class ComicTests
     static bool Shown(GameObject panel)
     {
         return panel.GetComponent<MeshRenderer>().enabled;
-    }
-
-    static string Balloon()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text;
     }
 }

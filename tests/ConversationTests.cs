@@ -1,7 +1,6 @@
 using System.Linq;
 using Brisatec.Conversation;
 using Brisatec.Inputs;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -86,11 +85,6 @@ public class ConversationTests
         return Boxes().Select(b => b.gameObject.activeSelf ? b.GetComponentInChildren<Text>(true).text : null).ToArray();
     }
 
-    static string Balloon()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
     static void TalkToBirdy(string data)
     {
         OpenBirdysConversation(data);
@@ -103,8 +97,8 @@ public class ConversationTests
         Assert.True(flags.GetState(FLAG_STATE_ID.S12_CONVERSATION_A1_DONE));
         Assert.False(ChoicesUp());
         StandIn.RunFrames(1);
-        Assert.Equal("Mii talks to Birdy.", Balloon());
-        Assert.True(Game.RunUntil(() => Balloon() == "Birdy answers Mii.", 10));
+        Assert.Equal("Mii talks to Birdy.", Game.Balloon().text);
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == "Birdy answers Mii.", 10));
         Assert.True(Game.RunUntil(() => ChoicesUp(), 10));
         Assert.Equal(new[] { "Talk to Birdy.", "Say something else to Birdy.", null }, Choices());
 
@@ -157,14 +151,14 @@ public class ConversationTests
         Vector2 screenMiddle = new Vector2(Screen.width / 2f, Screen.height / 2f);
         Boxes()[0].GetComponent<Button>().onClick.Invoke();
         StandIn.RunFrames(1);
-        Assert.Equal("Mii talks to Birdy.", Balloon());
+        Assert.Equal("Mii talks to Birdy.", Game.Balloon().text);
 
         // A tap in the line's first moment is not taken; one after it moves on to Birdy's answer at once.
         StandIn.Tap(screenMiddle);
         StandIn.RunFrames(4);
-        Assert.Equal("Mii talks to Birdy.", Balloon());
+        Assert.Equal("Mii talks to Birdy.", Game.Balloon().text);
         StandIn.RunSeconds(0.3f);
         StandIn.Tap(screenMiddle);
-        Assert.True(Game.RunUntil(() => Balloon() == "Birdy answers Mii.", 0.5f));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == "Birdy answers Mii.", 0.5f));
     }
 }

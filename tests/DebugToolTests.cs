@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using AldeMex;
 using Brisatec.Inputs;
 using UnityEngine;
@@ -29,12 +27,12 @@ public class DebugToolTests
 
     static void GoToTheRoomSnapshot(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         GoToButtonBehaviour button = Button("room");
         button.level = LEVEL.LEVEL_1;
 
-        Tap(button);
+        Game.Tap(button, 0);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play, 10));
 
         // The snapshot's level, inventory, flags (no others) and tasks, saved with the scene.
@@ -43,14 +41,14 @@ public class DebugToolTests
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S11_LAMP_ON));
         Assert.False(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.GAME_INTRO));
         Assert.Equal(new[] { "Clean the pond." }, TaskTests.Rows());
-        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_1));
+        string[] game = Game.Save(data, LEVEL.LEVEL_1);
         Assert.Equal(new[] { "SCENE#ROOM", "LOCATION#DEFAULT_LOCATION", "INV#TRAP_DOOR_KEY", "STATE#S11_LAMP_ON", "TASK#LEVEL1_CLEAN_POND" },
             game[..5]);
     }
 
     static void AutoPlay(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DESERT_RELICS);
         // The lever the action file pulls, and the debug menu's auto player set to the file.
         GameObject lever = new GameObject("Lever");
@@ -60,9 +58,9 @@ public class DebugToolTests
         AutoPlayer player = new GameObject("_AUTO PLAYER").AddComponent<AutoPlayer>();
         player.actionFileNames = new[] { "debug_run" };
 
-        Tap(Button("AUTO_PLAYER"));
+        Game.Tap(Button("AUTO_PLAYER"), 0);
         Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S11_LAMP_ON), 2));
-        Assert.Contains("STATE#S11_LAMP_ON", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.INTRO)));
+        Assert.Contains("STATE#S11_LAMP_ON", Game.Save(data, LEVEL.INTRO));
 
         // The wait (1 s), each action a fetch interval (1 s) after the one before, then the shipped snapshot.
         float pulled = Time.time;
@@ -71,7 +69,7 @@ public class DebugToolTests
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DESERT_RELICS) && Game.State == GameState.Play, 10));
         Assert.Equal(LEVEL.LEVEL_3, LevelManager.CurrentLevel);
         Assert.False(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S11_LAMP_ON));
-        Assert.Contains("SCENE#DESERT_RELICS", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_3)));
+        Assert.Contains("SCENE#DESERT_RELICS", Game.Save(data, LEVEL.LEVEL_3));
 
         // Out of actions, it stops: nothing more is played.
         StandIn.RunSeconds(3);
@@ -82,7 +80,7 @@ public class DebugToolTests
 
     static void TapWithThreeFingers(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         int asked = 0;
         InputManager.OnDebugWindowToggle += () => asked++;
 
@@ -108,32 +106,13 @@ public class DebugToolTests
         Assert.Equal(1, asked);
     }
 
-    // A first start, played until the intro gives the player control.
-    static void PlayTheIntro(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
-    }
-
     // A debug menu's GoToButton for the file, in front of the player.
     static GoToButtonBehaviour Button(string fileName)
     {
-        Camera camera = Engine.GetActiveCamera();
-        GameObject button = new GameObject("GoTo " + fileName);
-        button.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        button.transform.position = camera.transform.position + camera.transform.forward * 3f;
-        button.AddComponent<BoxCollider>();
-        GoToButtonBehaviour behaviour = button.AddComponent<GoToButtonBehaviour>();
+        GoToButtonBehaviour behaviour = Game.Ahead<GoToButtonBehaviour>();
+        behaviour.name = "GoTo " + fileName;
         behaviour.fileName = fileName;
-        InteractiveObject interactive = button.AddComponent<InteractiveObject>();
-        StandIn.SetField(interactive, "behaviour", new InteractiveObjectBehaviour[] { behaviour });
-        StandIn.SetField(interactive, "tags", new List<string>());
         return behaviour;
-    }
-
-    static void Tap(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
     }
 
     // The fingers on the screen in the coming frame, one per phase.

@@ -1,8 +1,6 @@
-using System.IO;
 using System.Linq;
 using Brisatec.UI;
 using Host;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -20,8 +18,7 @@ public class DesertMineBridgeTests
 
     static void DesertToDumpAndBack(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF, init => Locations(LOCATION.CLIFF_ELEVATOR_POOL));
         Game.RegisterScene(SCENE.DESERT, Desert);
         Game.RegisterScene(SCENE.MINE, Mine);
@@ -35,13 +32,13 @@ public class DesertMineBridgeTests
         flags.SetState(FLAG_STATE_ID.S12_ELEVATOR_POOL_POSITION);
         Down(SCENE.DESERT);
         S16LeverBehaviour lever = Object.FindObjectOfType<S16LeverBehaviour>();
-        Tap(lever);
+        Game.Tap(lever);
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S16_TRAP_DOOR_OPENED), 10));
         Assert.Equal(lever.pathToLever.LastLocation.position, Engine.GetCharacterMotor().transform.position);
         Assert.True(lever.sandPS1.isPlaying && lever.sand1.enabled);
-        Assert.True(Game.RunUntil(Playable, 10));
-        Assert.True(Achieved(ACHIEVEMENT_ID.DESERT_TRAPDOOR));
-        Assert.Contains("STATE#S16_TRAP_DOOR_SAND_FALLEN", Save(data));
+        Assert.True(Game.RunUntil(Game.Playable, 10));
+        Assert.True(Game.Achieved("DESERT_TRAPDOOR"));
+        Assert.Contains("STATE#S16_TRAP_DOOR_SAND_FALLEN", Game.Save(data, LEVEL.LEVEL_2));
         Assert.True(Game.RunUntil(() => !lever.sand1.enabled, 10));
         Ride(Object.FindObjectOfType<S16ElevatorBasketBehaviour>());
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Game.State == GameState.Play, 15));
@@ -50,13 +47,13 @@ public class DesertMineBridgeTests
 
         flags.UnsetState(FLAG_STATE_ID.S12_ELEVATOR_POOL_POSITION);
         Down(SCENE.MINE);
-        Assert.Equal("Mii has been here before.", Balloon().text);
+        Assert.Equal("Mii has been here before.", Game.Balloon().text);
 
         // The car off the track does not ride. The crane: over the car, magnet on, back over the track, magnet off.
         S17MineCarBehaviour car = Object.FindObjectOfType<S17MineCarBehaviour>();
-        Assert.True(Game.RunUntil(() => !Balloon().gameObject.activeInHierarchy, 10));
-        Tap(car);
-        Assert.Equal("A mine car.", Balloon().text);
+        Assert.True(Game.RunUntil(() => !Game.Balloon().gameObject.activeInHierarchy, 10));
+        Game.Tap(car);
+        Assert.Equal("A mine car.", Game.Balloon().text);
         Crane("Button LEFT", FLAG_STATE_ID.S17_MAGNET_LOCATION_2);
         Crane("Crane Lever", FLAG_STATE_ID.S17_CAR_ON_MAGNET);
         Crane("Button RIGHT", FLAG_STATE_ID.S17_MAGNET_LOCATION_1);
@@ -65,11 +62,11 @@ public class DesertMineBridgeTests
         Crane("Crane Lever", FLAG_STATE_ID.S17_CAR_LOCATION_4);
         Assert.True(Game.RunUntil(() => !flags.GetState(FLAG_STATE_ID.S17_CAR_ON_MAGNET), 1));
         Assert.Equal(GameObject.Find("Car L4").transform.position, car.transform.position);
-        Assert.Contains("STATE#S17_CAR_LOCATION_4", Save(data));
+        Assert.Contains("STATE#S17_CAR_LOCATION_4", Game.Save(data, LEVEL.LEVEL_2));
 
         // The ride: to the bridge (achievement), over it to the dump.
         Ride(car);
-        Assert.True(Achieved(ACHIEVEMENT_ID.GO_TO_DUMP));
+        Assert.True(Game.Achieved("GO_TO_DUMP"));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.BRIDGE), 30));
         S18BridgeCarBehaviour bridgeCar = Object.FindObjectOfType<S18BridgeCarBehaviour>();
         Assert.True(Game.RunUntil(() => bridgeCar.transform.position == bridgeCar.dumpLocation.position, 15));
@@ -77,11 +74,11 @@ public class DesertMineBridgeTests
 
         // Back as the dump's rail car leaves: over the bridge to the mine, Mii walks to the elevator, the car rides again.
         Engine.GetSceneManager().ChangeScene(SCENE.BRIDGE, LOCATION.BRIDGE_FROM_DUMP, false);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MINE) && Playable(), 40));
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MINE) && Game.Playable(), 40));
         Assert.Equal(LOCATION.MINE_FROM_BRIDGE, Engine.GetSceneManager().GetCurrentLocation());
         Assert.Equal(GameObject.Find("Path To Elevator End").transform.position,
             Engine.GetCharacterMotor().transform.position);
-        Tap(Object.FindObjectOfType<S17MineCarBehaviour>());
+        Game.Tap(Object.FindObjectOfType<S17MineCarBehaviour>());
         Assert.Equal(GameState.MultipleActionsPanel, Game.State);
     }
 
@@ -90,7 +87,7 @@ public class DesertMineBridgeTests
     static void Down(SCENE to)
     {
         Engine.GetSceneManager().ChangeScene(SCENE.DESERT, LOCATION.DEFAULT_LOCATION);
-        Assert.True(Game.RunUntil(() => Game.InScene(to) && Playable(), 30));
+        Assert.True(Game.RunUntil(() => Game.InScene(to) && Game.Playable(), 30));
     }
 
     #region Scene content (one view: every arrival and cinematic holds the camera there)
@@ -105,8 +102,8 @@ public class DesertMineBridgeTests
             LocationController location = Scenes.Make<LocationController>(name.ToString());
             location.transform.position = new Vector3(5f, 0f, 5f);
             location.playerInitTransform = location.transform;
-            location.cameraInitPosition = Place("Camera", CameraPlace);
-            location.cameraInitLookAtPositio = Place("Look At", CameraLookAt);
+            location.cameraInitPosition = Game.Place(CameraPlace, "Camera");
+            location.cameraInitLookAtPositio = Game.Place(CameraLookAt, "Look At");
         }
     }
 
@@ -116,23 +113,23 @@ public class DesertMineBridgeTests
         CinematicCameraController hold = Ccc(3f);
         DesertInit desert = init.AddComponent<DesertInit>();
         GameObject elevator = Scenes.Make("Elevator", Scenes.Make("Elevator System").transform);
-        Clip(elevator, "elevator-down-platform", 3f);
+        Game.Clip(elevator.transform, "elevator-down-platform", 3f);
         Transform floor = Scenes.Make("Floor", elevator.transform).transform;
-        Transform stop = Place("Elevator Stop", new Vector3(5f, 0f, 8f));
+        Transform stop = Game.Place(new Vector3(5f, 0f, 8f), "Elevator Stop");
         Scenes.Set(desert, "elevator", elevator, "characterParenting", floor, "elevatorPositionPlatform", stop,
             "elevatorPositionTrapDoor", stop, "elevatorAudioSource", sound, "windAudioLoop",
             init.AddComponent<WELVEREX_AudioLoop>(), "cccPlatform", hold, "cccMine", hold, "cccAboveTrapDoor", hold);
 
-        S16LeverBehaviour lever = Tappable<S16LeverBehaviour>("Lever", new Vector3(4f, 1f, 6f));
+        S16LeverBehaviour lever = Game.Tappable<S16LeverBehaviour>("Lever", new Vector3(4f, 1f, 6f));
         GameObject trapDoor = Scenes.Make("Trap Door");
-        Clip(trapDoor, "trap-door-open", 3f);
+        Game.Clip(trapDoor.transform, "trap-door-open", 3f);
         ParticleSystem sandFall = Scenes.Make<ParticleSystem>("Sand Fall");
         MeshRenderer sand = Scenes.Make<MeshRenderer>("Sand");
         Scenes.Set(lever, "trapDoor", trapDoor, "cccTrapDoor", hold, "cccWalkToLever", hold,
             "pathToLever", Walk("Path To Lever", new Vector3(4f, 0f, 5.5f)), "sandPS1", sandFall, "sandPS2", sandFall,
             "sand1", sand, "sand2", sand, "trapDoorAudioSource", sound, "leverAudioSource", sound);
 
-        Scenes.Set(Tappable<S16ElevatorBasketBehaviour>("Basket", new Vector3(6f, 1f, 6f)), "elevator", elevator,
+        Scenes.Set(Game.Tappable<S16ElevatorBasketBehaviour>("Basket", new Vector3(6f, 1f, 6f)), "elevator", elevator,
             "characterParenting", floor, "cccAboveTrapDoorReverse", hold, "cccPlatformReverse", hold,
             "cccPlatformRevers_2", hold, "elevatorAudioSource", sound);
     }
@@ -147,16 +144,16 @@ public class DesertMineBridgeTests
         CharacterMotionController toElevator = Walk("Path To Elevator", new Vector3(5f, 0f, 6.5f));
         S17ElevatorBasketBehaviour elevator = Scenes.Make<S17ElevatorBasketBehaviour>("Mine Elevator");
         Scenes.Set(elevator, "basketSystem", elevator.gameObject,
-            "elevatorDownAnimationClip", Clip(elevator.gameObject, "elevator-down", 3f), "elevatorAudioSource", sound,
+            "elevatorDownAnimationClip", Game.Clip(elevator, "elevator-down", 3f), "elevatorAudioSource", sound,
             "elevatorCharacterParentingPivot", elevator.transform);
 
-        S17MineCarBehaviour car = Tappable<S17MineCarBehaviour>("Mine Car", new Vector3(5f, 0f, 12f));
+        S17MineCarBehaviour car = Game.Tappable<S17MineCarBehaviour>("Mine Car", new Vector3(5f, 0f, 12f));
         car.gameObject.AddComponent<Rigidbody>();
         car.gameObject.AddComponent<FixedJoint>();
-        AnimationClip ride = Clip(car.gameObject, "car-ride", 5f);
+        AnimationClip ride = Game.Clip(car, "car-ride", 5f);
         CharacterMotionController intoCar = Walk("Path Into Car", new Vector3(5f, 0f, 12f));
         Scenes.Set(car, "carToBridgeAnimationClip", ride, "carFromBridgeAnimationClip", ride, "backDoor", car.gameObject,
-            "backDoorOpenAnimationClip", Clip(car.gameObject, "back-door-open", 1f), "characterParenting", car.transform,
+            "backDoorOpenAnimationClip", Game.Clip(car, "back-door-open", 1f), "characterParenting", car.transform,
             "cccToBridge", hold, "pathElevatorToCar1_5", intoCar, "pathElevatorToCar2", intoCar, "cartAudio", sound,
             "toTheDumpMusicClip", new AudioClip());
         Scenes.Set(init.AddComponent<MineInit>(), "elevatorBehaviour", elevator, "cccElevatorDown", hold,
@@ -170,38 +167,31 @@ public class DesertMineBridgeTests
         Scenes.Set(crane, "chainPivot", crane.transform, "magnetPivot", magnet.transform, "carPivot", car.transform,
             "magnetRigidbody", magnet.AddComponent<Rigidbody>(), "magnetMeshCollider", magnet.AddComponent<BoxCollider>(),
             "magnetAudio", magnet.AddComponent<AudioSourceManager>(), "chainAudioSource", sound, "cartAudioSource", sound,
-            "magnetlocation", x.Select((_, i) => Place("Magnet L" + (i + 1), new Vector3(x[i], 3f, z[i]))).ToArray(),
-            "carLocation", x.Select((_, i) => Place("Car L" + (i + 1), new Vector3(x[i], 0f, z[i]))).ToArray());
+            "magnetlocation", x.Select((_, i) => Game.Place(new Vector3(x[i], 3f, z[i]), "Magnet L" + (i + 1))).ToArray(),
+            "carLocation", x.Select((_, i) => Game.Place(new Vector3(x[i], 0f, z[i]), "Car L" + (i + 1))).ToArray());
         for (S17ButtonBehaviour.BUTTON kind = S17ButtonBehaviour.BUTTON.LEFT; kind <= S17ButtonBehaviour.BUTTON.BACKWARD;
             kind++)
         {
-            S17ButtonBehaviour button = Tappable<S17ButtonBehaviour>("Button " + kind,
+            S17ButtonBehaviour button = Game.Tappable<S17ButtonBehaviour>("Button " + kind,
                 new Vector3(2.5f + (int)kind, 2.5f, 4f));
             Scenes.Set(button, "button", kind, "magnetBehaviour", crane, "buttonAudioSource", sound,
-                "buttonAnimationClip", Clip(button.gameObject, "button-push", 0.5f));
+                "buttonAnimationClip", Game.Clip(button, "button-push", 0.5f));
         }
-        S17LeverBehaviour lever = Tappable<S17LeverBehaviour>("Crane Lever", new Vector3(7.5f, 2.5f, 4f));
+        S17LeverBehaviour lever = Game.Tappable<S17LeverBehaviour>("Crane Lever", new Vector3(7.5f, 2.5f, 4f));
         Scenes.Set(lever, "magnetBehaviour", crane, "leverAudioSource", sound,
-            "leverAnimationClip", Clip(lever.gameObject, "crane-lever", 1f));
+            "leverAnimationClip", Game.Clip(lever, "crane-lever", 1f));
     }
 
     static void Bridge(GameObject init)
     {
         Locations(LOCATION.BRIDGE_FROM_MINE, LOCATION.BRIDGE_FROM_DUMP);
         S18BridgeCarBehaviour car = Scenes.Make<S18BridgeCarBehaviour>("Bridge Car");
-        Scenes.Set(car, "characterParenting", car.transform, "mineLocation", Place("Mine Side", new Vector3(0f, 0f, 10f)),
-            "dumpLocation", Place("Dump Side", new Vector3(10f, 0f, 10f)));
+        Scenes.Set(car, "characterParenting", car.transform, "mineLocation", Game.Place(new Vector3(0f, 0f, 10f), "Mine Side"),
+            "dumpLocation", Game.Place(new Vector3(10f, 0f, 10f), "Dump Side"));
         FadeMeshFX title = Scenes.Make<FadeMeshFX>("Title");
         title.thisMeshRenderer = title.gameObject.AddComponent<MeshRenderer>();
         title.thisMeshRenderer.sharedMaterial = new Material();
         Scenes.Set(init.AddComponent<BridgeInit>(), "carBehaviour", car, "titlesFadeFX", new[] { title, title });
-    }
-
-    static Transform Place(string name, Vector3 position)
-    {
-        Transform place = Scenes.Make(name).transform;
-        place.position = position;
-        return place;
     }
 
     static CinematicCameraController Ccc(float duration)
@@ -209,7 +199,7 @@ public class DesertMineBridgeTests
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("CCC");
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place("Camera", CameraPlace), lookAt = Place("Look At", CameraLookAt), duration = duration
+            location = Game.Place(CameraPlace, "Camera"), lookAt = Game.Place(CameraLookAt, "Look At"), duration = duration
         };
         ccc.cameraLocations = new[] { shot, shot };
         return ccc;
@@ -218,76 +208,29 @@ public class DesertMineBridgeTests
     static CharacterMotionController Walk(string name, Vector3 to)
     {
         CharacterMotionController path = Scenes.Make<CharacterMotionController>(name);
-        path.characterLocation = new[] { Place(name + " End", to) };
+        path.characterLocation = new[] { Game.Place(to, name + " End") };
         return path;
-    }
-
-    static AnimationClip Clip(GameObject animated, string name, float length)
-    {
-        Animation animation = animated.GetComponent<Animation>() ?? animated.AddComponent<Animation>();
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, length);
-        animation.AddClip(clip, name);
-        return clip;
-    }
-
-    static T Tappable<T>(string name, Vector3 position) where T : InteractiveObjectBehaviour
-    {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        StandIn.SetField(target.GetComponent<InteractiveObject>(), "behaviour",
-            new InteractiveObjectBehaviour[] { behaviour });
-        return behaviour;
     }
 
     #endregion
 
     #region Playing
 
-    static bool Playable()
-    {
-        return Game.State == GameState.Play && Engine.IsTouchEnabled();
-    }
-
-    static void Tap(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
-    }
-
     // A crane control tapped, then the flag its move or magnet sets.
     static void Crane(string control, FLAG_STATE_ID flag)
     {
-        Tap(GameObject.Find(control).transform);
+        Game.Tap(GameObject.Find(control).transform);
         Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(flag), 5));
     }
 
     // The object tapped and its multiple-actions panel's first button pressed.
     static void Ride(Component target)
     {
-        Tap(target);
+        Game.Tap(target);
         Assert.True(Game.RunUntil(() => Game.State == GameState.MultipleActionsPanel, 1));
         GameObject.Find("Multiple Actions/Buttons").GetComponentsInChildren<ActionButton>()[0]
             .GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         StandIn.RunFrames(1);
-    }
-
-    static TextMeshProUGUI Balloon()
-    {
-        return GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true);
-    }
-
-    static bool Achieved(ACHIEVEMENT_ID id)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id.ToString()).completed;
-    }
-
-    static string[] Save(string data)
-    {
-        return File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_2));
     }
 
     #endregion

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,8 +22,7 @@ public class DesertRelicsTests
     // A first start played until the intro gives touch, then the level begun.
     static void Begin(string data, LEVEL level)
     {
-        Game.Boot(data);
-        Wait(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DESERT_RELICS, Relics);
         Game.RegisterScene(SCENE.DESERT_RUINS, Ruins);
         Game.RegisterScene(SCENE.DUMP);
@@ -38,8 +34,8 @@ public class DesertRelicsTests
         Begin(data, LEVEL.LEVEL_3);
         // The first arrival: Mii teleports in and says the intro's lines to the last.
         Wait(() => Game.InScene(SCENE.DESERT_RELICS) && Engine.IsTouchEnabled(), 60);
-        Assert.Equal(Language.T("D31_INTRO_4"), Balloon);
-        Assert.Contains("STATE#S31_INTRO_SKELETON", Save(data, LEVEL.LEVEL_3));
+        Assert.Equal(Language.T("D31_INTRO_4"), Game.Balloon().text);
+        Assert.Contains("STATE#S31_INTRO_SKELETON", Game.Save(data, LEVEL.LEVEL_3));
 
         Act(Find<S31RelicsBehaviour>());
         Assert.Equal(TASK.LEVEL2_5_CLIMB_DOWN_THE_HILL.ToString(), Engine.GetTaskManager().GetArrayListsItemToString(0));
@@ -49,40 +45,40 @@ public class DesertRelicsTests
         Act(Find<S31CrowbarBehaviour>());
         Assert.True(Has(INVENTORY_ITEM.CROWBAR));
         Act(top, INVENTORY_ITEM.CROWBAR);
-        Assert.Equal(Language.T("D31_GENERATOR_CRAWBAR_NOT_FIT"), Balloon);
+        Assert.Equal(Language.T("D31_GENERATOR_CRAWBAR_NOT_FIT"), Game.Balloon().text);
         Act(top);
-        Assert.True(State(FLAG_STATE_ID.S31_GENERATOR_TOP_STUCK));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S31_GENERATOR_TOP_STUCK));
         Act(top, INVENTORY_ITEM.CROWBAR);
         Assert.False(Has(INVENTORY_ITEM.CROWBAR));
         Act(Find<S31CrowbarPlacedBehaviour>().transform.GetChild(0));
-        Assert.True(State(FLAG_STATE_ID.S31_GENERATOR_TOP_OPENED));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S31_GENERATOR_TOP_OPENED));
 
         // The crystals into the generator; the cable plugged; the lever refuses while the lid is open, then charges.
         S31GeneratorInteriorBehaviour interior = Find<S31GeneratorInteriorBehaviour>();
         Tap(Find<S31CrystalsBehaviour>());
-        Wait(() => State(FLAG_STATE_ID.S31_CRYSTALS_TAKEN), 5);
+        Wait(() => Game.Flag(FLAG_STATE_ID.S31_CRYSTALS_TAKEN), 5);
         Act(interior, INVENTORY_ITEM.CRYSTALS);
         Assert.True(interior.crystalMeshRenderer.enabled);
         S31CableBehaviour cable = Find<S31CableBehaviour>();
         Act(cable);
         Act(Find<S31GeneratorLeverBehaviour>());
-        Assert.Equal(Language.T("D31_LEVER_GENERATOR_TOP_IS_OPENED"), Balloon);
+        Assert.Equal(Language.T("D31_LEVER_GENERATOR_TOP_IS_OPENED"), Game.Balloon().text);
         Act(top);
         Act(Find<S31GeneratorLeverBehaviour>());
-        Assert.True(State(FLAG_STATE_ID.S31_CAPSULE_CHARGED));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S31_CAPSULE_CHARGED));
         Assert.False(interior.crystalMeshRenderer.enabled);
 
         // The propeller fitted; the capsule stays while plugged, then rides down the hill into level 4.
         Act(Find<S31PropellerBehaviour>());
         Act(Find<S31CapsulePropellerBaseBehaviour>(), INVENTORY_ITEM.PROPELLER);
-        Assert.Contains("STATE#S31_PROPELLER_PLACED", Save(data, LEVEL.LEVEL_3));
+        Assert.Contains("STATE#S31_PROPELLER_PLACED", Game.Save(data, LEVEL.LEVEL_3));
         S31CapsuleBehaviour capsule = Find<S31CapsuleBehaviour>();
         Tap(capsule);
-        Assert.Equal(Language.T("D31_CAPSULE_CABLE_PLUGGED"), Balloon);
+        Assert.Equal(Language.T("D31_CAPSULE_CABLE_PLUGGED"), Game.Balloon().text);
         Act(cable);
         Tap(capsule);
         Wait(() => Engine.GetCharacterMotor().transform.position == capsule.capsuleLocation.position, 5);
-        Wait(() => Achieved("CAPSULE_VEHICLE"), 5);
+        Wait(() => Game.Achieved("CAPSULE_VEHICLE"), 5);
         Text title = GameObject.Find("Super Title").GetComponentInChildren<Text>();
         Wait(() => title.text == Language.T("D31_SUPER_BACK_AGAIN"), 20);
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "ChapterCompleted" && (string)e.Value["chapter"] == "Relics");
@@ -95,17 +91,17 @@ public class DesertRelicsTests
         Begin(data, LEVEL.LEVEL_6);
         // Mii teleports in beside the charged capsule fitted with its propeller, and it rides her to the ruins.
         Wait(() => Game.InScene(SCENE.DESERT_RUINS), 60);
-        Assert.True(Achieved("CAPSULE_VEHICLE"));
-        Assert.True(State(FLAG_STATE_ID.S31_PROPELLER_PLACED));
-        Wait(() => State(FLAG_STATE_ID.S00_CHAPTER_4_INTRO_DONE), 30);
-        Assert.Contains("TASK#LEVEL6_GO_TO_TREE_OF_LIFE", Save(data, LEVEL.LEVEL_6));
+        Assert.True(Game.Achieved("CAPSULE_VEHICLE"));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S31_PROPELLER_PLACED));
+        Wait(() => Game.Flag(FLAG_STATE_ID.S00_CHAPTER_4_INTRO_DONE), 30);
+        Assert.Contains("TASK#LEVEL6_GO_TO_TREE_OF_LIFE", Game.Save(data, LEVEL.LEVEL_6));
         Wait(() => GameObject.Find("Narrative Menu/Header").GetComponent<Text>().text == Language.T("D32_NARRATIVE_HEADER_LITE"), 3);
         GameObject.Find("Narrative Menu/Close Button").GetComponent<Button>().onClick.Invoke();
         Wait(() => Game.State == GameState.Play && Engine.IsTouchEnabled(), 3);
 
         Act(Find<S32TubeBehaviour>());
         Assert.True(Has(INVENTORY_ITEM.TUBE));
-        Assert.Contains("STATE#S32_TUBE_TAKEN", Save(data, LEVEL.LEVEL_6));
+        Assert.Contains("STATE#S32_TUBE_TAKEN", Game.Save(data, LEVEL.LEVEL_6));
     }
 
     #region Scene content
@@ -114,7 +110,7 @@ public class DesertRelicsTests
     // (one blank clip, cinematic and audio source for all).
     static void Relics(GameObject init)
     {
-        AnimationClip clip = Clip(1f);
+        AnimationClip clip = Game.Clip(null, "blank", 1f);
         CinematicCameraController ccc = Ccc(2f);
         AudioSource audio = init.AddComponent<AudioSource>();
         DesertRelicsInit relics = init.AddComponent<DesertRelicsInit>();
@@ -153,7 +149,7 @@ public class DesertRelicsTests
         lever.leverAudioSource = lever.generatorAudioSource = audio;
         Thing<S31PropellerBehaviour>(5.5f, 2f);
         S31CapsuleBehaviour capsule = relics.capsuleBehaviour = Thing<S31CapsuleBehaviour>(8.5f, 2f);
-        capsule.capsuleLocation = Place(new Vector3(8.5f, 2f, 12f));
+        capsule.capsuleLocation = Game.Place(new Vector3(8.5f, 2f, 12f));
         capsule.introCamera = camera;
         capsule.cameraOutroAnimationClip = capsule.capsuleClimbDownTheHillAnimationClip = clip;
         capsule.capsulePropellerBase = relics.capsulePropellerBaseBehaviour = PropellerBase(clip);
@@ -166,10 +162,10 @@ public class DesertRelicsTests
         ruins.cccChapter4Intro = Ccc(2f);
         CharacterMotionController path = ruins.pathFromCapsule = Scenes.Make<CharacterMotionController>("From Capsule");
         path.estimatedDuration = 1f;
-        path.characterLocation = new[] { Place(new Vector3(4f, 0f, 6f)) };
+        path.characterLocation = new[] { Game.Place(new Vector3(4f, 0f, 6f)) };
         S32CapsuleBehaviour capsule = ruins.capsuleBehaviour = Thing<S32CapsuleBehaviour>(8.5f, 2f);
-        capsule.capsuleLocation = Place(new Vector3(8.5f, 2f, 12f));
-        capsule.capsuleIntroAnimationClip = Clip(2f);
+        capsule.capsuleLocation = Game.Place(new Vector3(8.5f, 2f, 12f));
+        capsule.capsuleIntroAnimationClip = Game.Clip(null, "blank", 2f);
         capsule.propellerBehaviour = PropellerBase(capsule.capsuleIntroAnimationClip);
         Thing<S32TubeBehaviour>(2.5f, 0f);
     }
@@ -201,31 +197,17 @@ public class DesertRelicsTests
             "behaviour", new[] { behaviour }, "itemInteraction", items, "tags", new List<string>());
     }
 
-    static Transform Place(Vector3 position)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = position;
-        return place;
-    }
-
     // A cinematic that holds the camera where the player's camera stands, for its duration.
     static CinematicCameraController Ccc(float duration)
     {
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("Cinematic");
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place(new Vector3(5f, 1.5f, 1f)), lookAt = Place(new Vector3(5f, 1f, 5f)), duration = duration
+            location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = duration
         };
         ccc.cameraLocations = new[] { shot, shot };
         ccc.duration = duration;
         return ccc;
-    }
-
-    static AnimationClip Clip(float length)
-    {
-        AnimationClip clip = new AnimationClip { name = "blank" };
-        StandIn.SetClipLength(clip, length);
-        return clip;
     }
 
     #endregion
@@ -247,10 +229,8 @@ public class DesertRelicsTests
     // A tap once the camera has turned where a balloon sent it.
     static void Tap(Component target)
     {
-        Transform lookAt = GameObject.Find("Player Camera Look At").transform;
-        Game.RunUntil(() => Vector3.Distance(lookAt.position, Engine.GetPlayerCameraLookAtPivot().position) < 0.01f, 5);
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
+        Game.LookAtCaughtUp(5);
+        Game.Tap(target);
     }
 
     static void Wait(System.Func<bool> condition, float seconds) => Assert.True(Game.RunUntil(condition, seconds));
@@ -258,14 +238,6 @@ public class DesertRelicsTests
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     static bool Has(INVENTORY_ITEM item) => WELVEREX_Inventory.HasItem(item);
-
-    static bool State(FLAG_STATE_ID flag) => Engine.GetGameObjectsState().GetState(flag);
-
-    static bool Achieved(string id) => WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
-
-    static string[] Save(string data, LEVEL level) => File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)level));
-
-    static string Balloon => GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true).text;
 
     #endregion
 }

@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -19,19 +18,6 @@ public class DialogBalloonTests
         NewProcess.Run(typeof(DialogBalloonTests), nameof(PopInTheNextScene), Game.NewDataFolder());
     }
 
-    // A first start, in Play in the intro once its cinematic has given the player touch and the camera is still.
-    static void Play(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
-        StandIn.RunSeconds(2f);
-    }
-
-    static string Text()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
     static bool Shown(string part)
     {
         return Engine.GetDialogBallon().transform.Find(part).gameObject.activeInHierarchy;
@@ -39,7 +25,7 @@ public class DialogBalloonTests
 
     static void PopAndHide(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         DialogBalloon balloon = Engine.GetDialogBallon();
         Transform lookAt = Engine.GetPlayerCameraLookAtPivot();
 
@@ -47,7 +33,7 @@ public class DialogBalloonTests
         // 2 s plus 5 s for each 80 characters.
         float duration = balloon.Pop("D41_SUPER_1");
         StandIn.RunFrames(1);
-        Assert.Equal("The tree of life.", Text());
+        Assert.Equal("The tree of life.", Game.Balloon().text);
         Assert.True(Shown("Canvas/Balloon Full"));
         Assert.False(Shown("Canvas/Balloon Simple"));
         Assert.Equal(balloon.playerDialogueBalloonPivot.position, lookAt.position);
@@ -57,7 +43,7 @@ public class DialogBalloonTests
         Vector3 looked = lookAt.position;
         balloon.PopGenericExamine("BALL_COLORFUL");
         StandIn.RunFrames(1);
-        Assert.Equal("A colorful ball.", Text());
+        Assert.Equal("A colorful ball.", Game.Balloon().text);
         Assert.True(Shown("Canvas/Balloon Simple"));
         Assert.False(Shown("Canvas/Balloon Full"));
         Assert.Equal(looked, lookAt.position);
@@ -71,7 +57,7 @@ public class DialogBalloonTests
 
     static void PopInTheNextScene(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         DialogBalloon balloon = Engine.GetDialogBallon();
         Transform lookAt = Engine.GetPlayerCameraLookAtPivot();
 
@@ -89,7 +75,7 @@ public class DialogBalloonTests
         Vector3 looked = lookAt.position;
         balloon.Pop("D12_BIN_EXAMINE");
         StandIn.RunFrames(1);
-        Assert.Equal("A trash bin.", Text());
+        Assert.Equal("A trash bin.", Game.Balloon().text);
         Assert.True(Shown("Canvas/Balloon Simple"));
         Assert.Equal(looked, lookAt.position);
         StandIn.RunSeconds(7.5f);
@@ -98,7 +84,7 @@ public class DialogBalloonTests
         // The intro's line went with its scene: its key shows as not found, in a conversation balloon.
         balloon.Pop("D41_SUPER_1");
         StandIn.RunFrames(1);
-        Assert.Equal("$key_not_found$ :: D41_SUPER_1", Text());
+        Assert.Equal("$key_not_found$ :: D41_SUPER_1", Game.Balloon().text);
         Assert.True(Shown("Canvas/Balloon Full"));
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Brisatec.Conversation;
 using Host;
@@ -31,8 +30,7 @@ public class DumpAndFishStomachTests
     // A first start played until the intro gives touch, the dump and the scenes around it registered.
     static void Start(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DUMP, Dump);
         Game.RegisterScene(SCENE.FISH_STOMACH, Stomach);
         foreach (SCENE scene in new[] { SCENE.CLIFF, SCENE.BRIDGE, SCENE.DESERT_RELICS, SCENE.VILLAGE })
@@ -52,7 +50,7 @@ public class DumpAndFishStomachTests
         Engine.GetSceneManager().ChangeScene(SCENE.DUMP, LOCATION.DEFAULT_LOCATION);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DUMP) && Engine.IsTouchEnabled(), 40));
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S19_RAIL_CAR_BACK_DOOR_OPENED));
-        Assert.Contains("COMPLETED_TASK#LEVEL2_GO_TO_DUMP", Save(data, LEVEL.LEVEL_2));
+        Assert.Contains("COMPLETED_TASK#LEVEL2_GO_TO_DUMP", Game.Save(data, LEVEL.LEVEL_2));
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "GameProgress" && (string)e.Value["progress"] == "Chapter02_07Dump");
 
         // The bridge tapped: Mii walks onto it, the traps open and she falls into the fish's belly.
@@ -62,10 +60,10 @@ public class DumpAndFishStomachTests
         Assert.True(Game.RunUntil(() => Engine.GetCharacterMotor().transform.position == FishBelly, 15));
         Text title = GameObject.Find("Super Title").GetComponentInChildren<Text>();
         Assert.True(Game.RunUntil(() => title.text == "Evening.", 15));
-        Assert.True(Achieved("CHAPTER_2_COMPLETED"));
+        Assert.True(Game.Achieved("CHAPTER_2_COMPLETED"));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DESERT_RELICS) && Game.State == GameState.Play, 20));
         Assert.Equal(LEVEL.LEVEL_3, LevelManager.CurrentLevel);
-        Assert.Contains("LEVEL_3#1", Save(data, LEVEL.SETTINGS));
+        Assert.Contains("LEVEL_3#1", Game.Save(data, LEVEL.SETTINGS));
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "ChapterCompleted" && (string)e.Value["chapter"] == "Chapter02");
     }
 
@@ -78,7 +76,7 @@ public class DumpAndFishStomachTests
         Assert.True(Game.RunUntil(() => Engine.GetCharacterMotor().transform.position == FishBelly, 15));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.FISH_STOMACH) && Game.State == GameState.Conversation, 15));
         Assert.Equal("Talk to the elder.", Boxes()[0].GetComponentInChildren<Text>(true).text);
-        string[] game = Save(data, LEVEL.LEVEL_4);
+        string[] game = Game.Save(data, LEVEL.LEVEL_4);
         Assert.Contains("SCENE#FISH_STOMACH", game);
         Assert.Contains("STATE#S20_INTRO_DONE", game);
 
@@ -94,25 +92,14 @@ public class DumpAndFishStomachTests
         Quaternion still = teleport.capsuleTransform.rotation;
         Boxes()[1].onClick.Invoke();
         Assert.True(Game.RunUntil(() => Engine.GetCharacterMotor().transform.position == teleport.miiCapsuleLocation.position, 90));
-        Assert.True(Achieved("ELDER_MINIM"));
+        Assert.True(Game.Achieved("ELDER_MINIM"));
         Assert.Equal(GameState.Cinematic, Game.State);
 
         // The capsule spins Mii out of the fish, she is hidden, and the village loads and is saved.
         Assert.True(Game.RunUntil(() => teleport.capsuleTransform.rotation != still, 5));
         Assert.True(Game.RunUntil(() => Engine.GetCharacterMotor().transform.position == teleport.miiHideLocation.position, 15));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.VILLAGE) && Game.State == GameState.Play, 20));
-        Assert.Contains("SCENE#VILLAGE", Save(data, LEVEL.LEVEL_4));
-    }
-
-    // The level's save file (LEVEL.SETTINGS: the settings file).
-    static string[] Save(string data, LEVEL level)
-    {
-        return File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (level == LEVEL.SETTINGS ? "" : ((int)level).ToString())));
-    }
-
-    static bool Achieved(string id)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
+        Assert.Contains("SCENE#VILLAGE", Game.Save(data, LEVEL.LEVEL_4));
     }
 
     #region Scene content
@@ -121,16 +108,16 @@ public class DumpAndFishStomachTests
     // fall that takes Mii into the fish's belly and the garbage fish. Clips, paths and cinematics are shared blanks.
     static void Dump(GameObject init)
     {
-        AnimationClip clip = Clip(1f);
+        AnimationClip clip = Game.Clip(null, "blank", 1f);
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("Cinematic");
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place("Shot", new Vector3(5f, 1.5f, 1f)), lookAt = Place("Look At", new Vector3(5f, 1f, 5f)), duration = 2f
+            location = Game.Place(new Vector3(5f, 1.5f, 1f), "Shot"), lookAt = Game.Place(new Vector3(5f, 1f, 5f), "Look At"), duration = 2f
         };
         ccc.cameraLocations = new[] { shot, shot };
         CharacterMotionController walk = Scenes.Make<CharacterMotionController>("Walk");
         walk.estimatedDuration = 1f;
-        walk.characterLocation = new[] { Place("Walk End", new Vector3(5f, 1f, 7f)) };
+        walk.characterLocation = new[] { Game.Place(new Vector3(5f, 1f, 7f), "Walk End") };
         DumpInit dump = init.AddComponent<DumpInit>();
         dump.cccDefault = ccc;
         dump.cameraIntro = Scenes.Make<Camera>("Intro Camera");
@@ -162,7 +149,7 @@ public class DumpAndFishStomachTests
         bridge.bridgeTrapBehaviour[0].openTrapAnimationClip = bridge.bridgeTrapBehaviour[1].openTrapAnimationClip = clip;
         bridge.characterFallBehaviour = target.AddComponent<S19CharacterFallBehaviour>();
         bridge.characterFallBehaviour.fallAnimationClip = clip;
-        bridge.characterFallBehaviour.characterDisapeasParentingPivot = Place("Fish Belly", FishBelly);
+        bridge.characterFallBehaviour.characterDisapeasParentingPivot = Game.Place(FishBelly, "Fish Belly");
         bridge.gcFishBehaviour = target.AddComponent<S19GCFishBehaviour>();
         bridge.gcFishBehaviour.mouth = target;
         bridge.gcFishBehaviour.jumpAnimationClip = bridge.gcFishBehaviour.mouthAnimationClip = clip;
@@ -176,35 +163,21 @@ public class DumpAndFishStomachTests
     {
         InsideFishInit fish = init.AddComponent<InsideFishInit>();
         Camera camera = fish.stomachCamera = Scenes.Make<Camera>("Stomach Camera");
-        fish.cameraIntroAnimationClip = Clip(2f);
+        fish.cameraIntroAnimationClip = Game.Clip(null, "blank", 2f);
         S20Conversation conversation = fish.conversation = init.AddComponent<S20Conversation>();
         conversation.conversationCamera = camera;
         S20ConversationFinalBehaviour responses = init.AddComponent<S20ConversationFinalBehaviour>();
         StandIn.SetField(conversation, "conversationResponse", responses);
         responses.conversation = conversation;
-        responses.elderDialoguePivot = Place("Elder", new Vector3(5f, 1f, 8f));
+        responses.elderDialoguePivot = Game.Place(new Vector3(5f, 1f, 8f), "Elder");
         responses.viewCamera = camera;
-        responses.cameraEarthquakeAnimationClip = Clip(1f);
+        responses.cameraEarthquakeAnimationClip = Game.Clip(null, "blank", 1f);
         responses.cameraEarthquakeAudioLayer = init.AddComponent<WELVEREX_AudioLayer>();
         S20TeleportationBehaviour teleport = responses.teleportationBehaviour = init.AddComponent<S20TeleportationBehaviour>();
-        teleport.miiCapsuleLocation = teleport.capsuleTransform = Place("Capsule", new Vector3(2f, 1f, 2f));
-        teleport.miiHideLocation = Place("Mii Hidden", new Vector3(2f, -10f, 2f));
+        teleport.miiCapsuleLocation = teleport.capsuleTransform = Game.Place(new Vector3(2f, 1f, 2f), "Capsule");
+        teleport.miiHideLocation = Game.Place(new Vector3(2f, -10f, 2f), "Mii Hidden");
         teleport.cameraBehaviour = camera.gameObject.AddComponent<S20CameraAnimationFunctions>();
-        teleport.cameraBehaviour.cameraTeleportationLocation = Place("Teleportation Camera", new Vector3(2f, 2f, -2f));
-    }
-
-    static Transform Place(string name, Vector3 position)
-    {
-        Transform place = Scenes.Make(name).transform;
-        place.position = position;
-        return place;
-    }
-
-    static AnimationClip Clip(float length)
-    {
-        AnimationClip clip = new AnimationClip { name = "blank" };
-        StandIn.SetClipLength(clip, length);
-        return clip;
+        teleport.cameraBehaviour.cameraTeleportationLocation = Game.Place(new Vector3(2f, 2f, -2f), "Teleportation Camera");
     }
 
     static Button[] Boxes()

@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Host;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -24,8 +21,7 @@ public class ForestTests
     static void Chain(string data)
     {
         folder = data;
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DUMP);
         Game.RegisterScene(SCENE.FOREST, Forest);
         Game.RegisterScene(SCENE.MAGIC_ROOM, init =>
@@ -39,27 +35,27 @@ public class ForestTests
 
         // The back tapped: the head returns, says hello and is hungry; the task is given.
         Tap("Back");
-        Until(FLAG_STATE_ID.S29_CATERPILLAR_EXAMINED);
+        Game.Await(FLAG_STATE_ID.S29_CATERPILLAR_EXAMINED, 40);
         Assert.Contains("TASK#LEVEL3_FEED_CATERPILLAR", Saved());
 
         // The leaf on the back is refused and kept; the head tapped asks for food.
         Use(INVENTORY_ITEM.LEAF, "Back");
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled() && Engine.GetInventory().GetSelectedItem() == INVENTORY_ITEM.NULL, 10));
-        Assert.Equal("Leaves on the back of the caterpillar.", Text());
+        Assert.Equal("Leaves on the back of the caterpillar.", Game.Balloon().text);
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.LEAF));
         Tap("Head");
-        Assert.Equal("The caterpillar is hungry.", Text());
+        Assert.Equal("The caterpillar is hungry.", Game.Balloon().text);
 
         // The leaf at the head: eaten, the caterpillar climbs away; task done, achievement, saved.
         Use(INVENTORY_ITEM.LEAF, "Head");
-        Until(FLAG_STATE_ID.S29_CATERPILLAR_ATE_LEAVES);
+        Game.Await(FLAG_STATE_ID.S29_CATERPILLAR_ATE_LEAVES, 40);
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.LEAF));
         Assert.Null(GameObject.Find("Caterpillar"));
         Assert.Null(GameObject.Find("Back"));
         Assert.True(Engine.GetPlayerCamera().enabled);
         Assert.Contains("COMPLETED_TASK#LEVEL3_FEED_CATERPILLAR", Saved());
         Assert.Contains("STATE#S29_CATERPILLAR_ATE_LEAVES", Saved());
-        Assert.True(Completed("FEED_CATERPILLAR"));
+        Assert.True(Game.Achieved("FEED_CATERPILLAR"));
 
         // The door: to the magic room's forest side, where the caterpillar has become a cocoon.
         Tap("Door");
@@ -73,11 +69,11 @@ public class ForestTests
         Assert.Null(GameObject.Find("Threads"));
         Assert.False(GameObject.Find("Constellation").GetComponent<Collider>().enabled);
         Tap("Cocoon");
-        Until(FLAG_STATE_ID.S29_CATERPILLAR_TRANSITION_DONE);
+        Game.Await(FLAG_STATE_ID.S29_CATERPILLAR_TRANSITION_DONE, 40);
         Assert.Null(GameObject.Find("Cocoon"));
         Assert.True(GameObject.Find("Constellation").GetComponent<Collider>().enabled);
         Assert.NotNull(GameObject.Find("Threads"));
-        Assert.True(Completed("TRANSITION"));
+        Assert.True(Game.Achieved("TRANSITION"));
         Assert.Contains("STATE#S29_CATERPILLAR_TRANSITION_DONE", Saved());
 
         // Left and come back to: the threads wait; taken, they stay taken.
@@ -85,7 +81,7 @@ public class ForestTests
         Assert.Null(GameObject.Find("Cocoon"));
         Assert.True(GameObject.Find("Constellation").GetComponent<MeshRenderer>().enabled);
         Tap("Threads");
-        Until(FLAG_STATE_ID.S29_THREADS_TAKEN);
+        Game.Await(FLAG_STATE_ID.S29_THREADS_TAKEN, 40);
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.THREADS));
         Assert.Contains("STATE#S29_THREADS_TAKEN", Saved());
         Enter();
@@ -132,18 +128,18 @@ public class ForestTests
                 : type == typeof(AnimationClip[]) ? new[] { new AnimationClip { name = field.Name } }
                 : type == typeof(AudioClip) ? new AudioClip()
                 : type == typeof(ParticleSystem[]) ? new ParticleSystem[0]
-                : type == typeof(Transform) ? Place(behaviour.transform.position + Vector3.up * 2f) : null;
+                : type == typeof(Transform) ? Game.Place(behaviour.transform.position + Vector3.up * 2f) : null;
             if (value is CinematicCameraController ccc)
             {
                 CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
                 {
-                    location = Place(new Vector3(5f, 1.5f, 1f)), lookAt = Place(new Vector3(5f, 1f, 5f)), duration = 1f
+                    location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = 1f
                 };
                 ccc.cameraLocations = new[] { shot, shot };
             }
             if (value is CharacterMotionController path)
             {
-                path.characterLocation = new[] { Place(new Vector3(5f, 0f, 4f)) };
+                path.characterLocation = new[] { Game.Place(new Vector3(5f, 0f, 4f)) };
             }
             if (value != null)
             {
@@ -153,25 +149,12 @@ public class ForestTests
         return behaviour;
     }
 
-    static Transform Place(Vector3 position)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = position;
-        return place;
-    }
-
     // A tap target on the interactive layer, with a renderer and the behaviour, filled, taking these items.
     static T Interactive<T>(string name, float x, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
     {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = new Vector3(x, 1f, 7f);
-        target.AddComponent<BoxCollider>();
+        GameObject target = Game.Tappable(name, new Vector3(x, 1f, 7f));
         target.AddComponent<MeshRenderer>();
-        T behaviour = Fill(target.AddComponent<T>());
-        Scenes.Set(target.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
+        return Game.Interactive(Fill(target.AddComponent<T>()), items);
     }
 
     // Tapped once the camera (turned by a balloon) is still.
@@ -187,8 +170,7 @@ public class ForestTests
                 break;
             }
         }
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(name).transform.position));
-        StandIn.RunFrames(3);
+        Game.Tap(name);
     }
 
     // The item put in the inventory and chosen as its item button does, then the object tapped.
@@ -203,23 +185,5 @@ public class ForestTests
         Tap(name);
     }
 
-    static void Until(FLAG_STATE_ID flag)
-    {
-        Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(flag) && Engine.IsTouchEnabled(), 40));
-    }
-
-    static string Text()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
-    static string[] Saved()
-    {
-        return File.ReadAllLines(Path.Combine(folder, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
-    }
-
-    static bool Completed(string id)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
-    }
+    static string[] Saved() => Game.Save(folder, LEVEL.LEVEL_4);
 }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Host;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -31,52 +29,11 @@ public class GenericBehaviourTests
         NewProcess.Run(typeof(GenericBehaviourTests), nameof(StateRules), Game.NewDataFolder());
     }
 
-    // A first start, in Play in the intro once its cinematic has given the player touch and the camera is still.
-    static void Play(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
-        StandIn.RunSeconds(2f);
-    }
-
-    // An object 3 m before the player camera with a collider on the interactive layer, the behaviour and the
-    // InteractiveObject that runs it.
-    static T Ahead<T>() where T : InteractiveObjectBehaviour
-    {
-        Camera camera = Engine.GetActiveCamera();
-        GameObject target = new GameObject(typeof(T).Name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = camera.transform.position + camera.transform.forward * 3f;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        InteractiveObject interactive = target.GetComponent<InteractiveObject>();
-        if (interactive == null)
-        {
-            interactive = target.AddComponent<InteractiveObject>();
-        }
-        Scenes.Set(interactive, "behaviour", new InteractiveObjectBehaviour[] { behaviour }, "itemInteraction", new INVENTORY_ITEM[0],
-            "tags", new List<string>());
-        return behaviour;
-    }
-
-    static void TapOn(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
-    }
-
     // A tap on the object, then its collider is put off (so that the next one takes its place).
     static void Tap(Component target)
     {
-        TapOn(target);
+        Game.Tap(target);
         target.GetComponent<Collider>().enabled = false;
-    }
-
-    static Transform Place(Vector3 position)
-    {
-        Transform place = new GameObject("Place").transform;
-        place.position = position;
-        return place;
     }
 
     // A cinematic from the camera's place to the given one, looking at the look-at, in the given time.
@@ -87,37 +44,32 @@ public class GenericBehaviourTests
         ccc.usingLastLocationAtEnd = stayAtEnd;
         ccc.cameraLocations = new[]
         {
-            new CinematicCameraController.CameraLocation { location = Place(from.position), lookAt = Place(Engine.GetPlayerCameraLookAtPivot().position) },
-            new CinematicCameraController.CameraLocation { location = Place(camera), lookAt = Place(lookAt), duration = duration },
+            new CinematicCameraController.CameraLocation { location = Game.Place(from.position), lookAt = Game.Place(Engine.GetPlayerCameraLookAtPivot().position) },
+            new CinematicCameraController.CameraLocation { location = Game.Place(camera), lookAt = Game.Place(lookAt), duration = duration },
         };
         return ccc;
     }
 
-    static string BalloonText()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
     static void TapEach(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         GameObjectsState flags = Engine.GetGameObjectsState();
         // Past the game intro, as the room's intro sequence leaves it.
         flags.UnsetState(FLAG_STATE_ID.GAME_INTRO);
 
         // A game state named by its string, set and saved.
-        SetGameStateBehaviour setState = Ahead<SetGameStateBehaviour>();
+        SetGameStateBehaviour setState = Game.Ahead<SetGameStateBehaviour>();
         setState.state = "S11_LAMP_ON";
         setState.saveGame = true;
         Tap(setState);
         Assert.True(flags.GetState(FLAG_STATE_ID.S11_LAMP_ON));
-        Assert.Contains("STATE#S11_LAMP_ON", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LevelManager.CurrentLevel)));
+        Assert.Contains("STATE#S11_LAMP_ON", Game.Save(data, LevelManager.CurrentLevel));
 
         // Colliders switched on and off.
-        BoxCollider on = Place(new Vector3(0f, -50f, 0f)).gameObject.AddComponent<BoxCollider>();
+        BoxCollider on = Game.Place(new Vector3(0f, -50f, 0f)).gameObject.AddComponent<BoxCollider>();
         on.enabled = false;
-        BoxCollider off = Place(new Vector3(0f, -60f, 0f)).gameObject.AddComponent<BoxCollider>();
-        ColliderEnableBehaviour colliders = Ahead<ColliderEnableBehaviour>();
+        BoxCollider off = Game.Place(new Vector3(0f, -60f, 0f)).gameObject.AddComponent<BoxCollider>();
+        ColliderEnableBehaviour colliders = Game.Ahead<ColliderEnableBehaviour>();
         colliders.enableColliders = new Collider[] { on };
         colliders.disableColliders = new Collider[] { off };
         Tap(colliders);
@@ -125,7 +77,7 @@ public class GenericBehaviourTests
         Assert.False(off.enabled);
 
         // Another object's animation played backwards, with its sound.
-        PlayAnimationBehaviour animation = Ahead<PlayAnimationBehaviour>();
+        PlayAnimationBehaviour animation = Game.Ahead<PlayAnimationBehaviour>();
         animation.thisGameObject = new GameObject("door");
         animation.animationClip = new AnimationClip { name = "door-open" };
         StandIn.SetClipLength(animation.animationClip, 2f);
@@ -140,16 +92,16 @@ public class GenericBehaviourTests
         Assert.True(animation.audioSource.isPlaying);
 
         // A dialog line in a balloon at its own pivot, the camera turned to it.
-        DialogBehaviour dialog = Ahead<DialogBehaviour>();
+        DialogBehaviour dialog = Game.Ahead<DialogBehaviour>();
         dialog.dialogId = "D41_SUPER_2";
-        dialog.dialogueBallonPivot = Place(dialog.transform.position + Vector3.up);
+        dialog.dialogueBallonPivot = Game.Place(dialog.transform.position + Vector3.up);
         Tap(dialog);
-        Assert.Equal("The tree is old.", BalloonText());
+        Assert.Equal("The tree is old.", Game.Balloon().text);
         Assert.Equal(dialog.dialogueBallonPivot.position, Engine.GetPlayerCameraLookAtPivot().position);
         Engine.GetDialogBallon().Hide();
 
         // A looped sound on its channel, faded in after its delay, held, faded out and gone.
-        WELVEREX_PlayAndStopAudioLayerBehvaiour sound = Ahead<WELVEREX_PlayAndStopAudioLayerBehvaiour>();
+        WELVEREX_PlayAndStopAudioLayerBehvaiour sound = Game.Ahead<WELVEREX_PlayAndStopAudioLayerBehvaiour>();
         sound.channel = WELVEREX_AUDIO_CHANNEL.ENVIRONMENTAL;
         sound.clip = new AudioClip();
         sound.volume = 0.5f;
@@ -168,9 +120,9 @@ public class GenericBehaviourTests
 
         // Mii walked along a path, touch given back at its end.
         Transform mii = Engine.GetCharacterMotor().transform;
-        MoveCharacterBehaviour move = Ahead<MoveCharacterBehaviour>();
+        MoveCharacterBehaviour move = Game.Ahead<MoveCharacterBehaviour>();
         move.path = new GameObject("path").AddComponent<CharacterMotionController>();
-        move.path.characterLocation = new[] { Place(mii.position + Vector3.right), Place(mii.position + 2f * Vector3.right) };
+        move.path.characterLocation = new[] { Game.Place(mii.position + Vector3.right), Game.Place(mii.position + 2f * Vector3.right) };
         Tap(move);
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 5));
@@ -178,11 +130,11 @@ public class GenericBehaviourTests
 
         // The camera moved to a new place, where it stays; colliders switched at the end, its own one off.
         Vector3 place = Engine.GetPlayerCamera().transform.position + new Vector3(0f, 1f, -1f);
-        ChangePlayerCameraLocationBehaviour location = Ahead<ChangePlayerCameraLocationBehaviour>();
+        ChangePlayerCameraLocationBehaviour location = Game.Ahead<ChangePlayerCameraLocationBehaviour>();
         location.ccc = Cinematic(place, location.transform.position, 1f, true);
         location.colliderToEnable = new Collider[] { off };
         location.colliderToDisable = new Collider[] { on };
-        TapOn(location);
+        Game.Tap(location);
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(on.enabled);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 3));
@@ -194,7 +146,7 @@ public class GenericBehaviourTests
 
         // A cinematic that takes the camera away and back.
         Vector3 before = Engine.GetPlayerCamera().transform.position;
-        CinematicCameraBehaviour cinematic = Ahead<CinematicCameraBehaviour>();
+        CinematicCameraBehaviour cinematic = Game.Ahead<CinematicCameraBehaviour>();
         cinematic.cinematicCameraController = Cinematic(before + Vector3.up, cinematic.transform.position, 1f, false);
         Tap(cinematic);
         Assert.Equal(GameState.Cinematic, Game.State);
@@ -204,7 +156,7 @@ public class GenericBehaviourTests
 
         // The cliff, after the cinematic (less its last half second).
         Game.RegisterScene(SCENE.CLIFF);
-        ChangeSceneBehaviour change = Ahead<ChangeSceneBehaviour>();
+        ChangeSceneBehaviour change = Game.Ahead<ChangeSceneBehaviour>();
         change.scene = SCENE.CLIFF;
         change.location = LOCATION.DEFAULT_LOCATION;
         change.enableSaveGame = false;
@@ -218,8 +170,8 @@ public class GenericBehaviourTests
 
     static void DialogRules(string data)
     {
-        Play(data);
-        DialogBehaviour dialog = Ahead<DialogBehaviour>();
+        Game.PlayTheIntro(data, 2f);
+        DialogBehaviour dialog = Game.Ahead<DialogBehaviour>();
         dialog.sequencialDialogueFromArray = true;
         dialog.dialogIdArray = new[] { "D41_SUPER_1", "D41_SUPER_2" };
         // The balloon at the object, which the camera turns to, so that the object stays under the finger.
@@ -227,7 +179,7 @@ public class GenericBehaviourTests
 
         // In the game intro (a first start's tree of life is in it) the object says nothing.
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.GAME_INTRO));
-        TapOn(dialog);
+        Game.Tap(dialog);
         Assert.False(Engine.GetDialogBallon().transform.Find("Canvas").gameObject.activeSelf);
         Engine.GetGameObjectsState().UnsetState(FLAG_STATE_ID.GAME_INTRO);
 
@@ -235,8 +187,8 @@ public class GenericBehaviourTests
         List<string> said = new List<string>();
         for (int i = 0; i < 3; i++)
         {
-            TapOn(dialog);
-            said.Add(BalloonText());
+            Game.Tap(dialog);
+            said.Add(Game.Balloon().text);
             Engine.GetDialogBallon().Hide();
         }
         Assert.Equal(new[] { "The tree of life.", "The tree is old.", "The tree of life." }, said);
@@ -244,14 +196,14 @@ public class GenericBehaviourTests
 
     static void StateRules(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         GameObjectsState flags = Engine.GetGameObjectsState();
         flags.SetState(FLAG_STATE_ID.S11_LAMP_ON);
         string saved = Path.Combine(data, "Settings", "sgf" + (int)LevelManager.CurrentLevel);
         File.Delete(saved);
 
         // A state unset, unsaved when the behaviour does not ask.
-        SetGameStateBehaviour unset = Ahead<SetGameStateBehaviour>();
+        SetGameStateBehaviour unset = Game.Ahead<SetGameStateBehaviour>();
         unset.state = "S11_LAMP_ON";
         unset.behaviourType = SetGameStateBehaviour.BEHAVIOUR_TYPE.UNSET;
         Tap(unset);
@@ -259,7 +211,7 @@ public class GenericBehaviourTests
         Assert.False(File.Exists(saved));
 
         // A state name no flag has: nothing set, nothing saved.
-        SetGameStateBehaviour unknown = Ahead<SetGameStateBehaviour>();
+        SetGameStateBehaviour unknown = Game.Ahead<SetGameStateBehaviour>();
         unknown.state = "S11_LAMP_BROKEN";
         unknown.saveGame = true;
         Tap(unknown);
@@ -267,7 +219,7 @@ public class GenericBehaviourTests
 
         // An item whose flag says it was taken leaves the scene as it starts.
         flags.SetState(FLAG_STATE_ID.S11_COFFEE_CUP_TAKEN);
-        GetItemBehaviour cup = Ahead<GetItemBehaviour>();
+        GetItemBehaviour cup = Game.Ahead<GetItemBehaviour>();
         cup.objectStateFlagId = FLAG_STATE_ID.S11_COFFEE_CUP_TAKEN;
         StandIn.RunFrames(1);
         Assert.True(cup == null);

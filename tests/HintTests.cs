@@ -86,8 +86,7 @@ public class HintTests
     // the task menu that clears it (the host's HUD has none).
     static HintButton BeginLevelOne(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         Game.RegisterScene(SCENE.CLIFF);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_1);

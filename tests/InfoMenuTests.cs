@@ -1,4 +1,3 @@
-using Brisatec.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,7 +11,7 @@ public class InfoMenuTests
     public void InfoButtonsOpenTheLinksTheEmailAndTheCredits()
     {
         string data = Game.NewDataFolder();
-        NewProcess.Run(typeof(InfoMenuTests), nameof(FirstStart), data);
+        NewProcess.Run(typeof(Game), nameof(Game.FirstStart), data);
         NewProcess.Run(typeof(InfoMenuTests), nameof(Info), data);
     }
 
@@ -20,46 +19,28 @@ public class InfoMenuTests
     public void TheMainMenuTakesNoOtherButtonUntilTheInfoPanelHasClosed()
     {
         string data = Game.NewDataFolder();
-        NewProcess.Run(typeof(InfoMenuTests), nameof(FirstStart), data);
+        NewProcess.Run(typeof(Game), nameof(Game.FirstStart), data);
         NewProcess.Run(typeof(InfoMenuTests), nameof(MainMenuWaitsForInfo), data);
-    }
-
-    static void FirstStart(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
     }
 
     // A later start, on the main menu.
     static void MainMenu(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MAIN_MENU) && Game.State == GameState.MainMenu));
-        Assert.True(IsOpen("Main"));
-    }
-
-    static void Press(string button)
-    {
-        GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-    }
-
-    // Whether the menu's Animator is told to show it.
-    static bool IsOpen(string menu)
-    {
-        return GameObject.Find(menu).GetComponent<Animator>().GetBool("OpenMenuBool");
+        Game.MainMenu(data);
+        Assert.True(Game.IsOpen("Main"));
     }
 
     static void Info(string data)
     {
         MainMenu(data);
-        Press("Info Button");
-        Assert.True(IsOpen("Info"));
-        Assert.False(IsOpen("Main"));
+        Game.Press("Info Button");
+        Assert.True(Game.IsOpen("Info"));
+        Assert.False(Game.IsOpen("Main"));
         Assert.Equal("Full Edition v.3.1", GameObject.Find("Version Text").GetComponent<Text>().text);
 
         foreach (string button in new[] { "Welverex Button", "Home Page Button", "Rating Button", "Facebook Button", "Twitter Button", "Ask Us Anything Button" })
         {
-            Press(button);
+            Game.Press(button);
         }
         Assert.Equal(new[]
         {
@@ -68,30 +49,30 @@ public class InfoMenuTests
         }, StandIn.OpenedUrls);
 
         // The credits take the info panel's place, and give it back when closed.
-        Press("Credits Button");
-        Assert.True(IsOpen("Credits"));
-        Assert.False(IsOpen("Info"));
-        Press("Credits/Close Button");
-        Assert.False(IsOpen("Credits"));
-        Assert.True(IsOpen("Info"));
-        Assert.False(IsOpen("Main"));
+        Game.Press("Credits Button");
+        Assert.True(Game.IsOpen("Credits"));
+        Assert.False(Game.IsOpen("Info"));
+        Game.Press("Credits/Close Button");
+        Assert.False(Game.IsOpen("Credits"));
+        Assert.True(Game.IsOpen("Info"));
+        Assert.False(Game.IsOpen("Main"));
 
-        Press("Info/Close Button");
-        Assert.False(IsOpen("Info"));
-        Assert.True(IsOpen("Main"));
+        Game.Press("Info/Close Button");
+        Assert.False(Game.IsOpen("Info"));
+        Assert.True(Game.IsOpen("Main"));
     }
 
     static void MainMenuWaitsForInfo(string data)
     {
         MainMenu(data);
-        Press("Info Button");
+        Game.Press("Info Button");
         // The main menu's buttons are still there under the info panel: the settings button does nothing now.
-        Press("Main/Settings Button");
-        Assert.False(IsOpen("Settings"));
+        Game.Press("Main/Settings Button");
+        Assert.False(Game.IsOpen("Settings"));
 
-        Press("Info/Close Button");
-        Press("Main/Settings Button");
-        Assert.True(IsOpen("Settings"));
-        Assert.False(IsOpen("Main"));
+        Game.Press("Info/Close Button");
+        Game.Press("Main/Settings Button");
+        Assert.True(Game.IsOpen("Settings"));
+        Assert.False(Game.IsOpen("Main"));
     }
 }

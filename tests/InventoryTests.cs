@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using Brisatec.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -28,51 +26,16 @@ public class InventoryTests
         NewProcess.Run(typeof(InventoryTests), nameof(OpenInAConversation), Game.NewDataFolder());
     }
 
-    // A first start, in Play in the intro once its cinematic has given the player touch and the camera is still.
-    static void Play(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
-        StandIn.RunSeconds(2f);
-    }
-
-    // An object with a collider on the interactive layer 3 m in front of the player camera, its behaviour, and the
-    // InteractiveObject that runs it for the items listed.
-    static T Ahead<T>(params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
-    {
-        Camera camera = Engine.GetActiveCamera();
-        GameObject target = new GameObject(typeof(T).Name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = camera.transform.position + camera.transform.forward * 3f;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        InteractiveObject interactive = target.GetComponent<InteractiveObject>();
-        if (interactive == null)
-        {
-            interactive = target.AddComponent<InteractiveObject>();
-        }
-        StandIn.SetField(interactive, "behaviour", new InteractiveObjectBehaviour[] { behaviour });
-        StandIn.SetField(interactive, "itemInteraction", items);
-        StandIn.SetField(interactive, "tags", new List<string>());
-        return behaviour;
-    }
-
     // The coffee-cup rack of the smokestack, which takes the empty cup.
     static S13CoffeeCupRackBehaviour Rack()
     {
-        S13CoffeeCupRackBehaviour rack = Ahead<S13CoffeeCupRackBehaviour>(INVENTORY_ITEM.CUP_EMPTY);
+        S13CoffeeCupRackBehaviour rack = Game.Ahead<S13CoffeeCupRackBehaviour>(INVENTORY_ITEM.CUP_EMPTY);
         rack.cup = new GameObject("cup on the rack");
         rack.cup.transform.position = new Vector3(0f, -50f, 0f);
         rack.cup.AddComponent<MeshRenderer>().enabled = false;
         rack.cup.AddComponent<BoxCollider>().enabled = false;
         rack.coffeeCupAudioSource = rack.gameObject.AddComponent<AudioSource>();
         return rack;
-    }
-
-    static void TapAhead(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
     }
 
     // Two fingers put down together and lifted, as the touch controller tells it from one finger.
@@ -104,14 +67,14 @@ public class InventoryTests
 
     static void TakeChooseAndUse(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         WELVEREX_InventoryUI inventory = Engine.GetInventory();
 
         // A tap takes the cup: it is in the inventory, the acquisition shows its picture, the panel has its row.
-        GetItemBehaviour cup = Ahead<GetItemBehaviour>();
+        GetItemBehaviour cup = Game.Ahead<GetItemBehaviour>();
         cup.item = INVENTORY_ITEM.CUP_EMPTY;
         cup.objectStateFlagId = FLAG_STATE_ID.S11_COFFEE_CUP_TAKEN;
-        TapAhead(cup);
+        Game.Tap(cup);
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.CUP_EMPTY));
         Assert.True(AnimatorOf("Item Acquisition").GetBool("ShowTrigger"));
         Assert.Same(INVENTORY_ITEM.CUP_EMPTY.GetSprite(), GameObject.Find("Item Acquisition").GetComponentInChildren<Image>().sprite);
@@ -131,7 +94,7 @@ public class InventoryTests
 
         // A tap on the rack puts the cup on it: out of the inventory and its panel, the choice cleared.
         S13CoffeeCupRackBehaviour rack = Rack();
-        TapAhead(rack);
+        Game.Tap(rack);
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S13_COFFEE_CUP_PLACED_EMPTY));
         Assert.True(rack.cup.GetComponent<MeshRenderer>().enabled);
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.CUP_EMPTY));
@@ -142,7 +105,7 @@ public class InventoryTests
 
     static void UseOnObjectsThatRejectOrTakeAll(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         WELVEREX_InventoryUI inventory = Engine.GetInventory();
         Animator selection = AnimatorOf("Item Selection");
         inventory.AddItem(INVENTORY_ITEM.FISH_BOWL_EMPTY);
@@ -151,7 +114,7 @@ public class InventoryTests
         // The fish bowl is not in the rack's list: rejected, the choice cleared, the bowl kept, the rack untouched.
         inventory.SelectItem(INVENTORY_ITEM.FISH_BOWL_EMPTY);
         Assert.True(selection.GetBool("OpenMenuBool"));
-        TapAhead(rack);
+        Game.Tap(rack);
         Assert.True(AnimatorOf("Item Rejection").GetBool("RejectTrigger"));
         Assert.Equal(INVENTORY_ITEM.NULL, inventory.GetSelectedItem());
         Assert.False(selection.GetBool("OpenMenuBool"));
@@ -161,14 +124,14 @@ public class InventoryTests
         StandIn.SetField(rack.GetComponent<InteractiveObject>(), "m_AcceptAllInventoryItems", true);
         AnimatorOf("Item Rejection").ResetTrigger("RejectTrigger");
         inventory.SelectItem(INVENTORY_ITEM.FISH_BOWL_EMPTY);
-        TapAhead(rack);
+        Game.Tap(rack);
         Assert.False(AnimatorOf("Item Rejection").GetBool("RejectTrigger"));
         Assert.Equal(INVENTORY_ITEM.FISH_BOWL_EMPTY, inventory.GetSelectedItem());
     }
 
     static void OpenInAConversation(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         // No wait for the acquisition: it plays beside the game.
         Assert.Equal(0f, Engine.GetInventory().AddItem(INVENTORY_ITEM.CUP_EMPTY));
 

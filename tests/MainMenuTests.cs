@@ -57,8 +57,7 @@ public class MainMenuTests
 
     static void FirstStartWithoutASave(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
+        Game.FirstStart(data);
         IOManager.DeleteSaveGameFiles();
     }
 
@@ -66,8 +65,7 @@ public class MainMenuTests
     // the game saved by the change to the desert. Without sceneSaved, the save loses its SCENE line (an older save).
     static void PlayIntoChapterTwo(string data, bool sceneSaved)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF);
         Game.RegisterScene(SCENE.DESERT);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_2);
@@ -91,8 +89,8 @@ public class MainMenuTests
     static void NewGame(string data)
     {
         MainMenu(data);
-        Press("Play Button");
-        Press("Play Button");
+        Game.Press("Play Button");
+        Game.Press("Play Button");
         Assert.False(Engine.IsTouchEnabled());
 
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO), 10));
@@ -106,7 +104,7 @@ public class MainMenuTests
         MainMenu(data);
         Game.RegisterScene(SCENE.CLIFF);
         Game.RegisterScene(SCENE.DESERT);
-        Press("Play Button");
+        Game.Press("Play Button");
 
         SCENE scene = sceneSaved ? SCENE.DESERT : SCENE.CLIFF;
         Assert.True(Game.RunUntil(() => Game.InScene(scene) && Game.State == GameState.Play, 10));
@@ -136,9 +134,9 @@ public class MainMenuTests
     {
         MainMenu(data);
         Game.RegisterScene(SCENE.CLIFF);
-        Press("Chapters Button");
-        Assert.True(IsOpen("Chapters"));
-        Assert.False(IsOpen("Main"));
+        Game.Press("Chapters Button");
+        Assert.True(Game.IsOpen("Chapters"));
+        Assert.False(Game.IsOpen("Main"));
 
         // A panel per chapter of the chapter settings: chapter 2 was begun, the others are locked.
         ChapterPanel[] panels = Panels();
@@ -169,7 +167,7 @@ public class MainMenuTests
         Assert.Equal("The game has been reset.", Text("Message Text"));
         Assert.Equal(1f, GameObject.Find("Reset/Disc").GetComponent<Image>().fillAmount);
         Assert.Equal(new[] { "sgf" }, Directory.GetFiles(Path.Combine(data, "Settings"), "sgf*").Select(Path.GetFileName));
-        string[] settings = File.ReadAllLines(Path.Combine(data, "Settings", "sgf"));
+        string[] settings = Game.Save(data, LEVEL.SETTINGS);
         Assert.Contains("INTRO#0", settings);
         Assert.Contains("LEVEL_2#0", settings);
         Assert.True(Locked(chapterTwo));
@@ -177,8 +175,8 @@ public class MainMenuTests
 
         // The panel gives way to the settings after a while.
         Finger(TouchPhase.Ended);
-        Assert.True(Game.RunUntil(() => !IsOpen("Reset"), 3));
-        Assert.True(IsOpen("Settings"));
+        Assert.True(Game.RunUntil(() => !Game.IsOpen("Reset"), 3));
+        Assert.True(Game.IsOpen("Settings"));
     }
 
     static void CancelTheReset(string data)
@@ -196,10 +194,10 @@ public class MainMenuTests
             Assert.Equal(0f, disc.fillAmount);
         }
 
-        Press("Reset/Close Button");
+        Game.Press("Reset/Close Button");
         Assert.Equal("Reset cancelled.", Text("Message Text"));
-        Assert.True(Game.RunUntil(() => !IsOpen("Reset"), 1));
-        Assert.True(IsOpen("Settings"));
+        Assert.True(Game.RunUntil(() => !Game.IsOpen("Reset"), 1));
+        Assert.True(Game.IsOpen("Settings"));
         Assert.True(File.Exists(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_2)));
         Assert.Equal(1, LevelManager.GetLevelStatus(LEVEL.LEVEL_2));
         Assert.False(Locked(Panels()[1]));
@@ -212,8 +210,7 @@ public class MainMenuTests
     // A later start, on the main menu.
     static void MainMenu(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MAIN_MENU) && Game.State == GameState.MainMenu));
+        Game.MainMenu(data);
         AnalyticsService.Sent.Clear();
     }
 
@@ -222,10 +219,10 @@ public class MainMenuTests
     static void OpenTheResetPanel(string data)
     {
         MainMenu(data);
-        Press("Main/Settings Button");
-        Press("Settings/Reset Button");
-        Assert.True(IsOpen("Reset"));
-        Assert.False(IsOpen("Settings"));
+        Game.Press("Main/Settings Button");
+        Game.Press("Settings/Reset Button");
+        Assert.True(Game.IsOpen("Reset"));
+        Assert.False(Game.IsOpen("Settings"));
         GameObject.Find("Reset").transform.Find("Panel").gameObject.SetActive(true);
         Assert.Equal("Reset the game? All progress will be lost.", Text("Message Text"));
     }
@@ -257,19 +254,9 @@ public class MainMenuTests
         return panel.transform.Find(name);
     }
 
-    static void Press(string button)
-    {
-        GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-    }
-
     static void Press(Component button)
     {
         button.GetComponent<Button>().onClick.Invoke();
-    }
-
-    static bool IsOpen(string menu)
-    {
-        return GameObject.Find(menu).GetComponent<Animator>().GetBool("OpenMenuBool");
     }
 
     static string Text(string name)

@@ -23,7 +23,7 @@ public class MenuTests
     public void TheExitButtonQuitsAndTheHostStops()
     {
         string data = Game.NewDataFolder();
-        NewProcess.Run(typeof(MenuTests), nameof(FirstStart), data);
+        NewProcess.Run(typeof(Game), nameof(Game.FirstStart), data);
         NewProcess.Run(typeof(MenuTests), nameof(Exit), data);
     }
 
@@ -34,24 +34,6 @@ public class MenuTests
     }
 
     #region Helpers
-
-    // A later start, on the main menu.
-    internal static void MainMenu(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MAIN_MENU) && Game.State == GameState.MainMenu));
-    }
-
-    internal static void Press(string button)
-    {
-        GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-    }
-
-    // Whether the menu's Animator is told to show it.
-    internal static bool IsOpen(string menu)
-    {
-        return GameObject.Find(menu).GetComponent<Animator>().GetBool("OpenMenuBool");
-    }
 
     // What the game prints while the action runs.
     internal static string Output(Action action)
@@ -70,25 +52,11 @@ public class MenuTests
         return output.ToString();
     }
 
-    // A first start, in Play in the intro once its cinematic has given the player touch.
-    internal static void PlayAfterTheIntro(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
-        StandIn.RunSeconds(2f);
-    }
-
     #endregion
-
-    static void FirstStart(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
-    }
 
     static void EarnAnAchievement(string data)
     {
-        FirstStart(data);
+        Game.FirstStart(data);
         WELVEREX_AchievementManager.ReportAchievementProgress(ACHIEVEMENT_ID.UNLOCK_TRAP_DOOR);
     }
 
@@ -120,11 +88,11 @@ public class MenuTests
 
     static void Achievements(string data)
     {
-        MainMenu(data);
+        Game.MainMenu(data);
 
         // On Android the button asks Google Play Games for its achievements screen; the main menu stays as it is.
-        Assert.Contains("Google Play Games is not available", Output(() => Press("Achievements Button")));
-        Assert.True(IsOpen("Main"));
+        Assert.Contains("Google Play Games is not available", Output(() => Game.Press("Achievements Button")));
+        Assert.True(Game.IsOpen("Main"));
         Assert.Equal(GameState.MainMenu, Game.State);
 
         RegisterAchievementsScene();
@@ -160,8 +128,8 @@ public class MenuTests
 
     static void Exit(string data)
     {
-        MainMenu(data);
-        Press("Main/Exit Button");
+        Game.MainMenu(data);
+        Game.Press("Main/Exit Button");
         Assert.True(StandIn.QuitRequested);
 
         // The host's frame loop ends at once.
@@ -172,27 +140,27 @@ public class MenuTests
 
     static void InventoryPanels(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayTheIntro(data, 2f);
         string save = Path.Combine(data, "Settings", "sgf0");
         string[] intro = File.ReadAllLines(save);
         Assert.Contains("SCENE#TREE_OF_LIFE_INTRO", intro);
         GameMenuManager manager = UnityEngine.Object.FindObjectOfType<GameMenuManager>();
 
         InputManager.OnInventoryMenuToggle();
-        Assert.True(IsOpen("Inventory Menu"));
+        Assert.True(Game.IsOpen("Inventory Menu"));
         Assert.Equal(GameMenuState.Inventory, manager.State);
 
         // The task list, then the settings in its place.
-        Press("Inventory Menu/Task Button");
-        Assert.True(IsOpen("Task Menu"));
-        Press("Inventory Menu/Settings Button");
-        Assert.True(IsOpen("Inventory Menu/Settings Menu"));
-        Assert.False(IsOpen("Task Menu"));
+        Game.Press("Inventory Menu/Task Button");
+        Assert.True(Game.IsOpen("Task Menu"));
+        Game.Press("Inventory Menu/Settings Button");
+        Assert.True(Game.IsOpen("Inventory Menu/Settings Menu"));
+        Assert.False(Game.IsOpen("Task Menu"));
 
         // Back to the main menu: the panel closes and frees the menus for the next game; the change to a menu scene
         // writes no save (SceneManager saves on arriving in a game scene), so the save is the intro's, to continue.
-        Press("Inventory Menu/Main Menu Button");
-        Assert.False(IsOpen("Inventory Menu"));
+        Game.Press("Inventory Menu/Main Menu Button");
+        Assert.False(Game.IsOpen("Inventory Menu"));
         Assert.Equal(GameMenuState.None, manager.State);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MAIN_MENU) && Game.State == GameState.MainMenu));
         Assert.Equal(intro, File.ReadAllLines(save));

@@ -43,8 +43,7 @@ public class MindPalaceTests
 
     static void PlayTheInterlude(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.MIND_PALACE, BuildMindPalace);
         Game.RegisterScene(SCENE.DESERT_RELICS);
 
@@ -67,14 +66,14 @@ public class MindPalaceTests
         Assert.True(Engine.GetInventory().IsLocked());
         Assert.Same(Engine.GetPlayerCamera(), Engine.GetActiveCamera());
         Assert.Equal(30f, Engine.GetPlayerCamera().farClipPlane);
-        Assert.Contains("SCENE#MIND_PALACE", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_5)));
+        Assert.Contains("SCENE#MIND_PALACE", Game.Save(data, LEVEL.LEVEL_5));
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "GameProgress" && (string)e.Value["progress"] == "Interlude_InterludeBegin");
 
         // The last plant of the maze: the tree's cinematic, its music, the narrator, Mii taken to the room.
         S52TreeOfLifeBehaviour tree = Object.FindObjectOfType<S52TreeOfLifeBehaviour>();
         Camera background = tree.bgCameraProperties.GetComponent<Camera>();
         Assert.False(tree.tree.GetComponent<MeshRenderer>().enabled);
-        Tap("Plant 7");
+        Game.Tap("Plant 7");
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<WELVEREX_AudioLayer>().Any(l => l.Clip == tree.interludeAudioClip), 10));
         Assert.True(Game.RunUntil(() => background.backgroundColor == BG_COLOR, 2));
@@ -102,7 +101,7 @@ public class MindPalaceTests
 
         // The sofa: Mii walks to it, the screen fades to black, chapter 3 ends and level 6 begins.
         S51SofaBehaviour sofa = Object.FindObjectOfType<S51SofaBehaviour>();
-        Tap("Sofa");
+        Game.Tap("Sofa");
         Assert.False(Engine.IsTouchEnabled());
         Assert.Equal(GameState.Cinematic, Game.State);
         Assert.True(Game.RunUntil(() => Vector3.Distance(Engine.GetCharacterMotor().transform.position, sofa.pathSofa2.LastLocation.position) < 0.01f, 11));
@@ -111,13 +110,13 @@ public class MindPalaceTests
 
         foreach (ACHIEVEMENT_ID id in new[] { ACHIEVEMENT_ID.INNER_BEING, ACHIEVEMENT_ID.CHAPTER_3_COMPLETED })
         {
-            XElement achievement = Achievement(data, id);
+            XElement achievement = Game.Achievement(data, id);
             Assert.Equal("true", achievement.Element("completed").Value);
             Assert.Equal(100.0, (double)achievement.Element("percentCompleted"));
         }
         Assert.Equal(LEVEL.LEVEL_6, LevelManager.CurrentLevel);
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S00_CHAPTER_4_INTRO));
-        Assert.Contains("LEVEL_6#1", File.ReadAllLines(Path.Combine(data, "Settings", "sgf")));
+        Assert.Contains("LEVEL_6#1", Game.Save(data, LEVEL.SETTINGS));
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "ChapterCompleted" && (string)e.Value["chapter"] == "Interlude");
     }
 
@@ -127,20 +126,20 @@ public class MindPalaceTests
         S51MindPalaceLogic logic = Object.FindObjectOfType<S51MindPalaceLogic>();
 
         // Without the key the closed door only turns the player back: it cannot be tapped again, the maze stays hidden.
-        Tap("Door Closed");
+        Game.Tap("Door Closed");
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 4));
         Assert.False(logic.closedDoorCollider.enabled);
         Assert.NotNull(GameObject.Find("Ghost Scene Door"));
 
         // The music box gives its key (and cannot be tapped again); then the opened door clears the way to the maze.
-        Tap("Music Box");
+        Game.Tap("Music Box");
         Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S30_KEY_TAKEN) && Engine.IsTouchEnabled(), 8));
         Assert.False(logic.musicBoxCollider.enabled);
         StandIn.RunFrames(1);
         Assert.Null(GameObject.Find("Key"));
         Assert.Null(GameObject.Find("Music Box"));
-        Tap("Door Opened");
+        Game.Tap("Door Opened");
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 4));
         StandIn.RunFrames(1);
@@ -167,8 +166,7 @@ public class MindPalaceTests
     // else), left when its white screen has faded out.
     static void BeginLevelFive(string data, bool doorway)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.MIND_PALACE, doorway ? BuildDoorway : init => init.AddComponent<S51_Init_InnerBeing>());
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_5);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MIND_PALACE) && !GameObject.Find("Fade Panel").GetComponent<Animator>().GetBool("OpenBool"), 15));
@@ -196,8 +194,7 @@ public class MindPalaceTests
         tree.interludeAudioClip = new AudioClip();
         StandIn.SetClipLength(tree.interludeAudioClip, 60f);
         tree.room = Scenes.Make("Room", null, false);
-        tree.miiRoomLocation = Scenes.Make("Mii Room Location").transform;
-        tree.miiRoomLocation.position = new Vector3(5f, 0f, 3f);
+        tree.miiRoomLocation = Game.Place(new Vector3(5f, 0f, 3f), "Mii Room Location");
         NarratorUI[] narrator = new NarratorUI[4];
         for (int i = 0; i < narrator.Length; i++)
         {
@@ -208,18 +205,16 @@ public class MindPalaceTests
         Scenes.Set(tree, "m_NarratorUI", narrator);
 
         S51MindPalaceLogic logic = Logic();
-        logic.plants[7] = DreamObject(Tappable("Plant 7", new Vector3(4f, 1f, 5f)), DREAM_OBJECT.PLANT_7, Cinematic("CCC - General"));
+        logic.plants[7] = DreamObject(Game.Tappable("Plant 7", new Vector3(4f, 1f, 5f)), DREAM_OBJECT.PLANT_7, Cinematic("CCC - General"));
         Behaviours(logic.plants[7].gameObject, logic.plants[7]);
         logic.treeOfLifeBehaviour = tree;
 
-        GameObject sofaObject = Tappable("Sofa", new Vector3(6f, 1f, 5f));
+        GameObject sofaObject = Game.Tappable("Sofa", new Vector3(6f, 1f, 5f));
         S51SofaBehaviour sofa = sofaObject.AddComponent<S51SofaBehaviour>();
         sofa.pathSofa1 = WalkPath("Path Sofa 1", new Vector3(5.5f, 0f, 4f), new Vector3(6f, 0f, 4.5f));
         sofa.pathSofa2 = WalkPath("Path Sofa 2", new Vector3(6f, 0f, 5f));
         sofa.cameraAnimation = Scenes.Make<Animation>("Sofa Camera");
-        sofa.cameraAnimation.clip = new AnimationClip { name = "sofa-camera" };
-        StandIn.SetClipLength(sofa.cameraAnimation.clip, 10f);
-        sofa.cameraAnimation.AddClip(sofa.cameraAnimation.clip, sofa.cameraAnimation.clip.name);
+        sofa.cameraAnimation.clip = Game.Clip(sofa.cameraAnimation, "sofa-camera", 10f);
         Behaviours(sofaObject, sofa);
     }
 
@@ -229,21 +224,21 @@ public class MindPalaceTests
         init.AddComponent<S51_Init_InnerBeing>();
         S51MindPalaceLogic logic = Logic();
         logic.ghostSceneDoor = Scenes.Make("Ghost Scene Door");
-        logic.doorClosed = DreamObject(Tappable("Door Closed", new Vector3(4f, 1f, 5f)), DREAM_OBJECT.DOOR, Cinematic("CCC - Door"));
+        logic.doorClosed = DreamObject(Game.Tappable("Door Closed", new Vector3(4f, 1f, 5f)), DREAM_OBJECT.DOOR, Cinematic("CCC - Door"));
         logic.closedDoorCollider = logic.doorClosed.GetComponent<Collider>();
-        logic.doorOpened = DreamObject(Tappable("Door Opened", new Vector3(5f, 1f, 5f)), DREAM_OBJECT.DOOR, logic.doorClosed.cccGeneral);
+        logic.doorOpened = DreamObject(Game.Tappable("Door Opened", new Vector3(5f, 1f, 5f)), DREAM_OBJECT.DOOR, logic.doorClosed.cccGeneral);
         Behaviours(logic.doorClosed.gameObject, logic.doorClosed);
         Behaviours(logic.doorOpened.gameObject, logic.doorOpened);
 
-        GameObject box = Tappable("Music Box", new Vector3(6f, 1f, 5f));
+        GameObject box = Game.Tappable("Music Box", new Vector3(6f, 1f, 5f));
         logic.musicBox = DreamObject(box, DREAM_OBJECT.MUSIC_BOX, logic.doorClosed.cccGeneral);
         logic.musicBoxCollider = box.GetComponent<Collider>();
         S51MusicBoxBehaviour takeKey = box.AddComponent<S51MusicBoxBehaviour>();
         takeKey.cccMusicBox = logic.doorClosed.cccGeneral;
         takeKey.lidPivotGameObject = Scenes.Make("Lid", box.transform);
-        takeKey.musicBoxOpenAnimationClip = Clip(takeKey.lidPivotGameObject, "lid-open");
+        takeKey.musicBoxOpenAnimationClip = Game.Clip(takeKey.lidPivotGameObject.transform, "lid-open", 1f);
         takeKey.keyGameObject = Scenes.Make("Key");
-        takeKey.keyAnimationClip = Clip(takeKey.keyGameObject, "key-out");
+        takeKey.keyAnimationClip = Game.Clip(takeKey.keyGameObject.transform, "key-out", 1f);
         takeKey.keyGameObject.AddComponent<FadeMeshFX>();
         Behaviours(box, logic.musicBox, takeKey);
     }
@@ -263,14 +258,6 @@ public class MindPalaceTests
         return logic;
     }
 
-    static AnimationClip Clip(GameObject gameObject, string name)
-    {
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, 1f);
-        gameObject.AddComponent<Animation>().AddClip(clip, name);
-        return clip;
-    }
-
     static CinematicCameraController Cinematic(string name)
     {
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>(name);
@@ -278,12 +265,12 @@ public class MindPalaceTests
         ccc.cameraLocations = new CinematicCameraController.CameraLocation[2];
         for (int i = 0; i < 2; i++)
         {
-            ccc.cameraLocations[i] = new CinematicCameraController.CameraLocation();
-            ccc.cameraLocations[i].location = Scenes.Make("Location " + i, ccc.transform).transform;
-            ccc.cameraLocations[i].location.position = CAMERA;
-            ccc.cameraLocations[i].lookAt = Scenes.Make("Look At " + i, ccc.transform).transform;
-            ccc.cameraLocations[i].lookAt.position = LOOK_AT;
-            ccc.cameraLocations[i].duration = 1f;
+            ccc.cameraLocations[i] = new CinematicCameraController.CameraLocation
+            {
+                location = Game.Place(CAMERA, "Location " + i, ccc.transform),
+                lookAt = Game.Place(LOOK_AT, "Look At " + i, ccc.transform),
+                duration = 1f
+            };
         }
         return ccc;
     }
@@ -307,40 +294,13 @@ public class MindPalaceTests
     static CharacterMotionController WalkPath(string name, params Vector3[] points)
     {
         CharacterMotionController path = Scenes.Make<CharacterMotionController>(name);
-        path.characterLocation = points.Select((point, i) =>
-        {
-            Transform location = Scenes.Make("Location " + i, path.transform).transform;
-            location.position = point;
-            return location;
-        }).ToArray();
+        path.characterLocation = points.Select((point, i) => Game.Place(point, "Location " + i, path.transform)).ToArray();
         return path;
-    }
-
-    // A tap target: a collider on the layer the game's raycast uses.
-    static GameObject Tappable(string name, Vector3 position)
-    {
-        GameObject gameObject = Scenes.Make(name);
-        gameObject.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        gameObject.transform.position = position;
-        gameObject.AddComponent<BoxCollider>();
-        return gameObject;
     }
 
     static void Behaviours(GameObject gameObject, params InteractiveObjectBehaviour[] behaviours)
     {
         InteractiveObject interactive = gameObject.AddComponent<InteractiveObject>();
         Scenes.Set(interactive, "behaviour", behaviours, "itemInteraction", new INVENTORY_ITEM[0], "tags", new List<string>());
-    }
-
-    static void Tap(string name)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(name).transform.position));
-        StandIn.RunFrames(3);
-    }
-
-    static XElement Achievement(string data, ACHIEVEMENT_ID id)
-    {
-        return XDocument.Load(Path.Combine(data, "Settings", "achievements.xml")).Descendants("Achievement")
-            .Single(a => (string)a.Attribute("id") == id.ToString());
     }
 }

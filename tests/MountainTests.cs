@@ -1,11 +1,6 @@
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Reflection;
 using Brisatec.Conversation;
 using Brisatec.Inputs;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -33,30 +28,30 @@ public class MountainTests
         Assert.True(Game.RunUntil(Engine.IsTouchEnabled, 10));
         S25BellBehaviour[] bells = Object.FindObjectsOfType<S25BellBehaviour>();
         // Rung in turn until the puzzle's number of rings (random, 1 to 4) is passed.
-        for (int i = 0; i < 5 && !Done("BELLS_PUZZLE"); i++)
+        for (int i = 0; i < 5 && !Game.Achieved("BELLS_PUZZLE"); i++)
         {
             Tap(bells[i % 2]);
         }
-        Assert.True(Done("BELLS_PUZZLE"));
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S25_CREATURE_APPEARED) && Engine.IsTouchEnabled(), 10));
+        Assert.True(Game.Achieved("BELLS_PUZZLE"));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S25_CREATURE_APPEARED) && Engine.IsTouchEnabled(), 10));
         S25MountainCreatureBehaviour mool = Object.FindObjectOfType<S25MountainCreatureBehaviour>();
 
         // Threads before the talk about the cold: rejected and kept.
         Engine.GetInventory().AddItem(INVENTORY_ITEM.THREADS);
         Use(INVENTORY_ITEM.THREADS, mool);
-        Assert.True(Game.RunUntil(() => Balloon() == Language.T("D25_CREATURE_REJECT_THREADS"), 5));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == Language.T("D25_CREATURE_REJECT_THREADS"), 5));
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.THREADS));
 
         // A1, A2, B1, B2, B3 (the task, the talk ends); then, back from the cold mountain, C1, D3 (now offered), D2.
         Talk(mool, 1, 2, 1, 2, 3);
-        Assert.Contains("TASK#LEVEL3_FIND_ROKM", Saved());
+        Assert.Contains("TASK#LEVEL3_FIND_ROKM", Game.Save(data, LEVEL.LEVEL_4));
         Engine.GetGameObjectsState().SetState(FLAG_STATE_ID.S25_CONVERSATION_COLD_APPEAR);
         Talk(mool, 1, 3, 2);
-        Assert.True(Flag(FLAG_STATE_ID.S25_CONVERSATION_COLD_DONE));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S25_CONVERSATION_COLD_DONE));
 
         Use(INVENTORY_ITEM.THREADS, mool);
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S25_SWEATER_TAKEN) && Engine.IsTouchEnabled(), 60));
-        Assert.Contains("INV#SWEATER", Saved());
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S25_SWEATER_TAKEN) && Engine.IsTouchEnabled(), 60));
+        Assert.Contains("INV#SWEATER", Game.Save(data, LEVEL.LEVEL_4));
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.THREADS));
     }
 
@@ -65,7 +60,7 @@ public class MountainTests
         // No sweater: the cable car arrives, Mii is cold and rides back down.
         Reach(data, SCENE.SNOW_MOUNTAIN);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MOUNTAIN_VALLEY) && Engine.IsTouchEnabled(), 60));
-        Assert.True(Flag(FLAG_STATE_ID.S25_CONVERSATION_COLD_APPEAR));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S25_CONVERSATION_COLD_APPEAR));
 
         Transform mii = Engine.GetCharacterMotor().transform;
         Tappable<CharacterBehaviour>(mii.gameObject, mii.position, INVENTORY_ITEM.SWEATER);
@@ -73,9 +68,9 @@ public class MountainTests
         Mesh plain = skin.sharedMesh;
         Engine.GetInventory().AddItem(INVENTORY_ITEM.SWEATER);
         Use(INVENTORY_ITEM.SWEATER, mii);
-        Assert.True(Done("SWEATER"));
+        Assert.True(Game.Achieved("SWEATER"));
         Assert.NotSame(plain, skin.sharedMesh);
-        Assert.False(Flag(FLAG_STATE_ID.S25_CONVERSATION_COLD_APPEAR));
+        Assert.False(Game.Flag(FLAG_STATE_ID.S25_CONVERSATION_COLD_APPEAR));
 
         // Up by the cable car, paid with the village's milk.
         Engine.GetGameObjectsState().SetState(FLAG_STATE_ID.S21_MILK_VOLUME_1);
@@ -83,22 +78,22 @@ public class MountainTests
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.SNOW_MOUNTAIN) && Engine.IsTouchEnabled(), 30));
 
         Tap(Object.FindObjectOfType<S26BucketBehaviour>());
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S26_BUCKET_TAKEN) && Engine.IsTouchEnabled(), 10));
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S26_BUCKET_TAKEN) && Engine.IsTouchEnabled(), 10));
         // Falling hot stones caught: the first is not enough, the fourth fills the bucket.
         for (int i = 0; i < 4; i++)
         {
             S26SmokeAshBehaviour stone = Tappable<S26SmokeAshBehaviour>(Scenes.Make("Hot Stone"), new Vector3(4f, 2f, 6f), INVENTORY_ITEM.BUCKET_EMPTY);
             stone.rockMeshRenderer = Scenes.Make<MeshRenderer>("Rock", stone.transform);
             Use(INVENTORY_ITEM.BUCKET_EMPTY, Wire(stone));
-            Assert.True(i > 0 || Balloon() == Language.T("D26_NOT_ENOUGH_REDHOT_STONES"));
+            Assert.True(i > 0 || Game.Balloon().text == Language.T("D26_NOT_ENOUGH_REDHOT_STONES"));
             Assert.True(Game.RunUntil(() => !stone.gameObject.activeSelf && Engine.IsTouchEnabled(), 10));
             Assert.Equal(i == 3, WELVEREX_Inventory.HasItem(INVENTORY_ITEM.BUCKET_STONES));
         }
 
         S26IceBlockBehaviour ice = Object.FindObjectOfType<S26IceBlockBehaviour>();
         Use(INVENTORY_ITEM.BUCKET_STONES, ice);
-        Assert.True(Game.RunUntil(() => Done("ICE_BLOCK") && Engine.IsTouchEnabled(), 10));
-        Assert.Contains("STATE#S26_ICE_BLOCK_MELTED", Saved());
+        Assert.True(Game.RunUntil(() => Game.Achieved("ICE_BLOCK") && Engine.IsTouchEnabled(), 10));
+        Assert.Contains("STATE#S26_ICE_BLOCK_MELTED", Game.Save(data, LEVEL.LEVEL_4));
         Assert.True(Game.RunUntil(() => ice.transform.position == ice.meltIceBlockLocation.position, 2));
         Assert.False(ice.caveCollider.enabled);
 
@@ -113,8 +108,7 @@ public class MountainTests
     // After a first start's intro, the scene (chapter 3, level 4) changed to.
     static void Reach(string data, SCENE scene)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.MOUNTAIN_VALLEY, Valley);
         Game.RegisterScene(SCENE.SNOW_MOUNTAIN, Snow);
         Game.RegisterScene(SCENE.VOLCANO);
@@ -153,7 +147,7 @@ public class MountainTests
         snow.cartBehaviour = Wire(Tappable<S26CartBehaviour>("Cart", 6f));
         Wire(Tappable<S26BucketBehaviour>("Bucket", 3f)).gameObject.AddComponent<MeshRenderer>();
         S26IceBlockBehaviour ice = Tappable<S26IceBlockBehaviour>("Ice Block", 5f, INVENTORY_ITEM.BUCKET_STONES);
-        ice.meltIceBlockLocation = Place("Melted Ice Block", new Vector3(5f, -1f, 6f));
+        ice.meltIceBlockLocation = Game.Place(new Vector3(5f, -1f, 6f), "Melted Ice Block");
         ice.iceBlockLerp = ice.gameObject.AddComponent<TransformLerpAnimation>();
         ice.caveCollider = Scenes.Make<BoxCollider>("Cave");
         Wire(ice);
@@ -165,12 +159,12 @@ public class MountainTests
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("CCC");
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place("Shot", new Vector3(5f, 1.5f, 1f)), lookAt = Place("Shot Look At", new Vector3(5f, 1f, 5f)), duration = 2f
+            location = Game.Place(new Vector3(5f, 1.5f, 1f), "Shot"), lookAt = Game.Place(new Vector3(5f, 1f, 5f), "Shot Look At"), duration = 2f
         };
         ccc.cameraLocations = new[] { shot, shot };
         CharacterMotionController path = Scenes.Make<CharacterMotionController>("Path");
         path.estimatedDuration = 1f;
-        path.characterLocation = new[] { Place("Mii Place", new Vector3(4f, 0f, 3.5f)) };
+        path.characterLocation = new[] { Game.Place(new Vector3(4f, 0f, 3.5f), "Mii Place") };
         AnimationClip clip = new AnimationClip { name = "ride" };
         StandIn.SetClipLength(clip, 2f);
         WELVEREX_AudioLayer sound = Scenes.Make<WELVEREX_AudioLayer>("Sound");
@@ -183,29 +177,11 @@ public class MountainTests
     }
 
     // The inspector references still empty, each given the scene's shared part of its type.
-    static T Wire<T>(T behaviour) where T : Component
-    {
-        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            object value = field.GetValue(behaviour);
-            if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && (value == null || value is Object o && o == null))
-            {
-                field.SetValue(behaviour, s_Parts.FirstOrDefault(field.FieldType.IsInstanceOfType));
-            }
-        }
-        return behaviour;
-    }
-
-    static Transform Place(string name, Vector3 position)
-    {
-        Transform place = Scenes.Make(name).transform;
-        place.position = position;
-        return place;
-    }
+    static T Wire<T>(T behaviour) where T : Component => Game.Wire(behaviour, s_Parts);
 
     static T Tappable<T>(string name, float x, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
     {
-        return Tappable<T>(Scenes.Make(name), new Vector3(x, 1f, 6f), items);
+        return Game.Tappable<T>(name, new Vector3(x, 1f, 6f), items);
     }
 
     // The behaviour (added if missing) behind an InteractiveObject taking the items, with a collider taps reach.
@@ -214,9 +190,7 @@ public class MountainTests
         tappable.layer = Engine.INTERACTIVE_OBJECT_LAYER;
         tappable.transform.position = position;
         tappable.AddComponent<BoxCollider>();
-        T behaviour = tappable.GetComponent<T>() ?? tappable.AddComponent<T>();
-        Scenes.Set(tappable.AddComponent<InteractiveObject>(), "behaviour", new[] { behaviour }, "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
+        return Game.Interactive(tappable.GetComponent<T>() ?? tappable.AddComponent<T>(), items);
     }
 
     #endregion
@@ -226,10 +200,8 @@ public class MountainTests
     // Once the camera stands still (it turns to what was tapped).
     static void Tap(Component target)
     {
-        Vector3 seen = Vector3.zero;
-        Assert.True(Game.RunUntil(() => seen == (seen = Engine.GetActiveCamera().transform.forward), 5));
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
+        Assert.True(Game.CameraStill(5));
+        Game.Tap(target);
     }
 
     // The item chosen as its inventory button does, then the object tapped.
@@ -258,26 +230,6 @@ public class MountainTests
             InputManager.OnDialogueOptionAct((ConversationActionBox.ActionBoxId)box);
         }
         Assert.True(Game.RunUntil(() => Game.State == GameState.Play && Engine.IsTouchEnabled(), 30));
-    }
-
-    static string Balloon()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
-    static bool Flag(FLAG_STATE_ID flag)
-    {
-        return Engine.GetGameObjectsState().GetState(flag);
-    }
-
-    static string[] Saved()
-    {
-        return File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
-    }
-
-    static bool Done(string achievement)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == achievement).completed;
     }
 
     #endregion

@@ -3,7 +3,6 @@ using System.Linq;
 using Brisatec.Settings;
 using Brisatec.UI;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -40,7 +39,7 @@ public class MultipleActionsTests
         Assert.True(Game.RunUntil(() => Game.State == GameState.Play, 1));
         Assert.False(Panel().GetBool("OpenMenuBool"));
         Assert.False(Engine.GetInventory().IsLocked());
-        Assert.Equal("A trapdoor in the floor.", GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true).text);
+        Assert.Equal("A trapdoor in the floor.", Game.Balloon().text);
         Assert.True(Engine.IsTouchEnabled());
     }
 
@@ -71,8 +70,7 @@ public class MultipleActionsTests
     // intro unsets GAME_INTRO), and the trap door before the camera: where to tap it.
     static Vector3 TrapDoorInTheRoom(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_1);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play, 10));

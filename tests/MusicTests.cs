@@ -31,8 +31,7 @@ public class MusicTests
 
     static void MusicAndSound(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
+        Game.FirstStart(data);
 
         // Foreground music fading in, as CliffInit plays it: on its channel's group, silent, then at full volume.
         AudioClip clip = Music(MUSIC_CLIP.CHAPTER1_9, 2f);
@@ -89,8 +88,7 @@ public class MusicTests
     // first fades out in 0.1 s and goes; background music is left alone either way.
     static void Overlap(string data, bool overlap)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
+        Game.FirstStart(data);
         Music(MUSIC_CLIP.CHAPTER2_5A, 60f);
         Music(MUSIC_CLIP.CHAPTER1_INTRO, 60f);
         Music(MUSIC_CLIP.RELICS_LOOP, 60f);
@@ -110,8 +108,7 @@ public class MusicTests
     // makes itself (autoDestroy off) only falls silent and stays.
     static void StoppedLayers(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
+        Game.FirstStart(data);
         AudioClip clip = Music(MUSIC_CLIP.CHAPTER1_INTRO, 60f);
         WELVEREX_AudioLayer music = WELVEREX_MusicManager.PlayForegroundMusic(MUSIC_CLIP.CHAPTER1_INTRO, 0.5f);
         WELVEREX_AudioLayer wind = WELVEREX_AudioManager.CreateAudioLayer(clip, null, WELVEREX_AUDIO_CHANNEL.SOUNDFX);

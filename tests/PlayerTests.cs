@@ -39,15 +39,6 @@ public class PlayerTests
 
     const float FRAME = Program.FRAME_TIME;
 
-    // A first start, left in Play once the intro's cinematic is over and the camera has settled.
-    static void PlayAfterTheIntro(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Game.State == GameState.Cinematic));
-        Assert.True(Game.RunUntil(() => Game.State == GameState.Play));
-        StandIn.RunSeconds(2f);
-    }
-
     // A path through the places (position, yaw).
     static CharacterMotionController Path(bool startFromFirstLocation, params (Vector3 position, float yaw)[] places)
     {
@@ -70,7 +61,7 @@ public class PlayerTests
 
     static void Walk(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data, 2f);
         CharacterMotor mii = Engine.GetCharacterMotor();
         Animation animation = mii.characterPivot.GetComponent<Animation>();
         float step = mii.walkAnimation.length;
@@ -96,7 +87,7 @@ public class PlayerTests
 
     static void WalkFromHereAndLocate(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data, 2f);
         CharacterMotor mii = Engine.GetCharacterMotor();
         float step = mii.walkAnimation.length;
         Vector3 start = mii.transform.position;
@@ -119,7 +110,7 @@ public class PlayerTests
 
     static void SpecialAnimations(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data, 2f);
         CharacterMotor mii = Engine.GetCharacterMotor();
         Animation animation = mii.characterPivot.GetComponent<Animation>();
         AnimationClip special = mii.specialAnimationClip[(int)PLAYER_ANIMATION.MISSING_MO_CINEMATIC_2];
@@ -171,7 +162,7 @@ public class PlayerTests
 
     static void InvertLook(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data, 2f);
         Transform camera = Engine.GetPlayerCamera().transform;
         Transform pivot = Engine.GetPlayerCameraLookAtPivot();
         Vector2 rightAndUp = new Vector2(30f, 30f);
@@ -203,7 +194,7 @@ public class PlayerTests
 
     static void CameraFollows(string data)
     {
-        PlayAfterTheIntro(data);
+        Game.PlayAfterTheIntro(data, 2f);
         CameraManager cameras = Engine.GetCameraManager();
         Transform camera = Engine.GetPlayerCamera().transform;
         Transform pivot = Engine.GetPlayerCameraLookAtPivot();

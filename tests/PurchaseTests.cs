@@ -14,7 +14,7 @@ public class PurchaseTests
     public void AnUnpaidPurchaseFailsAndUnlocksNothing()
     {
         string data = Game.NewDataFolder();
-        NewProcess.Run(typeof(PurchaseTests), nameof(FirstStart), data);
+        NewProcess.Run(typeof(Game), nameof(Game.FirstStart), data);
         NewProcess.Run(typeof(PurchaseTests), nameof(Purchase), data);
     }
 
@@ -22,14 +22,8 @@ public class PurchaseTests
     public void WithoutTheStoreThePanelShowsTheNetworkFailureAndBuysNothing()
     {
         string data = Game.NewDataFolder();
-        NewProcess.Run(typeof(PurchaseTests), nameof(FirstStart), data);
+        NewProcess.Run(typeof(Game), nameof(Game.FirstStart), data);
         NewProcess.Run(typeof(PurchaseTests), nameof(NoStore), data);
-    }
-
-    static void FirstStart(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
     }
 
     // Whether the IAP manager holds the full edition (Engine keeps it private).
@@ -46,25 +40,25 @@ public class PurchaseTests
 
     static void Purchase(string data)
     {
-        MenuTests.MainMenu(data);
+        Game.MainMenu(data);
         Assert.True(Engine.IAPHasInitialized);
         Assert.False(ProductStatus());
         Assert.False(GameObject.Find("Main").transform.Find("Purchase Button").gameObject.activeSelf);
 
         MessageKit.post(ENGINE_EVENTS.SHOW_PURCHASE_PANEL);
-        Assert.False(MenuTests.IsOpen("Main"));
+        Assert.False(Game.IsOpen("Main"));
         Assert.True(Shown("Panel"));
         Assert.True(Shown("Buy Panel"));
         Assert.False(Shown("Network Failure Panel"));
 
         // The store fails the purchase: no full edition, and no licence kept for the next start.
-        Assert.Contains("OnPurchaseFailed", MenuTests.Output(() => MenuTests.Press("Purchase/Buy Button")));
+        Assert.Contains("OnPurchaseFailed", MenuTests.Output(() => Game.Press("Purchase/Buy Button")));
         Assert.False(ProductStatus());
         Assert.False(PlayerPrefs.HasKey("Seed"));
 
-        MenuTests.Press("Purchase/Close Button");
+        Game.Press("Purchase/Close Button");
         Assert.False(Shown("Panel"));
-        Assert.True(MenuTests.IsOpen("Main"));
+        Assert.True(Game.IsOpen("Main"));
     }
 
     static void NoStore(string data)
@@ -79,7 +73,7 @@ public class PurchaseTests
         Assert.False(Shown("Buy Panel"));
 
         // The buy button reaches no store.
-        Assert.Contains("has not initialized", MenuTests.Output(() => MenuTests.Press("Purchase/Buy Button")));
+        Assert.Contains("has not initialized", MenuTests.Output(() => Game.Press("Purchase/Buy Button")));
         Assert.False(ProductStatus());
     }
 }

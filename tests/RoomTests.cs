@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Brisatec.UI;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,12 +27,11 @@ public class RoomTests
 
     static void WakeMii(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM, BuildRoom);
         Engine.GetTaskManager().NextLevel();
         Camera introCamera = null;
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play && Engine.IsTouchEnabled()
-            && (introCamera = Find<Camera>("Intro Camera")) != null, 15));
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.Playable() && (introCamera = Find<Camera>("Intro Camera")) != null, 15));
 
         // Asleep: the intro camera moved to its place, Mii's bed in sleep mode, the character intro made once.
         GameObjectsState flags = Engine.GetGameObjectsState();
@@ -54,12 +50,12 @@ public class RoomTests
         Assert.Equal(0f, panel.alpha);
 
         // While Mii sleeps the drawer does not open; the clock tells she sleeps.
-        Tap("Drawer");
+        Game.Tap("Drawer", 0);
         StandIn.RunFrames(4);
         Assert.False(flags.GetState(FLAG_STATE_ID.S11_DRAWER_1_OPENED));
         Assert.False(Find<Animation>("Drawer").isPlaying);
         Animator narrator = Find<Animator>("Narrator");
-        Tap("Clock");
+        Game.Tap("Clock", 0);
         Assert.True(Game.RunUntil(() => narrator.GetBool("OpenMenuBool"), 1));
         Assert.Equal(Language.T("D11_SUPER_SLEEPING_0"), narrator.GetComponentInChildren<Text>(true).text);
 
@@ -68,20 +64,20 @@ public class RoomTests
         Animator sheet = Find<Animator>("Bed Sheet Animated");
         for (int i = 0; i < 2; i++)
         {
-            Tap("Mii Asleep");
+            Game.Tap("Mii Asleep", 0);
             Assert.True(Game.RunUntil(() => mii.GetBool("shake") && sheet.GetBool("shake"), 1));
             Assert.False(narrator.GetBool("OpenMenuBool"));
             Assert.True(Game.RunUntil(() => !mii.GetBool("shake"), 1));
             if (i == 0)
             {
-                Tap("Mii Asleep");
+                Game.Tap("Mii Asleep", 0);
             }
             StandIn.RunSeconds(0.6f);
             Assert.False(mii.GetBool("wakeup"));
         }
 
         // The third wakes her: no touch, the camera's wake-up clip, her eyes opening.
-        Tap("Mii Asleep");
+        Game.Tap("Mii Asleep", 0);
         Assert.True(Game.RunUntil(() => mii.GetBool("wakeup"), 1));
         Assert.True(sheet.GetBool("wakeup"));
         Assert.False(Engine.IsTouchEnabled());
@@ -109,7 +105,7 @@ public class RoomTests
 
     static void OpenAndCloseADrawer(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF);
         Game.RegisterScene(SCENE.ROOM, BuildRoom);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_2);
@@ -117,8 +113,7 @@ public class RoomTests
 
         // Through the cliff's room door: the carpet cinematic, then the player camera; no intro camera, no character intro.
         Engine.GetSceneManager().ChangeScene(SCENE.ROOM, LOCATION.DEFAULT_LOCATION, true);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play && Engine.IsTouchEnabled()
-            && Engine.GetActiveCamera() == Engine.GetPlayerCamera(), 15));
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.Playable() && Engine.GetActiveCamera() == Engine.GetPlayerCamera(), 15));
         Assert.Empty(Clones());
         Assert.False(Find<Camera>("Intro Camera").enabled);
 
@@ -128,30 +123,23 @@ public class RoomTests
         GameObject drawer = GameObject.Find("Drawer");
         drawer.transform.position = camera.transform.position + camera.transform.forward * 3f;
         AnimationState open = drawer.GetComponent<Animation>()["drawer-open"];
-        Tap("Drawer");
+        Game.Tap("Drawer", 0);
         Assert.True(Game.RunUntil(() => open.enabled, 1));
         Assert.True(open.speed > 0f);
         Assert.False(Engine.IsTouchEnabled());
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S11_DRAWER_1_OPENED), 2));
-        Assert.Equal(Language.T("D11_DRAWER_EMPTY"), Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text);
+        Assert.Equal(Language.T("D11_DRAWER_EMPTY"), Game.Balloon().text);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 1));
-        Assert.Contains("STATE#S11_DRAWER_1_OPENED", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_2)));
+        Assert.Contains("STATE#S11_DRAWER_1_OPENED", Game.Save(data, LEVEL.LEVEL_2));
 
         // Tapped again it closes: the same clip backwards.
         Engine.GetDialogBallon().Hide();
-        Tap("Drawer");
+        Game.Tap("Drawer", 0);
         Assert.True(Game.RunUntil(() => open.enabled, 1));
         Assert.True(open.speed < 0f);
         Assert.False(flags.GetState(FLAG_STATE_ID.S11_DRAWER_1_OPENED));
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 2));
-        Assert.DoesNotContain("STATE#S11_DRAWER_1_OPENED", File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_2)));
-    }
-
-    // A first start, played until the intro gives the player control.
-    static void PlayTheIntro(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Assert.DoesNotContain("STATE#S11_DRAWER_1_OPENED", Game.Save(data, LEVEL.LEVEL_2));
     }
 
     static T Find<T>(string name) where T : Component
@@ -163,11 +151,6 @@ public class RoomTests
     static GameObject[] Clones()
     {
         return Object.FindObjectsOfType<CharacterIntroSequence>().Select(c => c.gameObject).Where(g => g.name == CHARACTER_INTRO + "(Clone)").ToArray();
-    }
-
-    static void Tap(string name)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(name).transform.position));
     }
 
     // The room: its _INIT (RoomInit) with the intro camera, the lamp, the intro title, the carpet cinematic; Mii's bed
@@ -188,7 +171,7 @@ public class RoomTests
         Camera introCamera = Scenes.Make<Camera>("Intro Camera");
         introCamera.transform.position = new Vector3(0f, 1f, -9f);
         introCamera.gameObject.AddComponent<TransformLerpAnimation>();
-        AnimationClip wake = Clip(introCamera.gameObject.AddComponent<Animation>(), "camera-wake", 2f);
+        AnimationClip wake = Game.Clip(introCamera.gameObject.AddComponent<Animation>(), "camera-wake", 2f);
         Transform introTarget = Scenes.Make("Intro Camera Target").transform;
         introTarget.position = new Vector3(0f, 1f, -5f);
 
@@ -204,14 +187,14 @@ public class RoomTests
         location.duration = 1f;
         carpet.cameraLocations = new[] { location };
 
-        S11IntroObjectsBehaviour clock = Tappable<S11IntroObjectsBehaviour>("Clock", new Vector3(1.5f, 1f, 0f));
+        S11IntroObjectsBehaviour clock = Game.Tappable<S11IntroObjectsBehaviour>("Clock", new Vector3(1.5f, 1f, 0f));
         Scenes.Set(clock, "m_NarratorUI", Find<NarratorUI>("Narrator"), "dialogBoxTransform",
             Enumerable.Range(0, 4).Select(i => Scenes.Make("Dialog Box " + i, clock.transform).transform).ToArray());
 
-        S11SleepSystemBehaviour sleep = Tappable<S11SleepSystemBehaviour>("Mii Asleep", new Vector3(0f, 1f, 0f));
+        S11SleepSystemBehaviour sleep = Game.Tappable<S11SleepSystemBehaviour>("Mii Asleep", new Vector3(0f, 1f, 0f));
         GameObject pivot = Scenes.Make("Sleep System Pivot", sleep.transform, false);
         CharacterEyesAnimation eyes = Scenes.Make<CharacterEyesAnimation>("Mii Eyes", pivot.transform);
-        Scenes.Set(eyes, "openEyesAnimationClip", Clip(eyes.gameObject.AddComponent<Animation>(), "eyes-open", 0.5f));
+        Scenes.Set(eyes, "openEyesAnimationClip", Game.Clip(eyes.gameObject.AddComponent<Animation>(), "eyes-open", 0.5f));
         SleepParticleFX sleepFX = Scenes.Make<SleepParticleFX>("Sleep FX", pivot.transform);
         sleepFX.zPS = Scenes.Make<ParticleSystem>("Z", sleepFX.transform);
         sleepFX.zPS.gameObject.AddComponent<MeshRenderer>();
@@ -229,10 +212,10 @@ public class RoomTests
         sleep.bedAudioSource = sleep.gameObject.AddComponent<AudioSource>();
         Scenes.Set(sleep, "characterIntroPrefabObject", characterIntro, "m_S11IntroObjectsBehaviour", clock);
 
-        S11DrawerBehaviour drawer = Tappable<S11DrawerBehaviour>("Drawer", new Vector3(-1.5f, 1f, 0f));
+        S11DrawerBehaviour drawer = Game.Tappable<S11DrawerBehaviour>("Drawer", new Vector3(-1.5f, 1f, 0f));
         drawer.drawer = S11DrawerBehaviour.DRAWER.drawer_1;
         drawer.drawerSoundFX = drawer.gameObject.AddComponent<AudioSource>();
-        Clip(drawer.gameObject.AddComponent<Animation>(), "drawer-open", 1f);
+        Game.Clip(drawer.gameObject.AddComponent<Animation>(), "drawer-open", 1f);
 
         RoomInit room = init.AddComponent<RoomInit>();
         room.introCamera = introCamera;
@@ -244,30 +227,5 @@ public class RoomTests
         room.cccCarpetUnfold = carpet;
         room.sleepSystem = sleep;
         room.characterIntro = characterIntro.transform;
-    }
-
-    // A tap target: the behaviour on an interactive object with a collider on the interactive layer.
-    static T Tappable<T>(string name, Vector3 position) where T : InteractiveObjectBehaviour
-    {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        InteractiveObject interactive = target.GetComponent<InteractiveObject>();
-        if (interactive == null)
-        {
-            interactive = target.AddComponent<InteractiveObject>();
-        }
-        Scenes.Set(interactive, "behaviour", new InteractiveObjectBehaviour[] { behaviour }, "itemInteraction", new INVENTORY_ITEM[0], "tags", new List<string>());
-        return behaviour;
-    }
-
-    static AnimationClip Clip(Animation animation, string name, float length)
-    {
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, length);
-        animation.AddClip(clip, name);
-        return clip;
     }
 }

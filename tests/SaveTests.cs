@@ -31,8 +31,7 @@ public class SaveTests
     // file dropped afterwards when asked (as GameEngineLoader's settings migration drops it).
     static void SaveInTheRoom(string data, bool drop)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_1);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play, 10));

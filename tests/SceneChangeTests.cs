@@ -79,8 +79,7 @@ public class SceneChangeTests
     // A first start, then level 2 begun from the intro on the cliff (TaskManager.GoToLevel).
     static void BeginLevelTwo(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_2);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Game.State == GameState.Play, 10));

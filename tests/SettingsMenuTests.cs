@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,7 +13,7 @@ public class SettingsMenuTests
     public void MainMenuTogglesAreSavedAndTheNextStartRestoresThem()
     {
         string data = Game.NewDataFolder();
-        NewProcess.Run(typeof(SettingsMenuTests), nameof(FirstStart), data);
+        NewProcess.Run(typeof(Game), nameof(Game.FirstStart), data);
         NewProcess.Run(typeof(SettingsMenuTests), nameof(ToggleInTheMainMenu), data);
         NewProcess.Run(typeof(SettingsMenuTests), nameof(StartWithTheToggledSettings), data);
     }
@@ -23,12 +22,6 @@ public class SettingsMenuTests
     public void InGameTogglesAreSaved()
     {
         NewProcess.Run(typeof(SettingsMenuTests), nameof(ToggleInGame), Game.NewDataFolder());
-    }
-
-    static void FirstStart(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
     }
 
     static Toggle ToggleOf(string name)
@@ -44,15 +37,15 @@ public class SettingsMenuTests
 
     static string[] SettingsFile(string data)
     {
-        return File.ReadAllLines(Path.Combine(data, "Settings", "sgf"));
+        return Game.Save(data, LEVEL.SETTINGS);
     }
 
     static void ToggleInTheMainMenu(string data)
     {
-        MenuTests.MainMenu(data);
-        MenuTests.Press("Main/Settings Button");
-        Assert.True(MenuTests.IsOpen("Settings"));
-        Assert.False(MenuTests.IsOpen("Main"));
+        Game.MainMenu(data);
+        Game.Press("Main/Settings Button");
+        Assert.True(Game.IsOpen("Settings"));
+        Assert.False(Game.IsOpen("Main"));
         Toggle tutorial = ToggleOf("Settings/Tutorial Toggle");
         Toggle invertLook = ToggleOf("Settings/Invert Look Axis Toggle");
         Toggle tapIndicator = ToggleOf("Settings/Tap Indicator Toggle");
@@ -71,19 +64,19 @@ public class SettingsMenuTests
         Assert.Contains("INVERT_LOOK_AXIS#True", settings);
         Assert.Contains("TAP_INDICATOR#True", settings);
 
-        MenuTests.Press("Settings/Close Button");
-        Assert.False(MenuTests.IsOpen("Settings"));
-        Assert.True(MenuTests.IsOpen("Main"));
+        Game.Press("Settings/Close Button");
+        Assert.False(Game.IsOpen("Settings"));
+        Assert.True(Game.IsOpen("Main"));
     }
 
     static void StartWithTheToggledSettings(string data)
     {
-        MenuTests.MainMenu(data);
+        Game.MainMenu(data);
         Assert.False(Engine.IsTutorialEnabled());
         Assert.True(Engine.GetInvertLookAxis());
         Assert.True(Engine.IsTapIndicatorEnabled());
 
-        MenuTests.Press("Main/Settings Button");
+        Game.Press("Main/Settings Button");
         Assert.False(ToggleOf("Settings/Tutorial Toggle").isOn);
         Assert.True(ToggleOf("Settings/Invert Look Axis Toggle").isOn);
         Assert.True(ToggleOf("Settings/Tap Indicator Toggle").isOn);
@@ -91,12 +84,12 @@ public class SettingsMenuTests
 
     static void ToggleInGame(string data)
     {
-        MenuTests.PlayAfterTheIntro(data);
+        Game.PlayTheIntro(data, 2f);
         // A setting changed since the panel was made (with the HUD): opened, the panel shows the settings as they are.
         Engine.SetInvertLookAxis(true);
         InputManager.OnInventoryMenuToggle();
-        MenuTests.Press("Inventory Menu/Settings Button");
-        Assert.True(MenuTests.IsOpen("Inventory Menu/Settings Menu"));
+        Game.Press("Inventory Menu/Settings Button");
+        Assert.True(Game.IsOpen("Inventory Menu/Settings Menu"));
         Toggle invertLook = ToggleOf("Inventory Menu/Settings Menu/Invert Look Axis Toggle");
         Toggle tapIndicator = ToggleOf("Inventory Menu/Settings Menu/Tap Indicator Toggle");
         Assert.True(invertLook.isOn);

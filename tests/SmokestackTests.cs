@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Host;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -29,9 +26,9 @@ public class SmokestackTests
         Assert.True(cup.enabled && !water.enabled);
 
         // Without water and seeds the lever is blocked; the cup taken from the rack is empty.
-        Tap("Coffee Lever");
+        Game.Tap("Coffee Lever");
         StandIn.RunSeconds(1f);
-        Tap("Cup");
+        Game.Tap("Cup");
         Assert.True(Game.RunUntil(() => Has(INVENTORY_ITEM.CUP_EMPTY) && Engine.IsTouchEnabled(), 5));
         Assert.False(cup.enabled || flags.GetState(FLAG_STATE_ID.S13_COFFEE_CUP_PLACED_EMPTY));
 
@@ -44,7 +41,7 @@ public class SmokestackTests
         // One bean is rejected and kept; the seeds fill the supply.
         Use(INVENTORY_ITEM.COFFEE_SEED, "Coffee Supply");
         Assert.True(Game.RunUntil(() => Engine.GetInventory().GetSelectedItem() == INVENTORY_ITEM.NULL, 3));
-        Assert.Equal(Language.T("D13_MACHINE_COFFEE_SUPPLY_2"), BalloonText());
+        Assert.Equal(Language.T("D13_MACHINE_COFFEE_SUPPLY_2"), Game.Balloon().text);
         Assert.True(Has(INVENTORY_ITEM.COFFEE_SEED) && !flags.GetState(FLAG_STATE_ID.S13_COFFEE_SUPPLY));
         GameObject seeds = GameObject.Find("coffee-seeds(Clone)");
         Use(INVENTORY_ITEM.COFFEE_SEEDS, "Coffee Supply");
@@ -55,15 +52,15 @@ public class SmokestackTests
         // The cup back on the rack, the lever makes the coffee: water and seeds used, the cup full.
         Use(INVENTORY_ITEM.CUP_EMPTY, "Cup Rack");
         Assert.True(cup.enabled && flags.GetState(FLAG_STATE_ID.S13_COFFEE_CUP_PLACED_EMPTY));
-        Tap("Coffee Lever");
+        Game.Tap("Coffee Lever");
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S13_COFFEE_DONE) && Engine.IsTouchEnabled(), 10));
         Assert.True(Find<MeshRenderer>("coffee-liquid").enabled && seeds == null);
         Assert.False(flags.GetState(FLAG_STATE_ID.S13_WATER_SUPPLY) || flags.GetState(FLAG_STATE_ID.S13_COFFEE_SUPPLY));
-        Assert.True(Achieved("MAKE_COFFEE"));
-        Assert.Contains("STATE#S13_COFFEE_DONE", Saved(data));
+        Assert.True(Game.Achieved("MAKE_COFFEE"));
+        Assert.Contains("STATE#S13_COFFEE_DONE", Game.Save(data, LevelManager.CurrentLevel));
 
         // Taken, the cup holds the coffee.
-        Tap("Cup");
+        Game.Tap("Cup");
         Assert.True(Game.RunUntil(() => Has(INVENTORY_ITEM.CUP_COFFEE) && Engine.IsTouchEnabled(), 5));
         Assert.True(flags.GetState(FLAG_STATE_ID.S13_COFFEE_CUP_TAKEN_COFFEE));
     }
@@ -75,34 +72,33 @@ public class SmokestackTests
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S13_ENGINE_STOPED) && Engine.IsTouchEnabled(), 20));
         Assert.All(Enumerable.Range(0, 6), i => Assert.True(flags.GetState(FLAG_STATE_ID.S13_ENGINE_LIGHT_OFF_1 + i)));
         Assert.All(Enumerable.Range(0, 3), i => Assert.True(flags.GetState(FLAG_STATE_ID.S13_LEVER_1_DOWN + i)));
-        Assert.Contains("TASK#LEVEL2_FIX_ENERGY", Saved(data));
+        Assert.Contains("TASK#LEVEL2_FIX_ENERGY", Game.Save(data, LevelManager.CurrentLevel));
 
         // The main button does not start it while the last light is off, nor while the engine door is open.
-        Tap("Engine Button");
+        Game.Tap("Engine Button");
         StandIn.RunSeconds(1f);
         Assert.True(flags.GetState(FLAG_STATE_ID.S13_ENGINE_STOPED));
         flags.UnsetState(FLAG_STATE_ID.S13_ENGINE_LIGHT_OFF_6);
         flags.SetState(FLAG_STATE_ID.S13_ENGINE_DOOR_OPENED);
-        Tap("Engine Button");
+        Game.Tap("Engine Button");
         StandIn.RunSeconds(1f);
-        Assert.Equal(Language.T("D13_ENGINE_DOOR_IS_OPENED"), BalloonText());
+        Assert.Equal(Language.T("D13_ENGINE_DOOR_IS_OPENED"), Game.Balloon().text);
         Assert.True(flags.GetState(FLAG_STATE_ID.S13_ENGINE_STOPED));
 
         // Door closed, last light on (as the third lever leaves it): the main button restarts it.
         flags.UnsetState(FLAG_STATE_ID.S13_ENGINE_DOOR_OPENED);
-        Tap("Engine Button");
+        Game.Tap("Engine Button");
         Assert.True(Game.RunUntil(() => !flags.GetState(FLAG_STATE_ID.S13_ENGINE_STOPED) && Engine.IsTouchEnabled(), 10));
-        Assert.True(Achieved("RECOVER_ENERGY"));
-        Assert.Contains("COMPLETED_TASK#LEVEL2_FIX_ENERGY", Saved(data));
-        Tap("Engine Button");
-        Assert.Equal(Language.T("D13_ENGINE_IS_WORKING"), BalloonText());
+        Assert.True(Game.Achieved("RECOVER_ENERGY"));
+        Assert.Contains("COMPLETED_TASK#LEVEL2_FIX_ENERGY", Game.Save(data, LevelManager.CurrentLevel));
+        Game.Tap("Engine Button");
+        Assert.Equal(Language.T("D13_ENGINE_IS_WORKING"), Game.Balloon().text);
     }
 
     // A first start played to the intro, level 1 begun (its room blank), the smokestack entered with the flags given.
     static GameObjectsState Enter(string data, params FLAG_STATE_ID[] flags)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         Game.RegisterScene(SCENE.SMOKESTACK, Smokestack);
         Engine.GetTaskManager().NextLevel();
@@ -113,7 +109,7 @@ public class SmokestackTests
         }
         Engine.GetSceneManager().ChangeScene(SCENE.SMOKESTACK, LOCATION.DEFAULT_LOCATION, true);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.SMOKESTACK), 10));
-        Assert.True(Game.RunUntil(() => Game.State == GameState.Play && Engine.IsTouchEnabled(), 20));
+        Assert.True(Game.RunUntil(() => Game.Playable(), 20));
         return Engine.GetGameObjectsState();
     }
 
@@ -128,16 +124,14 @@ public class SmokestackTests
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("Shot");
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Scenes.Make("Camera", ccc.transform).transform, lookAt = Scenes.Make("Look At", ccc.transform).transform, duration = 1f
+            location = Game.Place(new Vector3(5f, 1.5f, 1f), "Camera", ccc.transform),
+            lookAt = Game.Place(new Vector3(5f, 1f, 5f), "Look At", ccc.transform), duration = 1f
         };
-        shot.location.position = new Vector3(5f, 1.5f, 1f);
-        shot.lookAt.position = new Vector3(5f, 1f, 5f);
         ccc.cameraLocations = new[] { shot, shot };
         SmokestackInit smokestack = init.AddComponent<SmokestackInit>();
         smokestack.cccInit = smokestack.cccDefaultInit = ccc;
         smokestack.pathInit = Scenes.Make<CharacterMotionController>("Walk");
-        smokestack.pathInit.characterLocation = new[] { Scenes.Make("Step", ccc.transform).transform };
-        smokestack.pathInit.characterLocation[0].position = new Vector3(5f, 0f, 4f);
+        smokestack.pathInit.characterLocation = new[] { Game.Place(new Vector3(5f, 0f, 4f), "Step", ccc.transform) };
         smokestack.colliderToDisable = smokestack.colliderToEnable = new Collider[0];
 
         // The engine with its six lights, three levers and main button.
@@ -198,14 +192,7 @@ public class SmokestackTests
     // The behaviour on an object of the interactive layer, in the next place of a grid before the camera.
     static T Tappable<T>(string name, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
     {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = new Vector3(3f + 1.5f * (s_Slot % 3), 1.5f * (s_Slot++ / 3), 5f);
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        Scenes.Set(target.GetComponent<InteractiveObject>() ?? target.AddComponent<InteractiveObject>(),
-            "behaviour", new InteractiveObjectBehaviour[] { behaviour }, "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
+        return Game.Tappable<T>(name, new Vector3(3f + 1.5f * (s_Slot % 3), 1.5f * (s_Slot++ / 3), 5f), items);
     }
 
     static AudioSource Audio(Component owner)
@@ -227,35 +214,14 @@ public class SmokestackTests
         return WELVEREX_Inventory.HasItem(item);
     }
 
-    static bool Achieved(string id)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
-    }
-
     // The item put in the inventory and chosen as its item button does, then the object tapped.
     static void Use(INVENTORY_ITEM item, string target)
     {
         Engine.GetInventory().AddItem(item);
         Engine.GetInventory().SelectItem(item);
         StandIn.RunFrames(1);
-        Tap(target);
+        Game.Tap(target);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 5));
-    }
-
-    static void Tap(string target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(target).transform.position));
-        StandIn.RunFrames(3);
-    }
-
-    static string BalloonText()
-    {
-        return GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
-    static string[] Saved(string data)
-    {
-        return File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LevelManager.CurrentLevel));
     }
 
     #endregion

@@ -1,5 +1,3 @@
-using System.IO;
-using Brisatec.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -32,15 +30,14 @@ public class StartTests
         Assert.NotNull(GameObject.Find("_INIT").GetComponent<TreeOfLifeInit>());
         Assert.Same(Engine.GetPlayerCamera(), Engine.GetActiveCamera());
 
-        string[] settings = File.ReadAllLines(Path.Combine(data, "Settings", "sgf"));
+        string[] settings = Game.Save(data, LEVEL.SETTINGS);
         Assert.Contains("LANGUAGE#English", settings);
         Assert.Contains("LEVEL#0", settings);
     }
 
     static void FirstStartTurningTheTapIndicatorOn(string data, bool levelSave)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO)));
+        Game.FirstStart(data);
         // The player turns the tap indicator on, which the settings menu saves at once.
         Engine.SetTapIndicatorEnabled(true);
         IOManager.SaveGame(LEVEL.SETTINGS);

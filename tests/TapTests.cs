@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -28,34 +27,17 @@ public class TapTests
         NewProcess.Run(typeof(TapTests), nameof(TapNothingWithAnItem), Game.NewDataFolder());
     }
 
-    // A first start, in Play in the intro once its cinematic has given the player touch and the camera is still.
-    static void Play(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
-        // The player camera turns on to its look-at point after the cinematic.
-        StandIn.RunSeconds(2f);
-    }
-
     // An interactive object with a collider on the interactive layer at the position, that sets the flag when tapped.
     static GameObject FlagObject(Vector3 position, FLAG_STATE_ID flag)
     {
-        GameObject target = new GameObject("target");
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
-        ChangeObjectStateFlag behaviour = target.AddComponent<ChangeObjectStateFlag>();
-        behaviour.objectStateFlagId = flag;
-        InteractiveObject interactive = target.AddComponent<InteractiveObject>();
-        StandIn.SetField(interactive, "behaviour", new InteractiveObjectBehaviour[] { behaviour });
-        StandIn.SetField(interactive, "itemInteraction", new INVENTORY_ITEM[0]);
-        StandIn.SetField(interactive, "tags", new List<string>());
+        GameObject target = Game.Tappable("target", position);
+        Game.Interactive(target.AddComponent<ChangeObjectStateFlag>()).objectStateFlagId = flag;
         return target;
     }
 
     static void TapAnObject(string data, bool tapIndicator)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         Engine.SetTapIndicatorEnabled(tapIndicator);
         Camera camera = Engine.GetActiveCamera();
         GameObject lamp = FlagObject(camera.transform.position + camera.transform.forward * 3f, FLAG_STATE_ID.S11_LAMP_ON);
@@ -72,7 +54,7 @@ public class TapTests
 
     static void TapsStoppedBeforeTheWorld(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         GameObjectsState flags = Engine.GetGameObjectsState();
         Camera camera = Engine.GetActiveCamera();
         DialogBalloon balloon = Engine.GetDialogBallon();
@@ -107,7 +89,7 @@ public class TapTests
 
     static void TapNothingWithAnItem(string data)
     {
-        Play(data);
+        Game.PlayTheIntro(data, 2f);
         WELVEREX_InventoryUI inventory = Engine.GetInventory();
         Animator rejection = GameObject.Find("Item Rejection").GetComponent<Animator>();
         inventory.AddItem(INVENTORY_ITEM.CUP_EMPTY);

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Brisatec.UI;
-using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -47,7 +45,7 @@ public class TaskTests
 
     static void CleanThePondThenCallU(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         TextMesh notice = GameObject.Find("TASKS Message Box").GetComponentInChildren<TextMesh>();
 
         Engine.GetTaskManager().AddTask(TASK.LEVEL1_CLEAN_POND);
@@ -64,7 +62,7 @@ public class TaskTests
 
     static void GiveAndCompleteTwice(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         TaskManager tasks = Engine.GetTaskManager();
 
         tasks.AddTask(TASK.LEVEL1_CLEAN_POND);
@@ -82,7 +80,7 @@ public class TaskTests
 
     static void EndTheIntro(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.ROOM);
         // What the intro leaves behind.
         Engine.GetInventory().AddItem(INVENTORY_ITEM.TRAP_DOOR_KEY);
@@ -101,11 +99,11 @@ public class TaskTests
         Assert.Empty(Rows());
 
         // Level 1 unlocked, level 2 still locked; the room saved as level 1's game.
-        string[] settings = File.ReadAllLines(Path.Combine(data, "Settings", "sgf"));
+        string[] settings = Game.Save(data, LEVEL.SETTINGS);
         Assert.Contains("LEVEL#1", settings);
         Assert.Contains("LEVEL_1#1", settings);
         Assert.Contains("LEVEL_2#0", settings);
-        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_1));
+        string[] game = Game.Save(data, LEVEL.LEVEL_1);
         Assert.Contains("SCENE#ROOM", game);
         Assert.Contains("STATE#S12_POND_DIRTY", game);
 
@@ -119,7 +117,7 @@ public class TaskTests
 
     static void EndALevel(string data, int levelIndex, string chapter, int nextSceneIndex)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         LEVEL level = (LEVEL)levelIndex;
         SCENE nextScene = (SCENE)nextSceneIndex;
         LEVEL nextLevel = level + 1;
@@ -133,14 +131,14 @@ public class TaskTests
         Assert.True(Game.RunUntil(() => Game.InScene(nextScene) && Game.State == GameState.Play, 10));
 
         Assert.Equal(nextLevel, LevelManager.CurrentLevel);
-        Assert.Contains("LEVEL#" + (int)nextLevel, File.ReadAllLines(Path.Combine(data, "Settings", "sgf")));
+        Assert.Contains("LEVEL#" + (int)nextLevel, Game.Save(data, LEVEL.SETTINGS));
         IEnumerable<object> submitted = AnalyticsService.Sent.Where(e => e.Key == "ChapterCompleted").Select(e => e.Value["chapter"]);
         Assert.Equal(chapter == null ? new object[0] : new object[] { chapter }, submitted);
     }
 
     static void BeginLevelOneFromTheCliff(string data)
     {
-        PlayTheIntro(data);
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF);
         Game.RegisterScene(SCENE.ROOM);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_2);
@@ -153,13 +151,6 @@ public class TaskTests
         Assert.True(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.GAME_INTRO));
         Assert.False(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.GAME_INTRO_CINEMATIC_DONE));
         Assert.False(Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S11_LAMP_ON));
-    }
-
-    // A first start, played until the intro gives the player control.
-    static void PlayTheIntro(string data)
-    {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
     }
 
     // A scene the host does not build, with only what SceneManager's change looks up in it: the location it puts

@@ -1,7 +1,5 @@
-using System.IO;
 using System.Linq;
 using Host;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -17,8 +15,7 @@ public class TempleAndHornTests
 
     static void TempleToTreeOfLife(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DESERT_RELICS);
         Game.RegisterScene(SCENE.TEMPLE_ROOM, Temple);
         Game.RegisterScene(SCENE.DESERT_HORN, Horn);
@@ -26,39 +23,39 @@ public class TempleAndHornTests
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_6);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DESERT_RELICS) && Game.State == GameState.Play, 10));
         Engine.GetSceneManager().ChangeScene(SCENE.TEMPLE_ROOM, LOCATION.DEFAULT_LOCATION);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TEMPLE_ROOM) && Playable(), 20));
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TEMPLE_ROOM) && Game.Playable(), 20));
         GameObjectsState flags = Engine.GetGameObjectsState();
 
         // Cubes at quarters 2, 2, 0, 0; cube 2 turns with cube 3. A second tap while they turn does nothing.
         S33PuzzleAltar altar = Object.FindObjectOfType<S33PuzzleAltar>();
         S33PuzzleCubeBehaviour[] cubes = altar.cubes;
-        Tap(cubes[2]);
-        Tap(cubes[2]);
+        Game.Tap(cubes[2]);
+        Game.Tap(cubes[2]);
         Assert.True(Game.RunUntil(() => !altar.IsAnimate(), 3));
         Assert.Equal(new[] { 2, 2, 1, 1 }, cubes.Select(c => c.puzzlePosition));
 
         // Aligned: the circle of life cinematic shows the hidden stone, the puzzle is solved at quarter 2.
-        Tap(cubes[2]);
-        Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S33_PUZZLE_SOLVED) && Playable(), 10));
+        Game.Tap(cubes[2]);
+        Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S33_PUZZLE_SOLVED) && Game.Playable(), 10));
         Assert.All(cubes, c => Assert.InRange(c.transform.localEulerAngles.y, 179.5f, 180.5f));
         S33HiddenStoneBehaviour stone = altar.hiddenStone;
         Assert.Equal(stone.showLocation.position, stone.transform.position);
-        Assert.True(WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == "TEMPLE_PUZZLE").completed);
-        Assert.Contains("STATE#S33_PUZZLE_SOLVED_POSITION_2", Save(data));
+        Assert.True(Game.Achieved("TEMPLE_PUZZLE"));
+        Assert.Contains("STATE#S33_PUZZLE_SOLVED_POSITION_2", Game.Save(data, LEVEL.LEVEL_6));
 
         // Solved, a cube tapped only shows the circle of life again.
-        Tap(cubes[0]);
+        Game.Tap(cubes[0]);
         Assert.False(Engine.IsTouchEnabled());
-        Assert.True(Game.RunUntil(Playable, 5));
+        Assert.True(Game.RunUntil(Game.Playable, 5));
         Assert.Equal(2, cubes[0].puzzlePosition);
 
         // The stone cup taken: the stone sinks, the secret passage opens; through it Mii goes to the horn.
-        Tap(Object.FindObjectOfType<S33StoneCupBehaviour>());
-        Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S33_STONE_CUP_TAKEN) && Playable(), 10));
+        Game.Tap(Object.FindObjectOfType<S33StoneCupBehaviour>());
+        Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S33_STONE_CUP_TAKEN) && Game.Playable(), 10));
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.STONE_CUP_LIQUID));
         Assert.Equal(stone.hideLocation.position, stone.transform.position);
-        Tap(Object.FindObjectOfType<S33SecretPassageBehaviour>());
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DESERT_HORN) && Playable() &&
+        Game.Tap(Object.FindObjectOfType<S33SecretPassageBehaviour>());
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DESERT_HORN) && Game.Playable() &&
             Engine.GetCharacterMotor().transform.position == new Vector3(2f, 0f, 3f), 20));
 
         // The tube into the horn mouth.
@@ -69,23 +66,23 @@ public class TempleAndHornTests
         Engine.GetInventory().AddItem(INVENTORY_ITEM.TUBE);
         Engine.GetInventory().SelectItem(INVENTORY_ITEM.TUBE);
         StandIn.RunFrames(1);
-        Tap(Object.FindObjectOfType<S34HornMouthBehaviour>());
-        Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S34_TUBE_ADDED) && Playable(), 5));
+        Game.Tap(Object.FindObjectOfType<S34HornMouthBehaviour>());
+        Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S34_TUBE_ADDED) && Game.Playable(), 5));
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.TUBE));
 
         // No storm: the same line whatever the tube. In the storm, the tube at position 1 gives its line; no boat.
         Assert.False(storm.IsDustStormActive());
         Horn(bung, "D34_HORN_SOUND_3");
-        Tap(tube);
+        Game.Tap(tube);
         Assert.True(Game.RunUntil(() => tube.GetTubeState() == 1, 2));
         Assert.True(Game.RunUntil(storm.IsDustStormActive, 20));
         Horn(bung, "D34_HORN_SOUND_2");
         Assert.True(storm.IsDustStormActive());
 
         // Position 0 in the storm: the storm stops, the boat lands, takes Mii aboard and flies to the tree of life.
-        Tap(tube);
+        Game.Tap(tube);
         Assert.True(Game.RunUntil(() => tube.GetTubeState() == 0, 2));
-        Tap(bung);
+        Game.Tap(bung);
         Assert.True(Game.RunUntil(() => !storm.IsDustStormActive(), 3));
         Assert.True(Game.RunUntil(() => boat.transform.position == boat.boatLandingLocations[1].position, 30));
         Assert.True(Game.RunUntil(() => Engine.GetCharacterMotor().transform.position == boat.miiBoatLocation.position, 5));
@@ -95,9 +92,9 @@ public class TempleAndHornTests
     // The bung pulled: the horn's line with touch back, the bung closed again.
     static void Horn(S34HornBungBehaviour bung, string line)
     {
-        Tap(bung);
+        Game.Tap(bung);
         Assert.False(Engine.IsTouchEnabled());
-        Assert.True(Game.RunUntil(() => Playable() && Balloon().text == Language.T(line), 5));
+        Assert.True(Game.RunUntil(() => Game.Playable() && Game.Balloon().text == Language.T(line), 5));
         Assert.True(Game.RunUntil(() => bung.transform.position == bung.closeLocation.position, 2));
     }
 
@@ -114,7 +111,7 @@ public class TempleAndHornTests
 
         S33PuzzleAltar altar = Scenes.Make<S33PuzzleAltar>("Altar");
         S33PuzzleCubeBehaviour[] cubes = Enumerable.Range(0, 4)
-            .Select(i => Tappable<S33PuzzleCubeBehaviour>("Cube " + i, new Vector3(3.2f + 1.2f * i, 0f, 4f))).ToArray();
+            .Select(i => Game.Tappable<S33PuzzleCubeBehaviour>("Cube " + i, new Vector3(3.2f + 1.2f * i, 0f, 4f))).ToArray();
         for (int i = 0; i < cubes.Length; i++)
         {
             cubes[i].transform.localRotation = Quaternion.Euler(0f, i < 2 ? 180f : 0f, 0f);
@@ -125,9 +122,9 @@ public class TempleAndHornTests
         Scenes.Set(altar, "cccCircleOfLife", Ccc(3f), "hiddenStone", stone, "cubes", cubes);
 
         // The cup rises with the stone; the passage (a change to the horn) slides open.
-        S33StoneCupBehaviour cup = Tappable<S33StoneCupBehaviour>("Stone Cup", Vector3.zero);
+        S33StoneCupBehaviour cup = Game.Tappable<S33StoneCupBehaviour>("Stone Cup", Vector3.zero);
         cup.transform.SetParent(stone.transform, false);
-        ChangeSceneBehaviour exit = Tappable<ChangeSceneBehaviour>("Secret Passage", Vector3.zero);
+        ChangeSceneBehaviour exit = Game.Tappable<ChangeSceneBehaviour>("Secret Passage", Vector3.zero);
         exit.scene = SCENE.DESERT_HORN;
         S33SecretPassageBehaviour passage = exit.gameObject.AddComponent<S33SecretPassageBehaviour>();
         Scenes.Set(passage, "secretPassageLerpAnimation", exit.gameObject.AddComponent<TransformLerpAnimation>(),
@@ -144,15 +141,13 @@ public class TempleAndHornTests
         Scenes.Set(init.AddComponent<S34_Init_DesertHorn>(), "cccFromTemple", Ccc(2f), "pathFromTemple", fromTemple);
         AudioSource sound = init.AddComponent<AudioSource>();
 
-        S34TubeBehaviour tube = Tappable<S34TubeBehaviour>("Tube", new Vector3(3.8f, 1.5f, 6f));
-        AnimationClip add = new AnimationClip { name = "tube-add" };
-        StandIn.SetClipLength(add, 1f);
+        S34TubeBehaviour tube = Game.Tappable<S34TubeBehaviour>("Tube", new Vector3(3.8f, 1.5f, 6f));
         Scenes.Set(tube, "tubeSkinnedMeshRenderer", tube.gameObject.AddComponent<SkinnedMeshRenderer>(),
             "tubeCollider", tube.GetComponent<Collider>(), "tubeBaseAnimationObject", tube.gameObject,
-            "tubeAddAnimationClip", add, "rotateBone_1", Place(0f, 0f, 0f), "rotateBone_2", Place(0f, 0f, 0f));
-        S34HornMouthBehaviour mouth = Tappable<S34HornMouthBehaviour>("Horn Mouth", new Vector3(2.5f, 1.5f, 6f));
+            "tubeAddAnimationClip", Game.Clip(null, "tube-add", 1f), "rotateBone_1", Place(0f, 0f, 0f),
+            "rotateBone_2", Place(0f, 0f, 0f));
+        S34HornMouthBehaviour mouth = Game.Tappable<S34HornMouthBehaviour>("Horn Mouth", new Vector3(2.5f, 1.5f, 6f), INVENTORY_ITEM.TUBE);
         Scenes.Set(mouth, "tubeBehaviour", tube, "addTubeAudioClip", new AudioClip());
-        Scenes.Set(mouth.GetComponent<InteractiveObject>(), "itemInteraction", new[] { INVENTORY_ITEM.TUBE });
 
         S34DustStormBehaviour storm = Scenes.Make<S34DustStormBehaviour>("Dust Storm");
         storm.gameObject.AddComponent<AudioSource>();
@@ -162,8 +157,7 @@ public class TempleAndHornTests
         S34FlyingBoatBehaviour boat = Scenes.Make<S34FlyingBoatBehaviour>("Flying Boat");
         boat.gameObject.AddComponent<TransformLerpAnimation>();
         boat.propellerAutoRotate = Scenes.Make<AutoRotate>("Propeller", boat.transform);
-        boat.flyingBoatAnimationClip = new AnimationClip { name = "flying-boat-arrival" };
-        StandIn.SetClipLength(boat.flyingBoatAnimationClip, 3f);
+        boat.flyingBoatAnimationClip = Game.Clip(null, "flying-boat-arrival", 3f);
         boat.cccFlyingBoatArrival = boat.cccFlyingBoatDeparture = Ccc(5f);
         boat.cameraLandingLocation = boat.miiLandingLocation = Place(5f, 1.5f, 1f);
         boat.miiBoatLocation = Scenes.Make("Mii On Boat", boat.transform).transform;
@@ -171,19 +165,14 @@ public class TempleAndHornTests
         boat.boatHorizonLocation = Place(5f, 10f, 60f);
         boat.transitionMusic = new AudioClip();
 
-        S34HornBungBehaviour bung = Tappable<S34HornBungBehaviour>("Bung", new Vector3(6.5f, 1.5f, 6f));
+        S34HornBungBehaviour bung = Game.Tappable<S34HornBungBehaviour>("Bung", new Vector3(6.5f, 1.5f, 6f));
         bung.gameObject.AddComponent<TransformLerpAnimation>();
         Scenes.Set(bung, "flyingBoatBehaviour", boat, "tubeBehaviour", tube, "dustStormBehaviour", storm,
             "closeLocation", Place(6.5f, 1.5f, 6f), "openLocation", Place(6.5f, 1.8f, 6f), "pullBungAudioSource", sound,
             "hornAudioSource", sound, "hornAudioClipArray", Enumerable.Range(0, 4).Select(i => new AudioClip()).ToArray());
     }
 
-    static Transform Place(float x, float y, float z)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = new Vector3(x, y, z);
-        return place;
-    }
+    static Transform Place(float x, float y, float z) => Game.Place(new Vector3(x, y, z));
 
     static CinematicCameraController Ccc(float duration)
     {
@@ -196,42 +185,9 @@ public class TempleAndHornTests
         return ccc;
     }
 
-    static T Tappable<T>(string name, Vector3 position) where T : InteractiveObjectBehaviour
-    {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        StandIn.SetField(target.GetComponent<InteractiveObject>() ?? target.AddComponent<InteractiveObject>(), "behaviour",
-            new InteractiveObjectBehaviour[] { behaviour });
-        return behaviour;
-    }
-
     #endregion
 
     #region Playing
-
-    static bool Playable()
-    {
-        return Game.State == GameState.Play && Engine.IsTouchEnabled();
-    }
-
-    static void Tap(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
-    }
-
-    static TextMeshProUGUI Balloon()
-    {
-        return GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true);
-    }
-
-    static string[] Save(string data)
-    {
-        return File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_6));
-    }
 
     #endregion
 }

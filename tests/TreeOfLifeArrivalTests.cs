@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Host;
 using TMPro;
@@ -27,20 +26,14 @@ public class TreeOfLifeArrivalTests
         NewProcess.Run(typeof(TreeOfLifeArrivalTests), nameof(RollTheCredits), Game.NewDataFolder());
     }
 
-    static Transform Spot(string name, Transform parent, Vector3 position)
-    {
-        Transform spot = Scenes.Make(name, parent).transform;
-        spot.position = position;
-        return spot;
-    }
-
     // A camera path that holds, for the duration, where the scene's location puts the camera (Game.RegisterScene).
     static CinematicCameraController Still(float duration)
     {
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("CCC");
         ccc.cameraLocations = new[] { 0f, duration }.Select(d => new CinematicCameraController.CameraLocation
         {
-            location = Spot("At", ccc.transform, new Vector3(5f, 1.5f, 1f)), lookAt = Spot("Look", ccc.transform, new Vector3(5f, 1f, 5f)), duration = d
+            location = Game.Place(new Vector3(5f, 1.5f, 1f), "At", ccc.transform),
+            lookAt = Game.Place(new Vector3(5f, 1f, 5f), "Look", ccc.transform), duration = d
         }).ToArray();
         return ccc;
     }
@@ -48,19 +41,8 @@ public class TreeOfLifeArrivalTests
     static CharacterMotionController Walk(Vector3 to)
     {
         CharacterMotionController path = Scenes.Make<CharacterMotionController>("Path");
-        path.characterLocation = new[] { Spot("To", path.transform, to) };
+        path.characterLocation = new[] { Game.Place(to, "To", path.transform) };
         return path;
-    }
-
-    static T Tappable<T>(string name, Vector3 position, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
-    {
-        GameObject target = Spot(name, null, position).gameObject;
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        Scenes.Set(target.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
     }
 
     // The tree of life in view of the location's camera: the boat's landing, the roots and the leaf.
@@ -73,15 +55,15 @@ public class TreeOfLifeArrivalTests
         boat.gameObject.AddComponent<TransformLerpAnimation>();
         boat.propellerAutoRotate = Scenes.Make<AutoRotate>("Propeller", boat.transform);
         boat.miiLocation = Scenes.Make("Mii Seat", boat.transform).transform;
-        boat.treeDestination = Spot("Boat At Tree", null, new Vector3(7f, 0f, 3f));
-        boat.finalDestination = Spot("Boat Away", null, new Vector3(0f, 30f, 100f));
+        boat.treeDestination = Game.Place(new Vector3(7f, 0f, 3f), "Boat At Tree");
+        boat.finalDestination = Game.Place(new Vector3(0f, 30f, 100f), "Boat Away");
         init.cccIntroLanding = init.cccIntroStopRain = init.cccDefault = Still(2f);
         init.pathExitBoat = Walk(new Vector3(6f, 0f, 3f));
         init.pathFromCave = Walk(new Vector3(4f, 0f, 3f));
         init.moonDynamicLight = Scenes.Make<Light>("Moon");
         init.cloudsFadeMeshFX = Scenes.Make<FadeMeshFX>("Clouds");
 
-        S42LeafBehaviour leaf = Tappable<S42LeafBehaviour>("Leaf", new Vector3(6f, 2f, 5f));
+        S42LeafBehaviour leaf = Game.Tappable<S42LeafBehaviour>("Leaf", new Vector3(6f, 2f, 5f));
         leaf.cccLeafFlight = init.cccDefault;
         leaf.pathToCave = Walk(new Vector3(0f, 0f, 8f));
         leaf.animator = leaf.gameObject.AddComponent<Animator>();
@@ -96,7 +78,7 @@ public class TreeOfLifeArrivalTests
         leaf.leafLoopAudioClip = new AudioClip();
         leaf.leafBlossomAudioSource = leaf.gameObject.AddComponent<AudioSource>();
 
-        S42RootsBehaviour roots = Tappable<S42RootsBehaviour>("Roots", new Vector3(4f, 0.5f, 5f), INVENTORY_ITEM.STONE_CUP_EMPTY, INVENTORY_ITEM.STONE_CUP_LIQUID);
+        S42RootsBehaviour roots = Game.Tappable<S42RootsBehaviour>("Roots", new Vector3(4f, 0.5f, 5f), INVENTORY_ITEM.STONE_CUP_EMPTY, INVENTORY_ITEM.STONE_CUP_LIQUID);
         roots.leafBehaviour = leaf;
         roots.cccLeadBlossom = roots.cccDefault = init.cccDefault;
         roots.pourBowlAudioSource = roots.gameObject.AddComponent<AudioSource>();
@@ -109,7 +91,7 @@ public class TreeOfLifeArrivalTests
         S43_Init_PlaceOfBirthTunnel init = _init.AddComponent<S43_Init_PlaceOfBirthTunnel>();
         S43LeafAnimatorBehaviour flight = init.leafAnimatorBehaviour = Scenes.Make<S43LeafAnimatorBehaviour>("Leaf Root");
         flight.gameObject.AddComponent<TransformLerpAnimation>();
-        flight.tunnelLocations = new[] { 10f, 20f, 30f }.Select(z => Spot("Tunnel", null, new Vector3(0f, 0f, z))).ToArray();
+        flight.tunnelLocations = new[] { 10f, 20f, 30f }.Select(z => Game.Place(new Vector3(0f, 0f, z), "Tunnel")).ToArray();
         flight.leafAnimator = flight.gameObject.AddComponent<Animator>();
         flight.leafOutroAudioClip = new AudioClip();
 
@@ -122,7 +104,7 @@ public class TreeOfLifeArrivalTests
 
         init.leafCamera = Scenes.Make<Camera>("Leaf Camera");
         glow.cameraSmoothFollow = init.leafCamera.gameObject.AddComponent<SmoothFollow>();
-        Scenes.Set(glow.cameraSmoothFollow, "target", Spot("Leaf Camera Place", flight.transform, new Vector3(0f, 1f, -4f)));
+        Scenes.Set(glow.cameraSmoothFollow, "target", Game.Place(new Vector3(0f, 1f, -4f), "Leaf Camera Place", flight.transform));
         glow.cameraLookAt = init.leafCamera.gameObject.AddComponent<CameraLookAt>();
         glow.cameraLookAt.lookAtPivot = glow.transform;
     }
@@ -141,8 +123,7 @@ public class TreeOfLifeArrivalTests
         Transform camera = Engine.GetActiveCamera().transform;
         Vector3 seen = Vector3.zero;
         Assert.True(Game.RunUntil(() => seen == (seen = camera.position + camera.forward), 10));
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
+        Game.Tap(target);
     }
 
     // A tap on the glow while it can be seen (Unity's mouse event on its collider): whether it was tapped.
@@ -161,7 +142,7 @@ public class TreeOfLifeArrivalTests
 
     static string Balloon()
     {
-        TextMeshProUGUI text = GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true);
+        TextMeshProUGUI text = Game.Balloon();
         return text.gameObject.activeInHierarchy ? text.text : null;
     }
 
@@ -186,14 +167,13 @@ public class TreeOfLifeArrivalTests
         Engine.GetSceneManager().ChangeScene(SCENE.TREE_OF_LIFE, LOCATION.DEFAULT_LOCATION, false);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE) && Engine.IsTouchEnabled(), 60));
         S42LeafBehaviour leaf = Object.FindObjectOfType<S42LeafBehaviour>();
-        string save = Path.Combine(data, "Settings", "sgf6");
         if (tapTheGlows)
         {
             // The landing: Mii rode the boat to the tree and stepped off; the boat is gone; CALL_BIRDY is earned.
             Assert.True(Vector3.Distance(mii.position, new Vector3(6f, 0f, 3f)) < 0.01f);
             Assert.Null(Object.FindObjectOfType<S42FlyingBoatBehaviour>());
-            Assert.True(WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == "CALL_BIRDY").completed);
-            Assert.Contains("COMPLETED_TASK#LEVEL6_GO_TO_TREE_OF_LIFE", File.ReadAllLines(save));
+            Assert.True(Game.Achieved("CALL_BIRDY"));
+            Assert.Contains("COMPLETED_TASK#LEVEL6_GO_TO_TREE_OF_LIFE", Game.Save(data, LEVEL.LEVEL_6));
 
             // The empty bowl does nothing; the liquid empties it and the leaf blossoms.
             S42RootsBehaviour roots = Object.FindObjectOfType<S42RootsBehaviour>();
@@ -214,7 +194,7 @@ public class TreeOfLifeArrivalTests
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.PLACE_OF_BIRTH_TUNNEL), 12));
         Assert.NotEqual(turn, leaf.leafPivot.rotation);
         Assert.True(flags.GetState(FLAG_STATE_ID.S43_LEAF_MODE));
-        Assert.Contains("STATE#S43_LEAF_MODE_ONE_HINT", File.ReadAllLines(save));
+        Assert.Contains("STATE#S43_LEAF_MODE_ONE_HINT", Game.Save(data, LEVEL.LEVEL_6));
         S43LeafBehaviour glow = Object.FindObjectOfType<S43LeafBehaviour>();
         Assert.True(Game.RunUntil(() => Engine.GetActiveCamera() == glow.cameraLookAt.GetComponent<Camera>(), 5));
 
@@ -247,7 +227,7 @@ public class TreeOfLifeArrivalTests
             init = _init.AddComponent<S45_Init_CreditsScene>();
             init.flyingBoatTransformLerpAnimation = Scenes.Make<TransformLerpAnimation>("Flying Boat");
             init.miiInitLocation = Scenes.Make("Mii Seat", init.flyingBoatTransformLerpAnimation.transform).transform;
-            Transform[] at = Enumerable.Range(0, 6).Select(i => Spot("Place", null, new Vector3(0f, 10f, 20f * i))).ToArray();
+            Transform[] at = Enumerable.Range(0, 6).Select(i => Game.Place(new Vector3(0f, 10f, 20f * i))).ToArray();
             (init.initLocation, init.firstLocation, init.secondLocation, init.lastLocation) = (at[0], at[1], at[2], at[3]);
             init.desertTransformLerpAnimation = Scenes.Make<TransformLerpAnimation>("Desert");
             (init.desertInitLocation, init.desertTargetLocation) = (at[4], at[5]);

@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Xml.Linq;
 using Brisatec.UI;
 using Host;
 using UnityEngine;
@@ -32,10 +28,7 @@ public class TreeOfLifeTests
     // and the wind; a tap target on the interactive layer.
     static GameObject Tree()
     {
-        GameObject tree = Scenes.Make("Tree");
-        tree.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        tree.transform.position = new Vector3(0f, 4f, 0f);
-        tree.AddComponent<BoxCollider>();
+        GameObject tree = Game.Tappable("Tree", new Vector3(0f, 4f, 0f));
         CinematicCameraController intoTree = Scenes.Make<CinematicCameraController>("CCC - Into Tree");
         intoTree.cameraLocations = new CinematicCameraController.CameraLocation[2];
         for (int i = 0; i < 2; i++)
@@ -63,8 +56,7 @@ public class TreeOfLifeTests
         S41Tree behaviour = tree.AddComponent<S41Tree>();
         Scenes.Set(behaviour, "cccIntoTree", intoTree, "lightingFX", Object.FindObjectOfType<LightingFX>(),
             "m_NarratorUI", narrators, "wind2DAudioClip", wind);
-        Scenes.Set(tree.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", new INVENTORY_ITEM[0], "tags", new List<string>());
+        Game.Interactive(behaviour);
         return tree;
     }
 
@@ -82,7 +74,7 @@ public class TreeOfLifeTests
         if (tutorials)
         {
             // Before the camera is turned the tree does not answer.
-            TapOn(tree.name);
+            Game.Tap(tree.name, 0);
             StandIn.RunFrames(5);
             Assert.False(flags.GetState(FLAG_STATE_ID.S41_TAP_ON_TREE_TUTORIAL));
             Assert.Equal(GameState.Play, Game.State);
@@ -96,7 +88,7 @@ public class TreeOfLifeTests
             StandIn.RunSeconds(1f);
         }
 
-        TapOn(tree.name);
+        Game.Tap(tree.name, 0);
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S41_TAP_ON_TREE_TUTORIAL), 1));
         Assert.Equal(GameState.Cinematic, Game.State);
         Assert.False(Engine.IsTouchEnabled());
@@ -109,7 +101,7 @@ public class TreeOfLifeTests
         Assert.True(flags.GetState(FLAG_STATE_ID.S17_CAR_LOCATION_2));
         Assert.Equal(LEVEL.INTRO, LevelManager.CurrentLevel);
         Assert.Equal(SCENE.TREE_OF_LIFE_INTRO, Engine.GetSceneManager().GetPrevScene());
-        string[] save = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.INTRO));
+        string[] save = Game.Save(data, LEVEL.INTRO);
         Assert.Contains("SCENE#MINE", save);
         Assert.Contains("STATE#S17_CAR_LOCATION_2", save);
     }
@@ -131,23 +123,6 @@ public class TreeOfLifeTests
     static readonly Color CRYSTAL_GLOW = Color.white;
     static readonly Color CRYSTAL_FADE = new Color(0.2f, 0.2f, 0.8f, 0.1f);
 
-    static Transform Spot(string name, Transform parent, Vector3 position)
-    {
-        Transform spot = Scenes.Make(name, parent).transform;
-        spot.position = position;
-        return spot;
-    }
-
-    // A blank clip of the length, added to the object's Animation by its name.
-    static AnimationClip Clip(GameObject animated, string name, float length)
-    {
-        Animation animation = animated.GetComponent<Animation>() ?? animated.AddComponent<Animation>();
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, length);
-        animation.AddClip(clip, name);
-        return clip;
-    }
-
     static AudioClip Sound()
     {
         AudioClip clip = new AudioClip();
@@ -164,8 +139,8 @@ public class TreeOfLifeTests
         {
             ccc.cameraLocations[i] = new CinematicCameraController.CameraLocation
             {
-                location = Spot("Location " + i, ccc.transform, place),
-                lookAt = Spot("Look At " + i, ccc.transform, lookAt),
+                location = Game.Place(place, "Location " + i, ccc.transform),
+                lookAt = Game.Place(lookAt, "Look At " + i, ccc.transform),
                 duration = duration * i
             };
         }
@@ -175,27 +150,15 @@ public class TreeOfLifeTests
     static CharacterMotionController Walk(string name, Vector3 to)
     {
         CharacterMotionController path = Scenes.Make<CharacterMotionController>(name);
-        path.characterLocation = new[] { Spot("Location", path.transform, to) };
+        path.characterLocation = new[] { Game.Place(to, "Location", path.transform) };
         return path;
     }
 
     static S44ChildBehaviour Child(string name)
     {
         S44ChildBehaviour child = Scenes.Make<S44ChildBehaviour>(name);
-        child.introAnimationClip = Clip(child.gameObject, name + "-intro", 2f);
+        child.introAnimationClip = Game.Clip(child, name + "-intro", 2f);
         return child;
-    }
-
-    static T Tappable<T>(string name, Vector3 position) where T : InteractiveObjectBehaviour
-    {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
-        T behaviour = target.AddComponent<T>();
-        Scenes.Set(target.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", new INVENTORY_ITEM[0], "tags", new List<string>());
-        return behaviour;
     }
 
     // The place of birth: the scene camera looks at the egg; the player camera's paths end looking at five crystals.
@@ -209,31 +172,31 @@ public class TreeOfLifeTests
         init.sceneCamera = Scenes.Make<Camera>("Scene Camera");
         init.sceneCamera.enabled = false;
         init.sceneCamera.transform.position = egg + new Vector3(0f, 0f, -5f);
-        init.sceneCameraIntroAnimationClip = Clip(init.sceneCamera.gameObject, "scene-camera-intro", 10f);
-        init.sceneCameraMoCloseUpAnimationClip = Clip(init.sceneCamera.gameObject, "scene-camera-mo-close-up", 3f);
+        init.sceneCameraIntroAnimationClip = Game.Clip(init.sceneCamera, "scene-camera-intro", 10f);
+        init.sceneCameraMoCloseUpAnimationClip = Game.Clip(init.sceneCamera, "scene-camera-mo-close-up", 3f);
         init.leafBehaviour = Scenes.Make<S44LeafBehaviour>("Leaf");
         init.leafBehaviour.animator = init.leafBehaviour.gameObject.AddComponent<Animator>();
-        init.leafBehaviour.leafFlightAnimaitonClip = Clip(init.leafBehaviour.gameObject, "leaf-flight", 4f);
-        init.miiCloseUpPlayerCameraLocation = Spot("Mii Close Up Camera", null, new Vector3(0f, 2f, -10f));
-        init.miiClimbPlayerCameraLocation = Spot("Mii Climb Camera", null, new Vector3(0f, 2f, -9f));
+        init.leafBehaviour.leafFlightAnimaitonClip = Game.Clip(init.leafBehaviour, "leaf-flight", 4f);
+        init.miiCloseUpPlayerCameraLocation = Game.Place(new Vector3(0f, 2f, -10f), "Mii Close Up Camera");
+        init.miiClimbPlayerCameraLocation = Game.Place(new Vector3(0f, 2f, -9f), "Mii Climb Camera");
         init.cccStartGameplay = Still("CCC - Start Gameplay", crystalsView, crystals, 3f);
         init.cccAfterCredits = Still("CCC - After Credits", new Vector3(0f, 10f, -20f), crystals, 4f);
         init.cccFlyingBoat = Still("CCC - Flying Boat", new Vector3(0f, 20f, -20f), new Vector3(0f, 20f, 0f), 4f);
         init.moBehaviour = Scenes.Make<S44MoBehaviour>("Mo");
-        init.moBehaviour.rotateToMiiAnimationClip = Clip(init.moBehaviour.gameObject, "mo-rotate-to-mii", 2f);
-        init.moBehaviour.miiClimbsLocation = Spot("Mo Where Mii Climbs", null, new Vector3(1f, 0f, -4f));
+        init.moBehaviour.rotateToMiiAnimationClip = Game.Clip(init.moBehaviour, "mo-rotate-to-mii", 2f);
+        init.moBehaviour.miiClimbsLocation = Game.Place(new Vector3(1f, 0f, -4f), "Mo Where Mii Climbs");
         init.yellowMaleBehaviour = Child("Yellow Male");
         init.orangeMaleBehaviour = Child("Orange Male");
         init.pinkFemaleBehaviour = Child("Pink Female");
-        init.pinkFemaleBehaviour.breakEggAnimationClip = Clip(init.pinkFemaleBehaviour.gameObject, "female-break-egg", 3f);
+        init.pinkFemaleBehaviour.breakEggAnimationClip = Game.Clip(init.pinkFemaleBehaviour, "female-break-egg", 3f);
         init.eggsParent = Scenes.Make("Eggs");
 
         Transform boat = Scenes.Make("Flying Boat").transform;
         init.flyingBoatTransformLerpAnimation = boat.gameObject.AddComponent<TransformLerpAnimation>();
-        init.flyingBoatInitLocation = Spot("Flying Boat Start", null, new Vector3(0f, 5f, 5f));
-        init.flyingBoatDestination = Spot("Flying Boat Destination", null, new Vector3(0f, 30f, 100f));
-        init.flyingBoatMiiLocation = Spot("Mii Seat", boat, boat.position);
-        init.flyingBoatMoLocation = Spot("Mo Seat", boat, boat.position);
+        init.flyingBoatInitLocation = Game.Place(new Vector3(0f, 5f, 5f), "Flying Boat Start");
+        init.flyingBoatDestination = Game.Place(new Vector3(0f, 30f, 100f), "Flying Boat Destination");
+        init.flyingBoatMiiLocation = Game.Place(boat.position, "Mii Seat", boat);
+        init.flyingBoatMoLocation = Game.Place(boat.position, "Mo Seat", boat);
         init.beyondthosehillsFadeMeshFX = Scenes.Make<FadeMeshFX>("Beyond Those Hills");
         init.beyondthosehillsFadeMeshFX.thisMeshRenderer = init.beyondthosehillsFadeMeshFX.gameObject.AddComponent<MeshRenderer>();
         init.pathFromCave = Walk("Path From Cave", new Vector3(0f, 0f, -6f));
@@ -245,22 +208,22 @@ public class TreeOfLifeTests
         init.outroMusicAudioClip = Sound();
 
         // The female's egg, whole and then broken, in the eggs' nest.
-        S44EggBehaviour eggBehaviour = Tappable<S44EggBehaviour>("Egg", egg);
+        S44EggBehaviour eggBehaviour = Game.Tappable<S44EggBehaviour>("Egg", egg);
         eggBehaviour.transform.SetParent(init.eggsParent.transform, true);
         eggBehaviour.initPlaceOfBirthBehaviour = init;
         eggBehaviour.femaleBehaviour = init.pinkFemaleBehaviour;
         eggBehaviour.wholeEgg = Scenes.Make("Whole Egg", eggBehaviour.transform);
         eggBehaviour.brokenEgg = Scenes.Make("Broken Egg", eggBehaviour.transform);
-        eggBehaviour.breakEggAnimationClip = Clip(eggBehaviour.brokenEgg, "egg-break", 3f);
-        eggBehaviour.eggParts = new[] { Spot("Egg Part", eggBehaviour.brokenEgg.transform, egg) };
-        eggBehaviour.eggPartsTarget = new[] { Spot("Egg Part Target", eggBehaviour.transform, egg + new Vector3(0.5f, -0.5f, 0f)) };
+        eggBehaviour.breakEggAnimationClip = Game.Clip(eggBehaviour.brokenEgg.transform, "egg-break", 3f);
+        eggBehaviour.eggParts = new[] { Game.Place(egg, "Egg Part", eggBehaviour.brokenEgg.transform) };
+        eggBehaviour.eggPartsTarget = new[] { Game.Place(egg + new Vector3(0.5f, -0.5f, 0f), "Egg Part Target", eggBehaviour.transform) };
         eggBehaviour.breakEggAudioClip = new[] { Sound(), Sound(), Sound() };
         eggBehaviour.eggMusicAudioSource = eggBehaviour.gameObject.AddComponent<AudioSource>();
 
         // Five crystals in a row; each crystal's camera path holds on the row.
         for (int i = 0; i < 5; i++)
         {
-            S44CrystalBehaviour crystal = Tappable<S44CrystalBehaviour>("Crystal " + i, crystals + new Vector3(i - 2f, 0f, 0f));
+            S44CrystalBehaviour crystal = Game.Tappable<S44CrystalBehaviour>("Crystal " + i, crystals + new Vector3(i - 2f, 0f, 0f));
             crystal.gameObject.AddComponent<MeshRenderer>();
             crystal.gameObject.AddComponent<ColorLerpAnimation>();
             crystal.gameObject.AddComponent<AudioSource>();
@@ -274,27 +237,16 @@ public class TreeOfLifeTests
         }
     }
 
-    static bool Playable()
-    {
-        return Game.State == GameState.Play && Engine.IsTouchEnabled();
-    }
-
-    static void TapOn(string name)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(name).transform.position));
-    }
-
     static void PlaceOfBirth(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.PLACE_OF_BIRTH, BuildPlaceOfBirth);
         Game.RegisterScene(SCENE.CREDITS_SCENE);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_7);
 
         // The intro: Mii comes from the cave, the children greet him, Mo waits where Mii climbs on; the egg is played
         // through the scene camera.
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.PLACE_OF_BIRTH) && Playable(), 60));
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.PLACE_OF_BIRTH) && Game.Playable(), 60));
         S44_Init_PlaceOfBirth init = Object.FindObjectOfType<S44_Init_PlaceOfBirth>();
         Assert.Same(init.sceneCamera, Engine.GetActiveCamera());
         Assert.Equal(init.moBehaviour.miiClimbsLocation.position, init.moBehaviour.transform.position);
@@ -306,24 +258,24 @@ public class TreeOfLifeTests
         GameObject wholeEgg = egg.wholeEgg;
         GameObject brokenEgg = egg.brokenEgg;
         Assert.False(brokenEgg.activeSelf);
-        TapOn("Egg");
+        Game.Tap("Egg", 0);
         Assert.True(Game.RunUntil(() => brokenEgg.activeSelf, 1));
         Assert.False(wholeEgg.activeSelf);
-        Assert.True(Game.RunUntil(Playable, 2));
-        TapOn("Egg");
+        Assert.True(Game.RunUntil(Game.Playable, 2));
+        Game.Tap("Egg", 0);
         Assert.True(Game.RunUntil(() => egg.eggParts[0].position == egg.eggPartsTarget[0].position, 1));
-        Assert.True(Game.RunUntil(Playable, 2));
-        TapOn("Egg");
+        Assert.True(Game.RunUntil(Game.Playable, 2));
+        Game.Tap("Egg", 0);
         Assert.True(Game.RunUntil(() => brokenEgg.GetComponent<Animation>().IsPlaying("egg-break"), 1));
         Assert.True(init.pinkFemaleBehaviour.GetComponent<Animation>().IsPlaying("female-break-egg"));
-        Assert.True(Game.RunUntil(() => Engine.GetActiveCamera() == Engine.GetPlayerCamera() && Playable(), 20));
+        Assert.True(Game.RunUntil(() => Engine.GetActiveCamera() == Engine.GetPlayerCamera() && Game.Playable(), 20));
         Assert.Equal(33f, Engine.GetPlayerCamera().fieldOfView);
 
         // A crystal out of turn only glows and goes back to its colour.
         GameObject last = GameObject.Find("Crystal 4");
-        TapOn(last.name);
+        Game.Tap(last.name, 0);
         Assert.True(Game.RunUntil(() => last.GetComponent<MeshRenderer>().material.color == CRYSTAL_GLOW, 1));
-        Assert.True(Game.RunUntil(Playable, 2));
+        Assert.True(Game.RunUntil(Game.Playable, 2));
         Assert.Equal(CRYSTAL_BEGIN, last.GetComponent<MeshRenderer>().material.color);
         Assert.False(last.GetComponentInChildren<ParticleSystem>().isPlaying);
 
@@ -331,23 +283,21 @@ public class TreeOfLifeTests
         for (int i = 0; i < 4; i++)
         {
             GameObject crystal = GameObject.Find("Crystal " + i);
-            TapOn(crystal.name);
+            Game.Tap(crystal.name, 0);
             Assert.True(Game.RunUntil(() => crystal.GetComponentInChildren<ParticleSystem>().isPlaying, 1));
-            Assert.True(Game.RunUntil(Playable, 3));
+            Assert.True(Game.RunUntil(Game.Playable, 3));
             Assert.True(Game.RunUntil(() => crystal.GetComponent<MeshRenderer>().material.color == CRYSTAL_FADE, 3));
         }
 
         // The last one plays the outro: Mo boards the flying boat, the children and the eggs are gone, chapter 4 is
         // earned and the credits follow.
-        TapOn("Crystal 4");
+        Game.Tap("Crystal 4", 0);
         Assert.True(Game.RunUntil(() => Game.State == GameState.ChangeScene, 60));
         Assert.Same(init.flyingBoatMoLocation, init.moBehaviour.transform.parent);
         Assert.False(init.pinkFemaleBehaviour.gameObject.activeSelf);
         Assert.False(init.eggsParent.activeSelf);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CREDITS_SCENE), 10));
-        XElement chapter = XDocument.Load(Path.Combine(data, "Settings", "achievements.xml")).Descendants("Achievement")
-            .Single(a => (string)a.Attribute("id") == ACHIEVEMENT_ID.CHAPTER_4_COMPLETED.ToString());
-        Assert.Equal("true", chapter.Element("completed").Value);
+        Assert.Equal("true", Game.Achievement(data, ACHIEVEMENT_ID.CHAPTER_4_COMPLETED).Element("completed").Value);
     }
 
     #endregion

@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Brisatec.UI;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using WELVEREX.FX.Lighting;
@@ -36,7 +33,7 @@ public class UnderwaterAndCaveTests
 
         // Before the worm the bowl is refused and kept; she flees.
         Use(INVENTORY_ITEM.FISH_BOWL_EMPTY, gilly);
-        Assert.Equal(Language.T("D14_FISH_TRY_TO_CATCH_WITH_BOWL"), BalloonText());
+        Assert.Equal(Language.T("D14_FISH_TRY_TO_CATCH_WITH_BOWL"), Game.Balloon().text);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 3));
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.FISH_BOWL_EMPTY));
         StandIn.RunSeconds(2f); // she slows down, the camera turns back from Mii's words
@@ -46,15 +43,15 @@ public class UnderwaterAndCaveTests
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.WORM));
         Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(FLAG_STATE_ID.S14_WORM_USED) && Engine.IsTouchEnabled(), 30));
         Assert.True(Vector3.Distance(gilly.fishPosition[3].position, gilly.fishPivot.position) < 0.3f);
-        Assert.True(WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == "FISH_AND_WORM").completed);
-        Assert.Contains("STATE#S14_WORM_USED", Saved(data, LEVEL.LEVEL_1));
+        Assert.True(Game.Achieved("FISH_AND_WORM"));
+        Assert.Contains("STATE#S14_WORM_USED", Game.Save(data, LEVEL.LEVEL_1));
 
         // Now the bowl catches her and Mii goes back to the cliff with her.
         Use(INVENTORY_ITEM.FISH_BOWL_EMPTY, gilly);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Game.State == GameState.Play, 20));
         Assert.Equal(1, WELVEREX_Inventory.GetItemsCount());
         Assert.Equal("FISH_BOWL", WELVEREX_Inventory.GetItemNameAtIndex(0));
-        Assert.Contains("STATE#S14_FISH_TAKEN", Saved(data, LEVEL.LEVEL_1));
+        Assert.Contains("STATE#S14_FISH_TAKEN", Game.Save(data, LEVEL.LEVEL_1));
     }
 
     static void PlayTheOrgan(string data)
@@ -65,69 +62,68 @@ public class UnderwaterAndCaveTests
 
         // Dark on arrival; the switch applies the lit lighting state and the light is saved.
         Assert.Same(s_DarkMap, LightmapSettings.lightmaps[0].lightmapColor);
-        Tap(lights);
+        Game.Tap(lights);
         Assert.True(Game.RunUntil(() => lights.organGlass.enabled && Engine.IsTouchEnabled(), 5));
         Assert.Same(s_LitMap, LightmapSettings.lightmaps[0].lightmapColor);
         Assert.True(GameObject.Find("Lit").activeSelf);
         Assert.False(lights.lightOffColliders[0].enabled);
-        Assert.Contains("STATE#S15_LIGHTS_ON", Saved(data, LEVEL.LEVEL_2));
+        Assert.Contains("STATE#S15_LIGHTS_ON", Game.Save(data, LEVEL.LEVEL_2));
 
         // At the organ: L1 down, then L2 is stuck; the pair L1+R1 plays its melodies but the button prints nothing.
-        Tap(Object.FindObjectOfType<S15OrganLocationBehaviour>());
+        Game.Tap(Object.FindObjectOfType<S15OrganLocationBehaviour>());
         Assert.True(Game.RunUntil(() => Lever(ORGAN_LEVER.L1).GetComponent<Collider>().enabled && Engine.IsTouchEnabled(), 10));
         S15OrganMusicBehaviour music = Object.FindObjectOfType<S15OrganMusicBehaviour>();
         S15OrganButtonBehaviour button = Object.FindObjectOfType<S15OrganButtonBehaviour>();
-        Tap(Lever(ORGAN_LEVER.L1));
-        Tap(Lever(ORGAN_LEVER.L2));
-        Tap(Lever(ORGAN_LEVER.R1));
+        Game.Tap(Lever(ORGAN_LEVER.L1));
+        Game.Tap(Lever(ORGAN_LEVER.L2));
+        Game.Tap(Lever(ORGAN_LEVER.R1));
         Assert.True(Game.RunUntil(() => music.sourceL.clip == music.melodyL[0] && music.sourceR.clip == music.melodyR[0] && music.sourceR.isPlaying, 5));
         Assert.False(flags.GetState(FLAG_STATE_ID.S15_LEVER_L2_DOWN));
-        Tap(button);
+        Game.Tap(button);
         Assert.True(button.GetComponent<Animation>().IsPlaying("engine-button-push"));
         StandIn.RunSeconds(3f);
         Assert.True(Engine.IsTouchEnabled());
         Assert.Equal(0, WELVEREX_Inventory.GetItemsCount());
 
         // L1 and R1 tapped again go up; L3 and R3 down print the score of trust (achievement).
-        Tap(Lever(ORGAN_LEVER.L1));
-        Tap(Lever(ORGAN_LEVER.R1));
+        Game.Tap(Lever(ORGAN_LEVER.L1));
+        Game.Tap(Lever(ORGAN_LEVER.R1));
         Assert.True(Game.RunUntil(() => !flags.GetState(FLAG_STATE_ID.S15_LEVER_L1_DOWN) && !flags.GetState(FLAG_STATE_ID.S15_LEVER_R1_DOWN), 3));
-        Tap(Lever(ORGAN_LEVER.L3));
-        Tap(Lever(ORGAN_LEVER.R3));
+        Game.Tap(Lever(ORGAN_LEVER.L3));
+        Game.Tap(Lever(ORGAN_LEVER.R3));
         Assert.True(Game.RunUntil(() => music.sourceL.clip == music.melodyL[2] && music.sourceR.clip == music.melodyR[2], 5));
-        Tap(button);
+        Game.Tap(button);
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S15_SCORE_TRUST_TAKEN) && Engine.IsTouchEnabled(), 15));
         Assert.Equal(1, WELVEREX_Inventory.GetItemsCount());
         Assert.Equal("SCORE_TRUST", WELVEREX_Inventory.GetItemNameAtIndex(0));
-        Assert.True(WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == "SCORE_OF_TRUST").completed);
+        Assert.True(Game.Achieved("SCORE_OF_TRUST"));
 
         // Pressed again, the score already taken is not printed again.
-        Tap(button);
-        Assert.Equal(Language.T("D15_ORGAN_BUTTON_1"), BalloonText());
+        Game.Tap(button);
+        Assert.Equal(Language.T("D15_ORGAN_BUTTON_1"), Game.Balloon().text);
         Engine.GetDialogBallon().Hide();
         StandIn.RunSeconds(2f); // the camera turns back from Mii's words
 
         // The elevator's up button takes Mii to the room's trap door, saved.
-        Tap(Object.FindObjectOfType<S15ElevatorBehaviour>());
+        Game.Tap(Object.FindObjectOfType<S15ElevatorBehaviour>());
         Assert.True(Game.RunUntil(() => Game.State == GameState.MultipleActionsPanel, 1));
         GameObject.Find("Multiple Actions/Buttons").GetComponentInChildren<ActionButton>().GetComponent<Button>().onClick.Invoke();
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play, 15));
         Assert.Equal(LOCATION.ROOM_TRAP_DOOR, Engine.GetSceneManager().GetCurrentLocation());
-        Assert.Contains("INV#SCORE_TRUST", Saved(data, LEVEL.LEVEL_2));
+        Assert.Contains("INV#SCORE_TRUST", Game.Save(data, LEVEL.LEVEL_2));
     }
 
     // A first start played until the intro gives touch, the level begun in its (empty) first scene, then the scene
     // changed to as the game does, until its intro gives touch back to the player camera.
     static void Arrive(string data, LEVEL level, SCENE scene, System.Action<GameObject> content)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.CLIFF);
         Game.RegisterScene(SCENE.ROOM, init =>
         {
             LocationController trapDoor = Scenes.Make<LocationController>(LOCATION.ROOM_TRAP_DOOR.ToString());
-            trapDoor.playerInitTransform = trapDoor.cameraInitLookAtPositio = Place(new Vector3(5f, 1f, 5f));
-            trapDoor.cameraInitPosition = Place(new Vector3(5f, 1.5f, 1f));
+            trapDoor.playerInitTransform = trapDoor.cameraInitLookAtPositio = Game.Place(new Vector3(5f, 1f, 5f));
+            trapDoor.cameraInitPosition = Game.Place(new Vector3(5f, 1.5f, 1f));
         });
         Game.RegisterScene(scene, content);
         Engine.GetTaskManager().GoToLevel(level);
@@ -144,14 +140,14 @@ public class UnderwaterAndCaveTests
         underwater.dirtGameObject = Scenes.Make("Dirt");
         underwater.dirtPS = Scenes.Make<ParticleSystem>("Particles");
 
-        Transform pivot = Place(new Vector3(5f, 1f, 8f));
+        Transform pivot = Game.Place(new Vector3(5f, 1f, 8f));
         S14FishBehaviour gilly = Tappable<S14FishBehaviour>(pivot.position, INVENTORY_ITEM.FISH_BOWL_EMPTY, INVENTORY_ITEM.WORM);
         gilly.transform.SetParent(pivot, true);
         Scenes.Make<SkinnedMeshRenderer>("Gilly Mesh", gilly.transform);
         gilly.fishPivot = pivot;
-        gilly.fishTarget = Place(pivot.position);
+        gilly.fishTarget = Game.Place(pivot.position);
         gilly.fishPosition = new[] { new Vector3(3.5f, 1f, 8f), new Vector3(6.5f, 1f, 8f), new Vector3(5f, 2.5f, 8f), new Vector3(5f, 1f, 7f) }
-            .Select(Place).ToArray();
+            .Select(p => Game.Place(p)).ToArray();
         gilly.fishEyes = gilly.wormEyes = Scenes.Make<MeshRenderer>("Eyes");
         gilly.worm = Scenes.Make("Worm");
         Scenes.Make<SkinnedMeshRenderer>("Worm Mesh", gilly.worm.transform).gameObject.AddComponent<Animation>();
@@ -206,9 +202,7 @@ public class UnderwaterAndCaveTests
             }
         }
         S15OrganButtonBehaviour button = organ[3].GetComponent<S15OrganButtonBehaviour>();
-        AnimationClip push = new AnimationClip { name = "engine-button-push" };
-        StandIn.SetClipLength(push, 0.5f);
-        button.GetComponent<Animation>().AddClip(push, push.name);
+        Game.Clip(button, "engine-button-push", 0.5f);
         button.scoresPivot = cylinder;
         button.scoreTrust = button.scoreSadness = button.scorePlaytime = cylinder.GetComponent<MeshRenderer>();
         button.cccOrgan = ccc;
@@ -217,11 +211,11 @@ public class UnderwaterAndCaveTests
         S15OrganLocationBehaviour location = Tappable<S15OrganLocationBehaviour>(new Vector3(5f, 3f, 8f));
         location.cccOrgan = location.cccOrganPath = ccc;
         location.organPath = Scenes.Make<CharacterMotionController>("Organ Path");
-        location.organPath.characterLocation = new[] { Place(new Vector3(5f, 0f, 6f)) };
+        location.organPath.characterLocation = new[] { Game.Place(new Vector3(5f, 0f, 6f)) };
         location.colliderToEnable = organ;
 
         S15ElevatorBehaviour elevator = Tappable<S15ElevatorBehaviour>(new Vector3(7f, 3f, 8f));
-        elevator.characterParenting = Place(new Vector3(7f, 0f, 6f));
+        elevator.characterParenting = Game.Place(new Vector3(7f, 0f, 6f));
         elevator.elevatorAudioSource = audio;
         Scenes.Set(init.AddComponent<CaveInit>(), "cinematicCameraController", ccc, "elevator", elevator.gameObject,
             "characterParenting", elevator.characterParenting, "m_LightSwitchBehaviour", lights);
@@ -232,19 +226,12 @@ public class UnderwaterAndCaveTests
         return GameObject.Find("Lever " + lever).GetComponent<S15OrganLeverBehaviour>();
     }
 
-    static Transform Place(Vector3 position)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = position;
-        return place;
-    }
-
     // A one-second cinematic holding the camera at the player camera's place (the DEFAULT_LOCATION's).
     static CinematicCameraController Ccc()
     {
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place(new Vector3(5f, 1.5f, 1f)), lookAt = Place(new Vector3(5f, 1f, 5f)), duration = 1f
+            location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = 1f
         };
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("Cinematic");
         ccc.cameraLocations = new[] { shot, shot };
@@ -254,19 +241,9 @@ public class UnderwaterAndCaveTests
     // The behaviour on an interactive object (taking the items), with a collider on its layer and an Animation.
     static T Tappable<T>(Vector3 position, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
     {
-        GameObject target = Scenes.Make(typeof(T).Name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = position;
-        target.AddComponent<BoxCollider>();
+        GameObject target = Game.Tappable(typeof(T).Name, position);
         target.AddComponent<Animation>();
-        T behaviour = target.AddComponent<T>();
-        InteractiveObject interactive = target.GetComponent<InteractiveObject>();
-        if (interactive == null)
-        {
-            interactive = target.AddComponent<InteractiveObject>();
-        }
-        Scenes.Set(interactive, "behaviour", new InteractiveObjectBehaviour[] { behaviour }, "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
+        return Game.Interactive(target.AddComponent<T>(), items);
     }
 
     // The item put in the inventory (if not there) and chosen as its item button does, then the object tapped.
@@ -278,22 +255,6 @@ public class UnderwaterAndCaveTests
         }
         Engine.GetInventory().SelectItem(item);
         StandIn.RunFrames(1);
-        Tap(target);
-    }
-
-    static void Tap(Component target)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
-    }
-
-    static string BalloonText()
-    {
-        return GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
-    static string[] Saved(string data, LEVEL level)
-    {
-        return File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)level));
+        Game.Tap(target);
     }
 }

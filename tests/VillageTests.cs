@@ -1,9 +1,6 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Brisatec.UI;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -39,26 +36,26 @@ public class VillageTests
         Use(BOTTLE_EMPTY, Find<S21CowBehaviour>());
         Assert.True(Game.RunUntil(() => WELVEREX_Inventory.HasItem(BOTTLE_MILK) && Engine.IsTouchEnabled(), 10));
         Use(BOTTLE_MILK, Find<S21MilkReservoirBehaviour>());
-        Await(S21_MILK_VOLUME_4, 5);
+        Game.Await(S21_MILK_VOLUME_4, 5);
         Assert.Equal(Vector3.one, milk.localScale);
 
         // The cable car without the hamster: its lever works the cheese machine, using a quarter of the milk.
         Ride(cableCar, 0);
-        Await(S21_CHEESE_MACHINE_USED, 20);
-        Assert.True(Achieved("CHEESE_MAKING"));
+        Game.Await(S21_CHEESE_MACHINE_USED, 20);
+        Assert.True(Game.Achieved("CHEESE_MAKING"));
         Assert.True(flags.GetState(S21_MILK_VOLUME_3));
         Assert.Equal(0.75f, milk.localScale.y, 3);
 
         // The cheese left in the pot: the hamster eats it and is caught, then shown to Solm.
         Tap(Find<S21CheeseBehaviour>());
-        Await(S21_CHEESE_TAKEN, 5);
+        Game.Await(S21_CHEESE_TAKEN, 5);
         Use(CHEESE, Find<S21HamsterPotHoleBehaviour>());
-        Await(S21_CHEESE_GIVEN_TO_HAMSTER, 10);
+        Game.Await(S21_CHEESE_GIVEN_TO_HAMSTER, 10);
         Tap(Find<S21HamsterBehaviour>());
-        Await(S21_HAMSTER_TAKEN, 5);
+        Game.Await(S21_HAMSTER_TAKEN, 5);
         Use(HAMSTER, Find<S21CreatureBehaviour>());
-        Await(S21_HAMSTER_GIVEN_TO_SOLM, 90);
-        Assert.True(Achieved("CATH_HAMSTER"));
+        Game.Await(S21_HAMSTER_GIVEN_TO_SOLM, 90);
+        Assert.True(Game.Achieved("CATH_HAMSTER"));
 
         // In the wheel, the hamster makes the cable car run: gears turn, the engine's rope and the cable scroll.
         S21WheelBehaviour wheel = Find<S21WheelBehaviour>();
@@ -70,7 +67,7 @@ public class VillageTests
         Assert.True(Offset(cableCar.cableTextureScroll) < -1f && Offset(wheel.engineRopeScroll) > 0.5f);
         Assert.All(wheel.autoRotateGears, gear => Assert.NotEqual(Quaternion.identity, gear.transform.rotation));
         Reach(SCENE.MOUNTAIN_VALLEY);
-        string[] game = File.ReadAllLines(Path.Combine(data, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
+        string[] game = Game.Save(data, LEVEL.LEVEL_4);
         Assert.Contains("STATE#S21_CABLE_CAR_USED", game);
         Assert.Contains("COMPLETED_TASK#LEVEL3_FIX_CABLE_CAR", game);
     }
@@ -102,8 +99,7 @@ public class VillageTests
         // One quarter is not enough for the top: the cable car says so and stays.
         Ride(cableCar, 1);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 2));
-        Assert.Equal("The cable car needs milk.",
-            GameObject.Find("Dialog Balloon").GetComponentInChildren<TextMeshProUGUI>(true).text);
+        Assert.Equal("The cable car needs milk.", Game.Balloon().text);
         StandIn.RunSeconds(7f);
         Assert.True(Game.InScene(SCENE.VILLAGE) && flags.GetState(S21_MILK_VOLUME_1));
     }
@@ -112,8 +108,7 @@ public class VillageTests
     // its chapter and valley intros done, the quarters of milk in the reservoir and the states given.
     static void EnterTheVillage(string data, int milk, params FLAG_STATE_ID[] states)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DUMP);
         Game.RegisterScene(SCENE.VILLAGE, Village);
         Game.RegisterScene(SCENE.MOUNTAIN_VALLEY);
@@ -136,47 +131,47 @@ public class VillageTests
     {
         VillageInit village = init.AddComponent<VillageInit>();
         CinematicCameraController ccc = village.cccVillageIntro = Scenes.Make<CinematicCameraController>("Shot");
-        Transform shot = Place("Shot Camera", new Vector3(5f, 1.5f, 1f));
+        Transform shot = Game.Place(new Vector3(5f, 1.5f, 1f), "Shot Camera");
         ccc.cameraLocations = Enumerable.Repeat(new CinematicCameraController.CameraLocation
         {
-            location = shot, lookAt = Place("Look At", new Vector3(5f, 1f, 5f)), duration = 4f
+            location = shot, lookAt = Game.Place(new Vector3(5f, 1f, 5f), "Look At"), duration = 4f
         }, 2).ToArray();
         village.introCamera = Scenes.Make<Camera>("Intro Camera");
         village.villageInCollider = Scenes.Make<BoxCollider>("Village In");
         village.villageOutCollider = Scenes.Make<BoxCollider>("Village Out");
 
-        S21CreatureBehaviour solm = Thing<S21CreatureBehaviour>("Solm", 2f, 1.5f, HAMSTER);
+        S21CreatureBehaviour solm = Game.Tappable<S21CreatureBehaviour>("Solm", new Vector3(2f, 1.5f, 6f), HAMSTER);
         solm.creatureDialogPivot = Scenes.Make("Solm Pivot", solm.transform).transform;
 
-        S21HamsterPotHoleBehaviour pot = Thing<S21HamsterPotHoleBehaviour>("Pot Hole", 7f, 0f, CHEESE);
-        S21HamsterBehaviour hamster = Thing<S21HamsterBehaviour>("Hamster", 8f, 0f);
+        S21HamsterPotHoleBehaviour pot = Game.Tappable<S21HamsterPotHoleBehaviour>("Pot Hole", new Vector3(7f, 0f, 6f), CHEESE);
+        S21HamsterBehaviour hamster = Game.Tappable<S21HamsterBehaviour>("Hamster", new Vector3(8f, 0f, 6f));
         hamster.hamsterMeshRenderer = hamster.gameObject.AddComponent<SkinnedMeshRenderer>();
         hamster.eyesMeshRenderer = Scenes.Make<MeshRenderer>("Hamster Eyes", hamster.transform);
         hamster.cheeseMeshRenderer = pot.cheeseMeshRenderer = Scenes.Make<MeshRenderer>("Pot Cheese", pot.transform);
         hamster.animator = hamster.gameObject.AddComponent<Animator>();
         hamster.hamsterAudioLayer = hamster.gameObject.AddComponent<WELVEREX_AudioLayer>();
-        hamster.eatAnimationClip = Clip(hamster, "hamster-eat", 1f);
-        hamster.marketPotLocation = hamster.cheeseLocation = Place("Pot", hamster.transform.position);
-        hamster.wheelLocation = Place("In Wheel", new Vector3(4f, 1.5f, 6f));
+        hamster.eatAnimationClip = Game.Clip(hamster, "hamster-eat", 1f);
+        hamster.marketPotLocation = hamster.cheeseLocation = Game.Place(hamster.transform.position, "Pot");
+        hamster.wheelLocation = Game.Place(new Vector3(4f, 1.5f, 6f), "In Wheel");
         pot.cccFeedHamster = ccc;
         pot.hamsterBehaviour = hamster;
 
-        S21CowBehaviour cow = Thing<S21CowBehaviour>("Cow", 3f, 0f, BOTTLE_EMPTY);
+        S21CowBehaviour cow = Game.Tappable<S21CowBehaviour>("Cow", new Vector3(3f, 0f, 6f), BOTTLE_EMPTY);
         cow.gameObject.AddComponent<Animator>();
         cow.milkPS = Scenes.Make<ParticleSystem>("Milk Jet", cow.transform);
         cow.milkAudioSource = cow.gameObject.AddComponent<AudioSource>();
 
-        S21MilkReservoirBehaviour reservoir = Thing<S21MilkReservoirBehaviour>("Reservoir", 4f, 0f, BOTTLE_MILK);
+        S21MilkReservoirBehaviour reservoir = Game.Tappable<S21MilkReservoirBehaviour>("Reservoir", new Vector3(4f, 0f, 6f), BOTTLE_MILK);
         reservoir.scaleLerpAnimation = Scenes.Make<TransformLerpAnimation>("Milk", reservoir.transform);
         reservoir.scaleLerpAnimation.tranformType = TransformLerpAnimation.TRANSFORM_TYPE.SCALE;
         reservoir.fillAudioSource = reservoir.gameObject.AddComponent<AudioSource>();
         StandIn.SetClipLength(reservoir.fillAudioSource.clip = new AudioClip(), 1f);
 
-        S21CheeseBehaviour cheese = Thing<S21CheeseBehaviour>("Cheese", 6f, 0f);
+        S21CheeseBehaviour cheese = Game.Tappable<S21CheeseBehaviour>("Cheese", new Vector3(6f, 0f, 6f));
         cheese.gameObject.AddComponent<MeshRenderer>();
-        cheese.cheeseAnimationClip = Clip(cheese, "cheese-out", 1f);
+        cheese.cheeseAnimationClip = Game.Clip(cheese, "cheese-out", 1f);
 
-        S21WheelBehaviour wheel = Thing<S21WheelBehaviour>("Wheel", 4f, 1.5f, HAMSTER);
+        S21WheelBehaviour wheel = Game.Tappable<S21WheelBehaviour>("Wheel", new Vector3(4f, 1.5f, 6f), HAMSTER);
         wheel.hamsterBehvaiour = hamster;
         wheel.autoRotateGears = new[] { Scenes.Make<AutoRotate>("Gear 1"), Scenes.Make<AutoRotate>("Gear 2") };
         wheel.engineRopeScroll = Scroll("Engine Rope");
@@ -184,11 +179,11 @@ public class VillageTests
         wheel.wheelAudioLayer = wheel.gameObject.AddComponent<WELVEREX_AudioLayer>();
 
         // The first ride waits 1 s (the shot less 3) and lasts 5 s (the clip less 1): the 4 s of the hamster's shot fit.
-        S21CableCarBehaviour cableCar = village.cableCarBehaviour = Thing<S21CableCarBehaviour>("Cable Car", 6f, 1.5f);
+        S21CableCarBehaviour cableCar = village.cableCarBehaviour = Game.Tappable<S21CableCarBehaviour>("Cable Car", new Vector3(6f, 1.5f, 6f));
         cableCar.cccFromMountainValley = cableCar.cccToMountainValley = ccc;
-        cableCar.cableCarAnimationClip = Clip(cableCar, "cable-car-ride", 6f);
-        cableCar.playerUpPosition = cableCar.playerDownPosition = Place("Cable Car Cabin", new Vector3(6f, 3f, 7f));
-        cableCar.playerDefaultLocation = Place("Cable Car Station", new Vector3(7f, 0f, 4f));
+        cableCar.cableCarAnimationClip = Game.Clip(cableCar, "cable-car-ride", 6f);
+        cableCar.playerUpPosition = cableCar.playerDownPosition = Game.Place(new Vector3(6f, 3f, 7f), "Cable Car Cabin");
+        cableCar.playerDefaultLocation = Game.Place(new Vector3(7f, 0f, 4f), "Cable Car Station");
         cableCar.cameraDefaultLocation = shot;
         cableCar.cableTextureScroll = Scroll("Cable");
 
@@ -202,40 +197,11 @@ public class VillageTests
         Scenes.Set(cableCar, "leverAnimationBehaviour", Scenes.Make<PlayAnimationBehaviour>("Lever"), "cheeseMachineBehaviour", machine);
     }
 
-    // A tappable object at (x, y) along the street.
-    static T Thing<T>(string name, float x, float y, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
-    {
-        GameObject thing = Scenes.Make(name);
-        thing.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        thing.transform.position = new Vector3(x, y, 6f);
-        thing.AddComponent<BoxCollider>();
-        T behaviour = thing.AddComponent<T>();
-        Scenes.Set(thing.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
-    }
-
     static TextureScroll Scroll(string name)
     {
         GameObject scrolled = Scenes.Make(name);
         scrolled.AddComponent<MeshRenderer>();
         return scrolled.AddComponent<TextureScroll>();
-    }
-
-    static Transform Place(string name, Vector3 position)
-    {
-        Transform place = Scenes.Make(name).transform;
-        place.position = position;
-        return place;
-    }
-
-    // A blank clip of the length added to the object's Animation.
-    static AnimationClip Clip(Component animated, string name, float length)
-    {
-        AnimationClip clip = new AnimationClip { name = name };
-        StandIn.SetClipLength(clip, length);
-        (animated.GetComponent<Animation>() ?? animated.gameObject.AddComponent<Animation>()).AddClip(clip, name);
-        return clip;
     }
 
     #endregion
@@ -253,10 +219,8 @@ public class VillageTests
     // Once the camera has stopped turning (to a balloon's speaker).
     static void Tap(Component target)
     {
-        Quaternion turn = Quaternion.identity;
-        Game.RunUntil(() => turn == (turn = Engine.GetActiveCamera().transform.rotation), 5);
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(target.transform.position));
-        StandIn.RunFrames(3);
+        Game.CameraStill(5);
+        Game.Tap(target);
     }
 
     // The cable car tapped and one of its panel's destinations pressed.
@@ -273,12 +237,6 @@ public class VillageTests
         Assert.True(Game.RunUntil(() => Game.InScene(scene) && Game.State == GameState.Play, 15));
     }
 
-    // The state set by what was done, and touch given back.
-    static void Await(FLAG_STATE_ID state, float seconds)
-    {
-        Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(state) && Engine.IsTouchEnabled(), seconds));
-    }
-
     static T Find<T>() where T : Object
     {
         return Object.FindObjectOfType<T>();
@@ -287,11 +245,6 @@ public class VillageTests
     static float Offset(TextureScroll scroll)
     {
         return scroll.GetComponent<Renderer>().material.mainTextureOffset.y;
-    }
-
-    static bool Achieved(string id)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
     }
 
     #endregion

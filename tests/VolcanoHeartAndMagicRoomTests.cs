@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -35,8 +33,7 @@ public class VolcanoHeartAndMagicRoomTests
     static void BeginIn(string data, SCENE scene, Action<GameObject> content)
     {
         folder = data;
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DUMP);
         Game.RegisterScene(scene, content);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_4);
@@ -47,15 +44,7 @@ public class VolcanoHeartAndMagicRoomTests
 
     static string folder;
 
-    static string[] Saved()
-    {
-        return File.ReadAllLines(Path.Combine(folder, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
-    }
-
-    static bool Completed(string id)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == id).completed;
-    }
+    static string[] Saved() => Game.Save(folder, LEVEL.LEVEL_4);
 
     #region S23 Volcano heart
 
@@ -96,7 +85,7 @@ public class VolcanoHeartAndMagicRoomTests
         foreach (int order in orders)
         {
             Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 10));
-            Tap(crystals[order].name);
+            Game.Tap(crystals[order].name);
         }
         Game.RunUntil(() => Engine.IsTouchEnabled(), 20);
         return heart.speed;
@@ -116,7 +105,7 @@ public class VolcanoHeartAndMagicRoomTests
         Assert.True(Game.InScene(SCENE.VOLCANO_CAVE));
         Assert.Contains("STATE#S23_VOLCANO_HEART_FROZEN", Saved());
         Assert.Contains("COMPLETED_TASK#LEVEL3_FROZE_VOLCANO_HEART", Saved());
-        Assert.True(Completed("VOLCANO_HEART"));
+        Assert.True(Game.Achieved("VOLCANO_HEART"));
     }
 
     static void WrongCrystal(string data)
@@ -185,7 +174,7 @@ public class VolcanoHeartAndMagicRoomTests
     // Through a village door into the magic room, or through a magic room door out of it.
     static void Go(object door, SCENE scene)
     {
-        Tap(door.ToString());
+        Game.Tap(door.ToString());
         Assert.True(Game.RunUntil(() => Game.InScene(scene) && Engine.IsTouchEnabled(), 20));
     }
 
@@ -196,17 +185,12 @@ public class VolcanoHeartAndMagicRoomTests
         Go("To PUZZLE_COTROLLERS", SCENE.MAGIC_ROOM);
         foreach (char rule in rules)
         {
-            Tap(rule.ToString());
+            Game.Tap(rule.ToString());
             StandIn.RunSeconds(1.2f);
         }
         Assert.Equal(state.Select(c => c - '1' + 0f), Object.FindObjectOfType<S24PuzzleBehaviour>().blockBehaviour.Select(b => b.transform.localPosition.y));
         Go(S24DoorBehaviour.DOOR_TYPE.PUZZLE_COTROLLERS, SCENE.VILLAGE);
         Assert.Contains("STATE#S24_PUZZLE_STATE_" + state, Saved());
-    }
-
-    static void Until(FLAG_STATE_ID flag)
-    {
-        Assert.True(Game.RunUntil(() => Engine.GetGameObjectsState().GetState(flag) && Engine.IsTouchEnabled(), 10));
     }
 
     static void MagicRoom(string data)
@@ -221,21 +205,21 @@ public class VolcanoHeartAndMagicRoomTests
 
         // At the bridge controller the bridge rises.
         Go("To BRIDGE_CONTROLLER", SCENE.MAGIC_ROOM);
-        Tap("Bridge Controller");
-        Until(FLAG_STATE_ID.S24_BRIDGE_UP);
+        Game.Tap("Bridge Controller");
+        Game.Await(FLAG_STATE_ID.S24_BRIDGE_UP, 10);
         Assert.Contains("STATE#S24_BRIDGE_UP", Saved());
-        Assert.True(Completed("MAGIC_ROOM_BRIDGE"));
+        Assert.True(Game.Achieved("MAGIC_ROOM_BRIDGE"));
         Go(S24DoorBehaviour.DOOR_TYPE.BRIDGE_CONTROLLER, SCENE.VILLAGE);
 
         // 321 → R 212 → L 331 → R 222: from the bridge to bridge 2, the tree, and the leaf there.
         Turn("RLR", "222");
         Go("To BRIDGE", SCENE.MAGIC_ROOM);
-        Tap("Bridge 2");
-        Until(FLAG_STATE_ID.S24_BRIDGE_LOCATION_2);
-        Tap("Tree");
-        Until(FLAG_STATE_ID.S24_TREE_LOCATION);
-        Tap("Leaf");
-        Until(FLAG_STATE_ID.S24_LEAF_TAKEN);
+        Game.Tap("Bridge 2");
+        Game.Await(FLAG_STATE_ID.S24_BRIDGE_LOCATION_2, 10);
+        Game.Tap("Tree");
+        Game.Await(FLAG_STATE_ID.S24_TREE_LOCATION, 10);
+        Game.Tap("Leaf");
+        Game.Await(FLAG_STATE_ID.S24_LEAF_TAKEN, 10);
         Assert.True(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.LEAF));
         Assert.Contains("STATE#S24_LEAF_TAKEN", Saved());
         Go(S24DoorBehaviour.DOOR_TYPE.BRIDGE_TO_VILLAGE, SCENE.VILLAGE);
@@ -243,7 +227,7 @@ public class VolcanoHeartAndMagicRoomTests
         // 222 → L 311 opens the way to the forest.
         Turn("L", "311");
         Go("To FOREST", SCENE.MAGIC_ROOM);
-        Tap(S24DoorBehaviour.DOOR_TYPE.TO_FOREST.ToString());
+        Game.Tap(S24DoorBehaviour.DOOR_TYPE.TO_FOREST.ToString());
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.FOREST) && Game.State == GameState.Play, 10));
     }
 
@@ -268,13 +252,13 @@ public class VolcanoHeartAndMagicRoomTests
             {
                 CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
                 {
-                    location = Place(new Vector3(5f, 1.5f, 1f)), lookAt = Place(new Vector3(5f, 1f, 5f)), duration = 1f
+                    location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = 1f
                 };
                 ccc.cameraLocations = new[] { shot, shot };
             }
             if (value is CharacterMotionController path)
             {
-                path.characterLocation = new[] { Place(new Vector3(5f, 0f, 4f)) };
+                path.characterLocation = new[] { Game.Place(new Vector3(5f, 0f, 4f)) };
             }
             if (value != null)
             {
@@ -284,30 +268,10 @@ public class VolcanoHeartAndMagicRoomTests
         return behaviour;
     }
 
-    static Transform Place(Vector3 position)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = position;
-        return place;
-    }
-
     // A tap target on the interactive layer with the behaviour, filled.
     static T Interactive<T>(string name, float x, float y) where T : InteractiveObjectBehaviour
     {
-        GameObject target = Scenes.Make(name);
-        target.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        target.transform.position = new Vector3(x, y, 7f);
-        target.AddComponent<BoxCollider>();
-        T behaviour = Fill(target.AddComponent<T>());
-        Scenes.Set(target.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour },
-            "itemInteraction", new INVENTORY_ITEM[0], "tags", new List<string>());
-        return behaviour;
-    }
-
-    static void Tap(string name)
-    {
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(name).transform.position));
-        StandIn.RunFrames(3);
+        return Game.Interactive(Fill(Game.Tappable(name, new Vector3(x, y, 7f)).AddComponent<T>()));
     }
 
     #endregion

@@ -1,11 +1,7 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Brisatec.Conversation;
 using Brisatec.Inputs;
 using Host;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -43,16 +39,16 @@ public class VolcanoTests
         {
             Use(type, type);
             Assert.True(Game.RunUntil(Engine.IsTouchEnabled, 5));
-            Assert.Contains("STATE#S27_" + type + "_ALTAR_" + type + "_STONE_PLACED", Saved());
+            Assert.Contains("STATE#S27_" + type + "_ALTAR_" + type + "_STONE_PLACED", Game.Save(data, LEVEL.LEVEL_4));
         }
 
         // The companionship beam's message closed: the vehicle comes, the worm talks with Mii, the level ends.
         Light("COMPANIONSHIP");
         Assert.Equal(Language.T("D27_COMPANIONSHIP_ABILITY"), Narrative("Body"));
         Close();
-        Assert.Contains("STATE#S27_CALL_INNER_BEING_STARTED", Saved());
-        Assert.True(Game.RunUntil(() => Balloon() == Language.T("D27_WORM_CONVERSATION_WORM_1_1"), 60));
-        Assert.True(Game.RunUntil(() => Done("WORM_INNER_BEING"), 300));
+        Assert.Contains("STATE#S27_CALL_INNER_BEING_STARTED", Game.Save(data, LEVEL.LEVEL_4));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == Language.T("D27_WORM_CONVERSATION_WORM_1_1"), 60));
+        Assert.True(Game.RunUntil(() => Game.Achieved("WORM_INNER_BEING"), 300));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.MIND_PALACE), 20));
         Assert.Equal(LEVEL.LEVEL_5, LevelManager.CurrentLevel);
     }
@@ -63,44 +59,44 @@ public class VolcanoTests
 
         // Trust on the companionship altar lights no beam and is taken back.
         Use("TRUST", "COMPANIONSHIP");
-        Assert.True(Flag(FLAG_STATE_ID.S27_COMPANIONSHIP_ALTAR_TRUST_STONE_PLACED));
+        Assert.True(Game.Flag(FLAG_STATE_ID.S27_COMPANIONSHIP_ALTAR_TRUST_STONE_PLACED));
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.STONE_TRUST));
         Tap("COMPANIONSHIP Beam");
         Assert.False(Get<S27AltarBeamBehaviour>("COMPANIONSHIP Beam").beamPS.isPlaying);
         Tap("COMPANIONSHIP TRUST");
         Assert.True(Game.RunUntil(() => WELVEREX_Inventory.HasItem(INVENTORY_ITEM.STONE_TRUST) && Engine.IsTouchEnabled(), 10));
-        Assert.False(Flag(FLAG_STATE_ID.S27_COMPANIONSHIP_ALTAR_TRUST_STONE_PLACED));
+        Assert.False(Game.Flag(FLAG_STATE_ID.S27_COMPANIONSHIP_ALTAR_TRUST_STONE_PLACED));
 
         // On its own altar it stays; its beam lights alone, and its message closes without the worm.
         Use("TRUST", "TRUST");
         Tap("TRUST TRUST");
-        Assert.Equal(Language.T("D27_ALTAR_STONE_CANNOT_REMOVE"), Balloon());
+        Assert.Equal(Language.T("D27_ALTAR_STONE_CANNOT_REMOVE"), Game.Balloon().text);
         Assert.False(WELVEREX_Inventory.HasItem(INVENTORY_ITEM.STONE_TRUST));
         Light("TRUST");
         Close();
         StandIn.RunSeconds(3f);
-        Assert.False(Flag(FLAG_STATE_ID.S27_CALL_INNER_BEING_STARTED));
+        Assert.False(Game.Flag(FLAG_STATE_ID.S27_CALL_INNER_BEING_STARTED));
     }
 
     static void JumpIntoTheCrater(string data)
     {
         Begin(data);
         Tap("Crater");
-        Assert.Equal(Language.T("D27_CRATER"), Balloon());
+        Assert.Equal(Language.T("D27_CRATER"), Game.Balloon().text);
 
         // In the cave Rokm asks for help; A1, B3 (Rokm found), C1, then C3 (now offered): the volcano heart.
         Tap("To Cave");
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.VOLCANO_CAVE) && Engine.IsTouchEnabled(), 30));
-        Assert.True(Game.RunUntil(() => Enumerable.Range(2, 4).Select(i => Language.T("D28_CREATURE_HELP_" + i)).Contains(Balloon()), 5));
+        Assert.True(Game.RunUntil(() => Enumerable.Range(2, 4).Select(i => Language.T("D28_CREATURE_HELP_" + i)).Contains(Game.Balloon().text), 5));
         Tap("Rokm");
         foreach (int box in new[] { 1, 3, 1, 3 })
         {
             Assert.True(Game.RunUntil(() => Object.FindObjectOfType<ConversationManager>().GetComponent<Animator>().GetBool("ShowBool"), 60));
             InputManager.OnDialogueOptionAct((ConversationActionBox.ActionBoxId)box);
         }
-        Assert.True(Game.RunUntil(() => Flag(FLAG_STATE_ID.S28_CREATURE_SPOKE_ABOUT_VOLCANO_HEART) && Engine.IsTouchEnabled(), 60));
-        Assert.Contains("COMPLETED_TASK#LEVEL3_FIND_ROKM", Saved());
-        Assert.Contains("TASK#LEVEL3_FROZE_VOLCANO_HEART", Saved());
+        Assert.True(Game.RunUntil(() => Game.Flag(FLAG_STATE_ID.S28_CREATURE_SPOKE_ABOUT_VOLCANO_HEART) && Engine.IsTouchEnabled(), 60));
+        Assert.Contains("COMPLETED_TASK#LEVEL3_FIND_ROKM", Game.Save(data, LEVEL.LEVEL_4));
+        Assert.Contains("TASK#LEVEL3_FROZE_VOLCANO_HEART", Game.Save(data, LEVEL.LEVEL_4));
 
         // Now the crater offers the jump.
         Tap("To Volcano");
@@ -108,9 +104,9 @@ public class VolcanoTests
         Tap("Crater");
         Assert.True(Game.RunUntil(() => Game.State == GameState.MultipleActionsPanel, 1));
         GameObject.Find("Multiple Actions/Buttons").GetComponentInChildren<Button>().onClick.Invoke();
-        Assert.True(Game.RunUntil(() => Balloon() == Language.T("D27_JUMP_2"), 20));
+        Assert.True(Game.RunUntil(() => Game.Balloon().text == Language.T("D27_JUMP_2"), 20));
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.VOLCANO_HEART), 20));
-        Assert.True(Done("TRUST"));
+        Assert.True(Game.Achieved("TRUST"));
     }
 
     #region Scenes
@@ -120,8 +116,7 @@ public class VolcanoTests
     // A first start, level 4 begun (in the dump), then the volcano reached, the three coloured stones in hand.
     static void Begin(string data)
     {
-        Game.Boot(data);
-        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.TREE_OF_LIFE_INTRO) && Engine.IsTouchEnabled(), 60));
+        Game.PlayTheIntro(data);
         Game.RegisterScene(SCENE.DUMP);
         Game.RegisterScene(SCENE.VOLCANO, Volcano);
         Game.RegisterScene(SCENE.VOLCANO_CAVE, Cave);
@@ -145,19 +140,19 @@ public class VolcanoTests
         Wire(init.AddComponent<VolcanoInit>()).callInnerBeing = puzzle.wormVehicle;
         for (int i = 0; i < 3; i++)
         {
-            S27AltarBehaviour altar = Tappable<S27AltarBehaviour>(Types[i], new Vector3(3f + 2f * i, 0.5f, 6f), Types.Select(t => E<INVENTORY_ITEM>("STONE_" + t)).ToArray());
+            S27AltarBehaviour altar = Game.Tappable<S27AltarBehaviour>(Types[i], new Vector3(3f + 2f * i, 0.5f, 6f), Types.Select(t => E<INVENTORY_ITEM>("STONE_" + t)).ToArray());
             altar.altarType = (S27AltarBehaviour.ALTAR_TYPE)i;
             altar.altarPart = S27AltarBehaviour.ALTAR_PART.STONE_PLACEHOLDER;
             foreach (string colour in Types)
             {
-                S27StoneBehaviour stone = Tappable<S27StoneBehaviour>(Types[i] + " " + colour, altar.transform.position);
+                S27StoneBehaviour stone = Game.Tappable<S27StoneBehaviour>(Types[i] + " " + colour, altar.transform.position);
                 stone.gameObject.AddComponent<MeshRenderer>().enabled = stone.GetComponent<Collider>().enabled = false;
                 stone.altarType = E<S27StoneBehaviour.ALTAR_STONE_TYPE>(Types[i]);
                 stone.stoneType = E<S27StoneBehaviour.ALTAR_STONE_TYPE>(colour);
                 stone.placeholderCollider = altar.GetComponent<Collider>();
                 typeof(S27AltarBehaviour).GetField(colour.ToLower() + "StoneBehaviour").SetValue(altar, Wire(stone));
             }
-            S27AltarBeamBehaviour beam = Tappable<S27AltarBeamBehaviour>(Types[i] + " Beam", altar.transform.position + 2f * Vector3.up);
+            S27AltarBeamBehaviour beam = Game.Tappable<S27AltarBeamBehaviour>(Types[i] + " Beam", altar.transform.position + 2f * Vector3.up);
             beam.altarType = (S27AltarBeamBehaviour.ALTAR_TYPE)i;
             beam.altarPuzzle = puzzle;
             beam.beamPS = Scenes.Make<MeshRenderer>("Beam", beam.transform).gameObject.AddComponent<ParticleSystem>();
@@ -165,19 +160,19 @@ public class VolcanoTests
             Wire(beam);
             Wire(altar);
         }
-        Wire(Tappable<S27CraterBehaviour>("Crater", new Vector3(5f, 1.5f, 8f)));
-        Wire(Tappable<ChangeSceneBehaviour>("To Cave", new Vector3(7f, 1f, 8f))).scene = SCENE.VOLCANO_CAVE;
+        Wire(Game.Tappable<S27CraterBehaviour>("Crater", new Vector3(5f, 1.5f, 8f)));
+        Wire(Game.Tappable<ChangeSceneBehaviour>("To Cave", new Vector3(7f, 1f, 8f))).scene = SCENE.VOLCANO_CAVE;
     }
 
     static void Cave(GameObject init)
     {
         Parts();
         VolcanoCaveInit cave = Wire(init.AddComponent<VolcanoCaveInit>());
-        cave.creatureBehaviour = Wire(Tappable<S28CreatureBehaviour>("Rokm", new Vector3(4f, 1f, 6f)));
+        cave.creatureBehaviour = Wire(Game.Tappable<S28CreatureBehaviour>("Rokm", new Vector3(4f, 1f, 6f)));
         S28CreatureConversationExitBehaviour talk = Wire(cave.creatureBehaviour.gameObject.AddComponent<S28CreatureConversationExitBehaviour>());
         talk.creatureBehaviour = cave.creatureBehaviour;
         Scenes.Set(cave.creatureBehaviour, "conversationResponse", talk);
-        Wire(Tappable<ChangeSceneBehaviour>("To Volcano", new Vector3(7f, 1f, 8f))).scene = SCENE.VOLCANO;
+        Wire(Game.Tappable<ChangeSceneBehaviour>("To Volcano", new Vector3(7f, 1f, 8f))).scene = SCENE.VOLCANO;
     }
 
     // What the behaviours play with: a shot from the location's camera place, a step of Mii's, the outro's camera, etc.
@@ -186,13 +181,13 @@ public class VolcanoTests
         CinematicCameraController ccc = Scenes.Make<CinematicCameraController>("CCC");
         CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
         {
-            location = Place(new Vector3(5f, 1.5f, 1f)), lookAt = Place(new Vector3(5f, 1f, 5f)), duration = 1f
+            location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = 1f
         };
         ccc.cameraLocations = new[] { shot, shot };
         ccc.duration = 1f;
         CharacterMotionController path = Scenes.Make<CharacterMotionController>("Path");
         path.estimatedDuration = 1f;
-        path.characterLocation = new[] { Place(new Vector3(4f, 0f, 3.5f)) };
+        path.characterLocation = new[] { Game.Place(new Vector3(4f, 0f, 3.5f)) };
         AnimationClip clip = new AnimationClip { name = "clip" };
         AudioClip sound = new AudioClip();
         WELVEREX_AudioLayer layer = Scenes.Make<WELVEREX_AudioLayer>("Sound");
@@ -206,36 +201,7 @@ public class VolcanoTests
     }
 
     // The inspector references still empty, each given the shared part of its very type.
-    static T Wire<T>(T behaviour) where T : Component
-    {
-        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            object value = field.GetValue(behaviour);
-            if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && (value == null || value is Object o && o == null))
-            {
-                field.SetValue(behaviour, s_Parts.FirstOrDefault(p => p.GetType() == field.FieldType));
-            }
-        }
-        return behaviour;
-    }
-
-    static Transform Place(Vector3 position)
-    {
-        Transform place = Scenes.Make("Place").transform;
-        place.position = position;
-        return place;
-    }
-
-    // The behaviour behind an InteractiveObject taking the items, with a collider taps reach.
-    static T Tappable<T>(string name, Vector3 position, params INVENTORY_ITEM[] items) where T : InteractiveObjectBehaviour
-    {
-        GameObject tappable = Scenes.Make<BoxCollider>(name).gameObject;
-        tappable.layer = Engine.INTERACTIVE_OBJECT_LAYER;
-        tappable.transform.position = position;
-        T behaviour = tappable.AddComponent<T>();
-        Scenes.Set(tappable.AddComponent<InteractiveObject>(), "behaviour", new InteractiveObjectBehaviour[] { behaviour }, "itemInteraction", items, "tags", new List<string>());
-        return behaviour;
-    }
+    static T Wire<T>(T behaviour) where T : Component => Game.Wire(behaviour, s_Parts);
 
     #endregion
 
@@ -267,10 +233,8 @@ public class VolcanoTests
     // Once the camera stands still (a balloon turns it to the speaker).
     static void Tap(string name)
     {
-        Vector3 seen = Vector3.zero;
-        Assert.True(Game.RunUntil(() => seen == (seen = Engine.GetActiveCamera().transform.forward), 5));
-        StandIn.Tap(Engine.GetActiveCamera().WorldToScreenPoint(GameObject.Find(name).transform.position));
-        StandIn.RunFrames(3);
+        Assert.True(Game.CameraStill(5));
+        Game.Tap(name);
     }
 
     // The stone of the colour chosen as its inventory button does, then the altar's placeholder tapped.
@@ -284,26 +248,6 @@ public class VolcanoTests
     static string Narrative(string part)
     {
         return Get<Text>("Narrative Menu/" + part).text;
-    }
-
-    static string Balloon()
-    {
-        return Engine.GetDialogBallon().GetComponentInChildren<TextMeshProUGUI>(true).text;
-    }
-
-    static bool Flag(FLAG_STATE_ID flag)
-    {
-        return Engine.GetGameObjectsState().GetState(flag);
-    }
-
-    static string[] Saved()
-    {
-        return File.ReadAllLines(Path.Combine(Application.persistentDataPath, "Settings", "sgf" + (int)LEVEL.LEVEL_4));
-    }
-
-    static bool Done(string achievement)
-    {
-        return WELVEREX_AchievementManager.GetAchievements().Single(a => a.id == achievement).completed;
     }
 
     #endregion
