@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -117,10 +116,10 @@ public class ForestTests
     static T Fill<T>(T behaviour) where T : Component
     {
         Type[] made = { typeof(AudioSource), typeof(WELVEREX_AudioLayer), typeof(Camera), typeof(SkinnedMeshRenderer) };
-        foreach (FieldInfo field in typeof(T).GetFields())
+        return Game.Fill(behaviour, field =>
         {
             Type type = field.FieldType;
-            object value = made.Contains(type) ? Scenes.Make(field.Name).AddComponent(type)
+            return made.Contains(type) ? Scenes.Make(field.Name).AddComponent(type)
                 : type == typeof(CinematicCameraController) ? Scenes.Make<CinematicCameraController>(field.Name)
                 : type == typeof(CharacterMotionController) ? Scenes.Make<CharacterMotionController>(field.Name)
                 : type == typeof(GameObject) ? Scenes.Make(field.Name)
@@ -129,24 +128,7 @@ public class ForestTests
                 : type == typeof(AudioClip) ? new AudioClip()
                 : type == typeof(ParticleSystem[]) ? new ParticleSystem[0]
                 : type == typeof(Transform) ? Game.Place(behaviour.transform.position + Vector3.up * 2f) : null;
-            if (value is CinematicCameraController ccc)
-            {
-                CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
-                {
-                    location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = 1f
-                };
-                ccc.cameraLocations = new[] { shot, shot };
-            }
-            if (value is CharacterMotionController path)
-            {
-                path.characterLocation = new[] { Game.Place(new Vector3(5f, 0f, 4f)) };
-            }
-            if (value != null)
-            {
-                field.SetValue(behaviour, value);
-            }
-        }
-        return behaviour;
+        });
     }
 
     // A tap target on the interactive layer, with a renderer and the behaviour, filled, taking these items.

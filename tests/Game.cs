@@ -212,6 +212,33 @@ public static class Game
         return behaviour;
     }
 
+    // Fills the behaviour's public fields with what blank makes for each (null leaves it): a cinematic gets a one-second
+    // shot where the scene's location puts the camera, a path a step of Mii's.
+    public static T Fill<T>(T behaviour, Func<FieldInfo, object> blank) where T : Component
+    {
+        foreach (FieldInfo field in typeof(T).GetFields())
+        {
+            object value = blank(field);
+            if (value is CinematicCameraController ccc)
+            {
+                CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
+                {
+                    location = Place(new Vector3(5f, 1.5f, 1f)), lookAt = Place(new Vector3(5f, 1f, 5f)), duration = 1f
+                };
+                ccc.cameraLocations = new[] { shot, shot };
+            }
+            if (value is CharacterMotionController path)
+            {
+                path.characterLocation = new[] { Place(new Vector3(5f, 0f, 4f)) };
+            }
+            if (value != null)
+            {
+                field.SetValue(behaviour, value);
+            }
+        }
+        return behaviour;
+    }
+
     // An empty object at the position.
     public static Transform Place(Vector3 position, string name = "Place", Transform parent = null)
     {

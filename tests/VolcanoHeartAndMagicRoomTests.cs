@@ -239,33 +239,16 @@ public class VolcanoHeartAndMagicRoomTests
     // step of Mii's for each path, sounds, its own transform as handle or bone.
     static T Fill<T>(T behaviour) where T : Component
     {
-        foreach (FieldInfo field in typeof(T).GetFields())
+        return Game.Fill(behaviour, field =>
         {
             Type type = field.FieldType;
-            object value = type == typeof(CinematicCameraController) ? Scenes.Make<CinematicCameraController>(field.Name)
+            return type == typeof(CinematicCameraController) ? Scenes.Make<CinematicCameraController>(field.Name)
                 : type == typeof(CharacterMotionController) ? Scenes.Make<CharacterMotionController>(field.Name)
                 : type == typeof(AudioSource) ? Scenes.Make<AudioSource>(field.Name)
                 : type == typeof(AudioSource[]) ? new[] { Scenes.Make<AudioSource>("1"), Scenes.Make<AudioSource>("2") }
                 : type == typeof(WELVEREX_AudioLayer) ? Scenes.Make<WELVEREX_AudioLayer>(field.Name)
                 : type == typeof(Transform) ? behaviour.transform : null;
-            if (value is CinematicCameraController ccc)
-            {
-                CinematicCameraController.CameraLocation shot = new CinematicCameraController.CameraLocation
-                {
-                    location = Game.Place(new Vector3(5f, 1.5f, 1f)), lookAt = Game.Place(new Vector3(5f, 1f, 5f)), duration = 1f
-                };
-                ccc.cameraLocations = new[] { shot, shot };
-            }
-            if (value is CharacterMotionController path)
-            {
-                path.characterLocation = new[] { Game.Place(new Vector3(5f, 0f, 4f)) };
-            }
-            if (value != null)
-            {
-                field.SetValue(behaviour, value);
-            }
-        }
-        return behaviour;
+        });
     }
 
     // A tap target on the interactive layer with the behaviour, filled.
