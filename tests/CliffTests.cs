@@ -56,6 +56,17 @@ public class CliffTests
         cliff.cccChapter2Intro = new[] { Ccc("Intro Arrival", 2f), Ccc("Intro Bush", 2f), Ccc("Intro Mii", 2f) };
         cliff.chapter2MiiInitLocation = Game.Place(new Vector3(5f, 0f, 4f), "Mii Init");
         cliff.pathChapter2Intro = Walk("Mii Intro Path", 0f, new Vector3(6f, 0f, 4f));
+        LocationController bin = Scenes.Make<LocationController>(LOCATION.CLIFF_ELEVATOR_BIN.ToString());
+        bin.playerInitTransform = Game.Place(new Vector3(5f, 0f, 5f));
+        bin.cameraInitPosition = Game.Place(CameraPlace);
+        bin.cameraInitLookAtPositio = Game.Place(CameraLookAt);
+        S12ElevatorBasketBehaviour basket = Scenes.Make<S12ElevatorBasketBehaviour>("Elevator Basket");
+        Scenes.Set(basket, "basketSystem", basket.gameObject, "elevatorDownAnimationClip", Game.Clip(basket, "elevator-down", 2f),
+            "elevatorAudioSource", basket.gameObject.AddComponent<AudioSource>());
+        Game.Clip(basket, "elevator-doors-open", 1f);
+        Scenes.Set(cliff, "elevatorBasketBehaviour", basket, "elevatorParentPivot", basket.transform,
+            "cccElevatorBinLocationUp", Ccc("Elevator Up", 1f), "pathElevatorBinLocation", Walk("Bin Path", 1f, new Vector3(3f, 0f, 6f)),
+            "pathElevatorPoolLocation", Walk("Pool Path", 1f, new Vector3(7f, 0f, 3f)));
         Bamboo();
     }
 
@@ -154,6 +165,15 @@ public class CliffTests
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Engine.IsTouchEnabled(), 10));
         jo = Object.FindObjectOfType<S12BushBehaviour>();
         Assert.Equal(jo.treeLocaiton.position, jo.transform.position);
+
+        // Up from the desert by the bin's elevator, Mii walks out on the bin's path.
+        Game.RegisterScene(SCENE.DESERT);
+        Engine.GetSceneManager().ChangeScene(SCENE.DESERT, LOCATION.DEFAULT_LOCATION, true);
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.DESERT) && Game.State == GameState.Play, 10));
+        Engine.GetSceneManager().ChangeScene(SCENE.CLIFF, LOCATION.CLIFF_ELEVATOR_BIN, true);
+        Assert.True(Game.RunUntil(() => Game.InScene(SCENE.CLIFF) && Engine.IsTouchEnabled(), 20));
+        Vector3 binExit = GameObject.Find("Bin Path 0").transform.position;
+        Assert.True(Game.RunUntil(() => Engine.GetCharacterMotor().transform.position == binExit, 5));
     }
 
     static void CutTheFlute(string data)

@@ -85,7 +85,7 @@ public class UnderwaterAndCaveTests
         Assert.True(Engine.IsTouchEnabled());
         Assert.Equal(0, WELVEREX_Inventory.GetItemsCount());
 
-        // L1 and R1 tapped again go up; L3 and R3 down print the score of trust (achievement).
+        // L1 and R1 tapped again go up; L3 and R3 down print the score of trust on its own sheet (achievement).
         Game.Tap(Lever(ORGAN_LEVER.L1));
         Game.Tap(Lever(ORGAN_LEVER.R1));
         Assert.True(Game.RunUntil(() => !flags.GetState(FLAG_STATE_ID.S15_LEVER_L1_DOWN) && !flags.GetState(FLAG_STATE_ID.S15_LEVER_R1_DOWN), 3));
@@ -93,6 +93,8 @@ public class UnderwaterAndCaveTests
         Game.Tap(Lever(ORGAN_LEVER.R3));
         Assert.True(Game.RunUntil(() => music.sourceL.clip == music.melodyL[2] && music.sourceR.clip == music.melodyR[2], 5));
         Game.Tap(button);
+        Assert.True(Game.RunUntil(() => button.scoreTrust.enabled, 5));
+        Assert.False(button.scoreSadness.enabled || button.scorePlaytime.enabled);
         Assert.True(Game.RunUntil(() => flags.GetState(FLAG_STATE_ID.S15_SCORE_TRUST_TAKEN) && Engine.IsTouchEnabled(), 15));
         Assert.Equal(1, WELVEREX_Inventory.GetItemsCount());
         Assert.Equal("SCORE_TRUST", WELVEREX_Inventory.GetItemNameAtIndex(0));
@@ -204,7 +206,9 @@ public class UnderwaterAndCaveTests
         S15OrganButtonBehaviour button = organ[3].GetComponent<S15OrganButtonBehaviour>();
         Game.Clip(button, "engine-button-push", 0.5f);
         button.scoresPivot = cylinder;
-        button.scoreTrust = button.scoreSadness = button.scorePlaytime = cylinder.GetComponent<MeshRenderer>();
+        button.scoreTrust = Scenes.Make<MeshRenderer>("Score Trust");
+        button.scoreSadness = Scenes.Make<MeshRenderer>("Score Sadness");
+        button.scorePlaytime = Scenes.Make<MeshRenderer>("Score Playtime");
         button.cccOrgan = ccc;
         button.buttonAudioSource = button.printAudioSource = audio;
 

@@ -31,6 +31,13 @@ public class VillageTests
         S21CableCarBehaviour cableCar = Find<S21CableCarBehaviour>();
         Transform milk = Find<S21MilkReservoirBehaviour>().scaleLerpAnimation.transform;
 
+        // No milk yet: the lever starts the machine alone, which produces nothing.
+        S21CheeseMachineBehaviour machine = Find<S21CheeseMachineBehaviour>();
+        Ride(cableCar, 0);
+        Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 15));
+        Assert.Same(machine.machineOnlyAudioClip, machine.machineAudioSource.clip);
+        Assert.Equal(Language.T("D21_CABLE_CAR_NOT_WORKING"), Game.Balloon().text);
+
         // The jar's bottle filled at the cow and poured into the reservoir, which fills.
         Engine.GetInventory().AddItem(BOTTLE_EMPTY);
         Use(BOTTLE_EMPTY, Find<S21CowBehaviour>());
@@ -193,6 +200,7 @@ public class VillageTests
         Scenes.Set(machine, "cheeseBehaviour", cheese, "milkReservoirBehaviour", reservoir, "wheelBehaviour", wheel,
             "cableCarBehaviour", cableCar, "cccControlRoomIn", ccc, "cccProduceCheese", ccc, "cccHamsterMovingCableCar", ccc,
             "smokePS", Scenes.Make<ParticleSystem>("Smoke"), "machineAudioSource", machine.gameObject.AddComponent<AudioSource>(),
+            "machineOnlyAudioClip", new AudioClip(), "machineWithCheeseAudioClip", new AudioClip(),
             "colliderEnableBehaviour", colliders);
         Scenes.Set(cableCar, "leverAnimationBehaviour", Scenes.Make<PlayAnimationBehaviour>("Lever"), "cheeseMachineBehaviour", machine);
     }

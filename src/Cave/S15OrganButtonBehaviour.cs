@@ -137,12 +137,13 @@ public class S15OrganButtonBehaviour : InteractiveObjectBehaviour
 		Engine.GetCameraManager().StartCinematicCameraAnimation(cccOrgan, CINEMTATIC_CAMERA_CONTROLLER_IGNORES.POSITION);
 		printAudioSource.Play();
 		AnimationManager.PlayAnimation(scoresPivot, scoreAnimation);
-		scoreSadness.enabled = true;
+		MeshRenderer score = scoreItem == INVENTORY_ITEM.SCORE_TRUST ? scoreTrust : scoreItem == INVENTORY_ITEM.SCORE_PLAYTIME ? scorePlaytime : scoreSadness;
+		score.enabled = true;
 		// Wait score animation to end
 		yield return new WaitForSeconds(scoresPivot.GetComponent<Animation>()[scoreAnimation].length);
 		// Wait a little then show the take option
 		yield return new WaitForSeconds(waitAfterScorePrintDuration);
-		scoreSadness.enabled = false;
+		score.enabled = false;
 		AnimationManager.SetAnimationToFirstFrame(scoresPivot, scoreAnimation);
 		if (Engine.GetGameObjectsState().GetState(scoreState) == false)
 		{

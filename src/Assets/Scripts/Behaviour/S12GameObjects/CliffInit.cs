@@ -402,7 +402,7 @@ public class CliffInit : InteractiveObjectBehaviour
 				StartCoroutine(elevatorBasketBehaviour.ElevatorDoorsClose());
 				Engine.GetCharacterMotor().ParentingDisable();
 				yield return new WaitForSeconds(0.5f);
-				Engine.GetCharacterMotor().Move(pathElevatorPoolLocation);
+				Engine.GetCharacterMotor().Move(pathElevatorBinLocation);
 				yield return new WaitForEndOfFrame();
 				yield return new WaitForEndOfFrame();
 				yield return new WaitForSeconds(Engine.GetCameraManager().FadeOutBlack());

@@ -133,7 +133,7 @@ public class S21CheeseMachineBehaviour : InteractiveObjectBehaviour
 		
 		Engine.GetCameraManager().StartCinematicCameraAnimation(cccControlRoomIn);
 		
-		machineAudioSource.clip = machineWithCheeseAudioClip;
+		machineAudioSource.clip = machineOnlyAudioClip;
 		machineAudioSource.PlayDelayed(1.3f);
 		
 		smokePS.Play();
