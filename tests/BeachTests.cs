@@ -9,7 +9,8 @@ using AnalyticsService = UnityEngine.Analytics.Analytics;
 
 // S22: in the beach's cave, each stalagmite tapped lets a drop fall that makes a bubble in the water; bubbles pushed
 // into the main one merge with it, and at the second merge the main bubble carries the cave fish out to the sea: the
-// constellation appears, the task is completed, the achievement earned and the game saved.
+// constellation appears, the task is completed, the achievement earned and the game saved. The red fabric on the
+// menhir draws the bull's attack, whose clip's event lets the stone fall.
 public class BeachTests
 {
     [Fact]
@@ -22,6 +23,12 @@ public class BeachTests
     public void TheMainBubbleBurstingAtTheSurfaceUndoesItsMerges()
     {
         NewProcess.Run(typeof(BeachTests), nameof(BurstTheMainBubble), Game.NewDataFolder());
+    }
+
+    [Fact]
+    public void TheRedFabricOnTheMenhirDrawsTheBullWhoseAttackLetsTheStoneFall()
+    {
+        NewProcess.Run(typeof(BeachTests), nameof(DropTheStone), Game.NewDataFolder());
     }
 
     static void SolveTheBubblePuzzle(string data)
@@ -129,6 +136,28 @@ public class BeachTests
         Game.Tap(cave.Bubbles[1]);
         Assert.True(Game.RunUntil(() => !Engine.IsTouchEnabled(), 2));
         Assert.False(cave.Bubbles[0].GetComponent<Collider>().enabled);
+    }
+
+    static void DropTheStone(string data)
+    {
+        EnterTheBeach(data, 1f);
+        Assert.True(Game.RunUntil(() => Game.Playable(), 5));
+        S22MenirBehaviour menhir = Object.FindObjectOfType<S22MenirBehaviour>();
+        Engine.GetInventory().AddItem(INVENTORY_ITEM.RED_FABRIC);
+        Engine.GetInventory().SelectItem(INVENTORY_ITEM.RED_FABRIC);
+        StandIn.RunFrames(1);
+        Game.Tap(menhir);
+        Assert.False(Engine.IsTouchEnabled());
+
+        // The fabric falls, the bull looks at it and attacks; its attack clip's event lets the stone fall.
+        Assert.True(Game.RunUntil(() => menhir.bullBehaviour.bullAnimation.IsPlaying("bull-attack"), 20));
+        Assert.False(Game.Flag(FLAG_STATE_ID.S22_STONE_FALLEN));
+        Assert.True(Game.RunUntil(() => menhir.GetComponent<Animation>().IsPlaying("stone-fall"), 2));
+        Game.Await(FLAG_STATE_ID.S22_STONE_FALLEN, 15);
+        Assert.False(menhir.fabricObject.activeSelf);
+        Assert.Equal(menhir.bullBehaviour.defaultPosition.position, menhir.bullBehaviour.transform.position);
+        Assert.Equal("true", Game.Achievement(data, ACHIEVEMENT_ID.BEACH_STONE_PUZZLE).Element("completed").Value);
+        Assert.Contains("STATE#S22_STONE_FALLEN", Game.Save(data, LEVEL.LEVEL_4));
     }
 
     #region The beach's cave
@@ -257,6 +286,22 @@ public class BeachTests
         cave.Travel = travel;
 
         Scenes.Make<TriggerContacts>("Physics Triggers");
+
+        // The menhir with its stone and the fabric, and the bull: the scene's attack clip holds the stone's event.
+        S22MenirBehaviour menhir = Game.Tappable<S22MenirBehaviour>("Menhir", new Vector3(3.5f, 1.5f, 2f), INVENTORY_ITEM.RED_FABRIC);
+        GameObject fabric = Scenes.Make("Red Fabric", menhir.transform);
+        Scenes.Set(menhir, "stoneFallAnimationClip", Game.Clip(menhir, "stone-fall", 1f), "fabricObject", fabric,
+            "fabricFallAnimationClip", Game.Clip(fabric.transform, "fabric-fall", 1f), "cccStonePuzzle_1", Cinematic("CCC - Stone 1", 3f),
+            "cccStonePuzzle_2", Cinematic("CCC - Stone 2", 3f), "waterSplashPS", Scenes.Make<ParticleSystem>("Water Splash"),
+            "stoneFallAudioSource", menhir.gameObject.AddComponent<AudioSource>());
+        S22BullBehaviour bull = menhir.bullBehaviour = Scenes.Make<S22BullBehaviour>("Bull");
+        bull.bullAnimation = bull.gameObject.AddComponent<Animation>();
+        bull.attackAnimationClip = Game.Clip(bull, "bull-attack", 2f);
+        bull.attackAnimationClip.AddEvent(new AnimationEvent { time = 1.5f, functionName = "StoneFall" });
+        Scenes.Set(bull, "idleAnimaitonClip", Game.Clip(bull, "bull-idle", 2f), "eatAnimationClip", Game.Clip(bull, "bull-eat", 2f),
+            "lookAtMiiAnimationClip", Game.Clip(bull, "bull-look", 2f), "defaultPosition", Game.Place(new Vector3(6f, 0f, 6f)),
+            "attackPosition", Game.Place(new Vector3(4f, 0f, 3f)), "playerDefaultPosition", Game.Place(new Vector3(0f, 0f, -2f)),
+            "playerAttackPosition", Game.Place(new Vector3(1f, 0f, -2f)), "menirBehaviour", menhir);
     }
 
     // A camera path from the view to the view, in the given time.

@@ -4,6 +4,9 @@
 // asked, and the state stops at its end unless it loops (Loop, PingPong) or holds (ClampForever). A name that was
 // never added answers a blank state of length 0, so playing it ends at once. The Animator keeps its parameters and
 // the state last played; there is no state machine behind it.
+// A clip's events (AddEvent, as the clip asset holds them) are sent after Update, as Unity's animation update does:
+// each event whose time the playing state passed since the last frame calls the method of that name on every script
+// of the Animation's object (any access, as SendMessage); a looping state sends them again each loop.
 using System.Collections.Generic;
 using System.Text;
 
@@ -27,6 +30,17 @@ namespace UnityEngine
         public float frameRate { get; set; } = 60f;
 
         public WrapMode wrapMode { get; set; }
+
+        internal readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+
+        public void AddEvent(AnimationEvent evt) => m_Events.Add(evt);
+    }
+
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+
+        public string functionName { get; set; }
     }
 
     public class AnimationState
@@ -36,12 +50,19 @@ namespace UnityEngine
         private int startFrame;
         private bool playing;
         private float stateSpeed = 1f;
+        private readonly Animation owner;
+        // The events from this time on are still to be sent; up to eventsEnd once the state has stopped.
+        private float eventsFrom;
+        private float eventsEnd;
 
-        internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode)
+        private static readonly List<AnimationState> s_Sending = new List<AnimationState>();
+
+        internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode, Animation owner)
         {
             this.name = name;
             this.clip = clip;
             this.wrapMode = wrapMode;
+            this.owner = owner;
         }
 
         public string name { get; set; }
@@ -75,7 +96,7 @@ namespace UnityEngine
             set
             {
                 Settle();
-                baseTime = value;
+                baseTime = eventsFrom = value;
                 anchor = Time.time;
                 startFrame = Time.frameCount;
             }
@@ -103,12 +124,18 @@ namespace UnityEngine
                     anchor = Time.time;
                     startFrame = Time.frameCount;
                     playing = value;
+                    eventsFrom = eventsEnd = baseTime;
+                    if (playing && clip != null && clip.m_Events.Count > 0 && !s_Sending.Contains(this))
+                    {
+                        s_Sending.Add(this);
+                    }
                 }
             }
         }
 
         internal void Stop()
         {
+            eventsEnd = eventsFrom;
             playing = false;
             baseTime = 0f;
             anchor = Time.time;
@@ -129,6 +156,53 @@ namespace UnityEngine
             if (length <= 0f || (stateSpeed > 0f && t >= length) || (stateSpeed < 0f && t <= 0f))
             {
                 Stop();
+                eventsEnd = stateSpeed > 0f ? length + 1E-4f : -1E-4f;
+            }
+        }
+
+        // Called by the player loop after Update.
+        internal static void SendEvents()
+        {
+            foreach (AnimationState state in s_Sending.ToArray())
+            {
+                state.Send();
+            }
+        }
+
+        // The events between eventsFrom and the state's time now (in the direction it plays): a stopped state sends
+        // those up to where it stopped, then leaves the list.
+        private void Send()
+        {
+            Settle();
+            float from = eventsFrom;
+            float to = playing ? Raw() : eventsEnd;
+            if (wrapMode != WrapMode.Loop)
+            {
+                to = Mathf.Clamp(to, -1E-4f, length + 1E-4f);
+            }
+            eventsFrom = to;
+            if (!playing || owner == null)
+            {
+                s_Sending.Remove(this);
+            }
+            if (owner == null)
+            {
+                return;
+            }
+            bool loops = wrapMode == WrapMode.Loop && length > 0f;
+            foreach (AnimationEvent e in clip.m_Events.ToArray())
+            {
+                float first = loops ? e.time + length * Mathf.Floor((Mathf.Min(from, to) - e.time) / length) : e.time;
+                for (float at = first; at <= Mathf.Max(from, to); at += loops ? length : float.PositiveInfinity)
+                {
+                    if (from <= to ? at >= from && at < to : at <= from && at > to)
+                    {
+                        foreach (MonoBehaviour script in owner.GetComponents<MonoBehaviour>())
+                        {
+                            Loop.Call(script, e.functionName);
+                        }
+                    }
+                }
             }
         }
     }
@@ -313,7 +387,7 @@ namespace UnityEngine
         private AnimationState AddState(string name, AnimationClip clip)
         {
             WrapMode mode = clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_WrapMode;
-            AnimationState state = new AnimationState(name, clip, mode);
+            AnimationState state = new AnimationState(name, clip, mode, this);
             States[name] = state;
             return state;
         }

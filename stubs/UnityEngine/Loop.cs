@@ -1,9 +1,9 @@
 // Stand-in for Unity's player loop (internal; driven by StandIn.RunFrames): the lifecycle calls to MonoBehaviours,
 // coroutines, destruction and the order of a frame. A frame: advance Time; do pending scene loads; Start for the
 // components not started yet; mouse events on colliders; FixedUpdate (as many fixed steps as the frame's game time
-// holds); Update; resume the
-// coroutines waiting on null, time, operations or custom instructions; LateUpdate; resume those waiting for the end
-// of the frame; destroy what Destroy marked; clear the frame's input.
+// holds); Update; resume the coroutines waiting on null, time, operations or custom instructions; the animation
+// clips' events; LateUpdate; resume those waiting for the end of the frame; destroy what Destroy marked; clear the
+// frame's input.
 // Exceptions thrown by the game's methods are logged (Debug.LogException) and the loop goes on, as in Unity.
 using System;
 using System.Collections;
@@ -55,6 +55,7 @@ namespace UnityEngine
             Time.s_InFixedStep = false;
             CallAll("Update");
             ResumeCoroutines(false);
+            AnimationState.SendEvents();
             CallAll("LateUpdate");
             ResumeCoroutines(true);
             foreach (KeyValuePair<Object, double> pair in s_ToDestroy.ToArray())
