@@ -181,6 +181,14 @@ namespace Host
             Make<TaskManager>("Task Manager", hud).taskPanelUI = taskMenu;
 
             InventoryMenu inventoryMenu = Menu<InventoryMenu>("Inventory Menu", hud);
+            HintMenu hintMenu = Menu<HintMenu>("Hint Menu", inventoryMenu.transform);
+            Button hintButton = Make<Button>("Hint Button", inventoryMenu.transform);
+            HintButton hint = hintButton.gameObject.AddComponent<HintButton>();
+            Set(hint, "hintButton", hintButton, "hintText", Make<Text>("Text", hintMenu.transform));
+            Set(hintMenu, "m_CloseButton", Make<Button>("Close Button", hintMenu.transform));
+            Set(taskMenu, "hintButton", hint);
+            InventoryHelpMenu helpMenu = Menu<InventoryHelpMenu>("Help Menu", inventoryMenu.transform);
+            Set(helpMenu, "m_CloseButton", Make<Button>("Close Button", helpMenu.transform));
             Transform items = Make("Items", inventoryMenu.transform).transform;
             InventoryItem item = Make<InventoryItem>("Item", items);
             Set(item, "button", item.gameObject.AddComponent<Button>(), "itemImage", Make<Image>("Image", item.transform));
@@ -189,6 +197,8 @@ namespace Host
                 "navigationManager", inventoryMenu.gameObject.AddComponent<UINavigationManager>(),
                 "m_MainMenuButton", Make<Button>("Main Menu Button", inventoryMenu.transform),
                 "m_TaskMenuButton", Make<Button>("Task Button", inventoryMenu.transform),
+                "m_HintButton", hint, "m_HintMenu", hintMenu,
+                "m_HelpMenuButton", Make<Button>("Help Button", inventoryMenu.transform), "m_HelpMenu", helpMenu,
                 "m_SettingsMenuButton", Make<Button>("Settings Button", inventoryMenu.transform),
                 "m_SettingsMenu", BuildInventorySettingsMenu(inventoryMenu.transform));
 
@@ -419,12 +429,28 @@ namespace Host
             }
         }
 
-        // An overlay menu with its Animator and its panel, closed (the panel inactive).
+        // An overlay menu with its Animator and its panel, closed (the panel inactive), and its animator controller.
         private static T Menu<T>(string name, Transform parent) where T : OverlayMenu
         {
             T menu = Make<T>(name, parent);
-            Set(menu, "animator", AnimatorOf(menu), "panel", Make("Panel", menu.transform, false));
+            MenuAnimatorController controller = menu.gameObject.AddComponent<MenuAnimatorController>();
+            controller.animator = AnimatorOf(menu);
+            controller.panel = Make("Panel", menu.transform, false);
+            Set(menu, "animator", controller.animator, "panel", controller.panel);
             return menu;
+        }
+
+        // Stands for the menus' animator controllers (assets of the scenes), whose clips show the panel while the
+        // Animator's OpenMenuBool is set and hide it once it is cleared.
+        private class MenuAnimatorController : MonoBehaviour
+        {
+            public Animator animator;
+            public GameObject panel;
+
+            private void LateUpdate()
+            {
+                panel.SetActive(animator.GetBool("OpenMenuBool"));
+            }
         }
 
         private static Animator AnimatorOf(Component component)

@@ -4,8 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// C7: the hint button (HintButton, beside the task menu, which clears it when it opens) asks HintSystem for the first
-// hint of the scene whose flag is not met (Dictionary/Hints/LEVEL_1/<SCENE>) and shows its text; after the allowed
+// C7: the HUD's hint button (HintButton, in the inventory panel) opens the hint panel and asks HintSystem for the first
+// hint of the scene whose flag is not met (Dictionary/Hints/LEVEL_1/<SCENE>), whose text the panel shows (the task
+// menu clears it when it opens); after the allowed
 // number of hints (AppSettings: 3 a session, 300 s apart) it shows how long to wait; each ask is counted for analytics.
 public class HintTests
 {
@@ -37,6 +38,8 @@ public class HintTests
         // The room's hint, asked twice (counted once), then met: nothing more here, which the room's hint already
         // counted for.
         Assert.Equal(FISH_BOWL, Press(hint));
+        StandIn.RunFrames(1);
+        Assert.True(GameObject.Find("Hint Menu").GetComponent<HintMenu>().IsOpen);
         Assert.Equal(FISH_BOWL, Press(hint));
         Engine.GetGameObjectsState().SetState(FLAG_STATE_ID.S11_FISH_BOWL_EMPTY_TAKEN);
         Assert.Equal(OTHER_SCENE, Press(hint));
@@ -82,8 +85,7 @@ public class HintTests
         Assert.Equal(OTHER_SCENE, Press(hint));
     }
 
-    // A first start played until the intro gives control, level 1 begun in the room, and the hint button made beside
-    // the task menu that clears it (the host's HUD has none).
+    // A first start played until the intro gives control, level 1 begun in the room: the HUD's hint button.
     static HintButton BeginLevelOne(string data)
     {
         Game.PlayTheIntro(data);
@@ -91,14 +93,7 @@ public class HintTests
         Game.RegisterScene(SCENE.CLIFF);
         Engine.GetTaskManager().GoToLevel(LEVEL.LEVEL_1);
         Assert.True(Game.RunUntil(() => Game.InScene(SCENE.ROOM) && Game.State == GameState.Play, 10));
-
-        TaskMenu taskMenu = GameObject.Find("Task Menu").GetComponent<TaskMenu>();
-        Button button = Scenes.Make<Button>("Hint Button", taskMenu.transform);
-        HintButton hint = button.gameObject.AddComponent<HintButton>();
-        Scenes.Set(hint, "hintButton", button, "hintText", Scenes.Make<Text>("Hint Text", taskMenu.transform));
-        Scenes.Set(taskMenu, "hintButton", hint);
-        StandIn.RunFrames(1);
-        return hint;
+        return Object.FindObjectOfType<HintButton>();
     }
 
     static void GoTo(SCENE scene)
@@ -116,6 +111,6 @@ public class HintTests
 
     static Text HintText()
     {
-        return GameObject.Find("Task Menu/Hint Text").GetComponent<Text>();
+        return GameObject.Find("Hint Menu/Text").GetComponent<Text>();
     }
 }

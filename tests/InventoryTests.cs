@@ -80,11 +80,16 @@ public class InventoryTests
         Assert.Same(INVENTORY_ITEM.CUP_EMPTY.GetSprite(), GameObject.Find("Item Acquisition").GetComponentInChildren<Image>().sprite);
         Assert.Single(ItemButtons());
 
-        // Two fingers open the panel; a press on the cup's row chooses it, closes the panel and shows the choice.
+        // Two fingers open the panel, and again close it; open, a press on the cup's row chooses it, closes the panel
+        // and shows the choice.
         TapWithTwoFingers();
         Animator panel = AnimatorOf("Inventory Menu");
         Assert.True(panel.GetBool("OpenMenuBool"));
         Assert.Equal(GameState.InGameMenu, Game.State);
+        TapWithTwoFingers();
+        Assert.False(panel.GetBool("OpenMenuBool"));
+        Assert.True(Game.RunUntil(() => Game.State == GameState.Play, 1));
+        TapWithTwoFingers();
         Press(ItemButtons()[0]);
         Assert.Equal(INVENTORY_ITEM.CUP_EMPTY, inventory.GetSelectedItem());
         Assert.False(panel.GetBool("OpenMenuBool"));

@@ -214,8 +214,7 @@ public class MainMenuTests
         AnalyticsService.Sent.Clear();
     }
 
-    // The main menu's settings, then their reset button. The stand-in Animator plays no clip, so the test shows the
-    // panel as the reset panel's opening animation would (its IsOpen is whether the panel is shown).
+    // The main menu's settings, then their reset button, until its panel shows.
     static void OpenTheResetPanel(string data)
     {
         MainMenu(data);
@@ -223,7 +222,7 @@ public class MainMenuTests
         Game.Press("Settings/Reset Button");
         Assert.True(Game.IsOpen("Reset"));
         Assert.False(Game.IsOpen("Settings"));
-        GameObject.Find("Reset").transform.Find("Panel").gameObject.SetActive(true);
+        Assert.True(Game.RunUntil(() => GameObject.Find("Reset").GetComponent<ResetPanel>().IsOpen, 1));
         Assert.Equal("Reset the game? All progress will be lost.", Text("Message Text"));
     }
 

@@ -8,7 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // M8: the main menu's achievements button (Google Play Games' screen) and the achievements scene's rows. M9: the exit
-// button, which ends the host. M10: the in-game inventory panel's sub-panels and its way back to the main menu.
+// button, which ends the host. M10: the in-game inventory panel's sub-panels (tasks, settings, help) and its way back
+// to the main menu.
 public class MenuTests
 {
     [Fact]
@@ -156,6 +157,15 @@ public class MenuTests
         Game.Press("Inventory Menu/Settings Button");
         Assert.True(Game.IsOpen("Inventory Menu/Settings Menu"));
         Assert.False(Game.IsOpen("Task Menu"));
+
+        // The help in its place, shown until its close button.
+        Game.Press("Inventory Menu/Help Button");
+        Assert.False(Game.IsOpen("Inventory Menu/Settings Menu"));
+        StandIn.RunFrames(1);
+        Assert.True(GameObject.Find("Help Menu").GetComponent<InventoryHelpMenu>().IsOpen);
+        Game.Press("Help Menu/Close Button");
+        StandIn.RunFrames(1);
+        Assert.False(GameObject.Find("Help Menu").GetComponent<InventoryHelpMenu>().IsOpen);
 
         // Back to the main menu: the panel closes and frees the menus for the next game; the change to a menu scene
         // writes no save (SceneManager saves on arriving in a game scene), so the save is the intro's, to continue.
