@@ -1,10 +1,9 @@
 // Stand-in for Unity IAP (namespaces UnityEngine.Purchasing and UnityEngine.Purchasing.Extension): a billing
 // stand-in that answers unpaid. UnityPurchasing.Initialize hands the listener a store controller holding the
 // configured products, none owned (no receipt); InitiatePurchase ends in OnPurchaseFailed(PurchasingUnavailable).
-// Only a test's own call on StandInStore can make initialisation fail or a purchase go through.
+// Only a test's own call on StandInStore can make initialisation fail.
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine.Purchasing.Extension;
 
 namespace UnityEngine.Purchasing.Extension
@@ -97,7 +96,7 @@ namespace UnityEngine.Purchasing
             this.id = id;
         }
 
-        public string receipt { get; internal set; }
+        public string receipt { get; }
     }
 
     public class ProductCollection
@@ -125,12 +124,7 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
-        public Product purchasedProduct { get; private set; }
+        public Product purchasedProduct { get; }
     }
 
     public interface IExtensionProvider
@@ -197,19 +191,7 @@ namespace UnityEngine.Purchasing
                     return;
                 }
 
-                if (!StandInStore.TakePurchaseSuccess())
-                {
-                    m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
-                    return;
-                }
-
-                product.receipt = JsonSerializer.Serialize(new Dictionary<string, string>
-                {
-                    { "Store", "StandInStore" },
-                    { "TransactionID", Guid.NewGuid().ToString() },
-                    { "Payload", string.Empty }
-                });
-                m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
+                m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
             }
         }
     }

@@ -30,9 +30,6 @@ namespace UnityEngine.Purchasing.Security
 
     public interface IPurchaseReceipt
     {
-        string productID { get; }
-
-        string transactionID { get; }
     }
 
     public enum GooglePurchaseState

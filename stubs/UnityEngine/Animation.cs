@@ -27,8 +27,6 @@ namespace UnityEngine
         // Unity reads the length from the clip's curves; here a builder sets it (StandIn), else it is 0.
         public float length { get; internal set; }
 
-        public float frameRate { get; set; } = 60f;
-
         public WrapMode wrapMode { get; set; }
 
         internal readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
@@ -100,12 +98,6 @@ namespace UnityEngine
                 anchor = Time.time;
                 startFrame = Time.frameCount;
             }
-        }
-
-        public float normalizedTime
-        {
-            get => length > 0f ? time / length : 0f;
-            set => time = value * length;
         }
 
         public bool enabled
@@ -213,7 +205,6 @@ namespace UnityEngine
         private string[] m_ClipNames = new string[0];
         private AnimationClip[] m_Clips = new AnimationClip[0];
         private WrapMode m_WrapMode;
-        private bool m_PlayAutomatically = true;
 
         // Run-time states belong to this component only: a clone made by Instantiate builds its own from the clips.
         private Dictionary<string, AnimationState> m_States;
@@ -230,12 +221,6 @@ namespace UnityEngine
                     AddState(value.name, value);
                 }
             }
-        }
-
-        public bool playAutomatically
-        {
-            get => m_PlayAutomatically;
-            set => m_PlayAutomatically = value;
         }
 
         public WrapMode wrapMode
@@ -286,12 +271,6 @@ namespace UnityEngine
             AddState(newName, clip);
         }
 
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState state;
-            return States.TryGetValue(name, out state) ? state.clip : null;
-        }
-
         public bool Play()
         {
             return m_Clip != null && Play(m_Clip.name);
@@ -323,32 +302,6 @@ namespace UnityEngine
             foreach (AnimationState state in States.Values)
             {
                 state.Stop();
-            }
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState state;
-            if (States.TryGetValue(name, out state))
-            {
-                state.Stop();
-            }
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState state in States.Values)
-            {
-                state.time = 0f;
-            }
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState state;
-            if (States.TryGetValue(name, out state))
-            {
-                state.time = 0f;
             }
         }
 
@@ -403,28 +356,18 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal AnimatorStateInfo(int fullPathHash, int shortNameHash)
+        internal AnimatorStateInfo(int fullPathHash)
         {
             this.fullPathHash = fullPathHash;
-            this.shortNameHash = shortNameHash;
         }
 
         public int fullPathHash { get; }
-
-        public int shortNameHash { get; }
-
-        public bool IsName(string name)
-        {
-            int hash = Animator.StringToHash(name);
-            return hash == fullPathHash || hash == shortNameHash;
-        }
     }
 
     public class Animator : Behaviour
     {
         private float m_Speed = 1f;
         private int m_StateFullPathHash;
-        private int m_StateShortNameHash;
 
         // Parameters belong to this component only (a clone starts from none, like a fresh controller).
         private Dictionary<int, object> m_Parameters;
@@ -451,23 +394,11 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => Parameters[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => Get<bool>(id);
 
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-        public void SetFloat(int id, float value) => Parameters[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => Get<float>(id);
-
-        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public void SetInteger(int id, int value) => Parameters[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => Get<int>(id);
-
         // With no state machine to consume it, a trigger stays set until reset.
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => Parameters[id] = true;
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => Parameters[id] = false;
@@ -475,20 +406,12 @@ namespace UnityEngine
         // "Layer.State" or a state's short name (then on "Base Layer"). The layer and time arguments are kept by nothing.
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            int dot = stateName.LastIndexOf('.');
-            m_StateShortNameHash = StringToHash(dot >= 0 ? stateName.Substring(dot + 1) : stateName);
-            m_StateFullPathHash = StringToHash(dot >= 0 ? stateName : "Base Layer." + stateName);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            m_StateShortNameHash = stateNameHash;
-            m_StateFullPathHash = stateNameHash;
+            m_StateFullPathHash = StringToHash(stateName.Contains('.') ? stateName : "Base Layer." + stateName);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(m_StateFullPathHash, m_StateShortNameHash);
+            return new AnimatorStateInfo(m_StateFullPathHash);
         }
 
         private T Get<T>(int id)

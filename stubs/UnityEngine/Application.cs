@@ -1,25 +1,12 @@
-// Stand-in for Unity's UnityEngine.Application and UnityEngine.RuntimePlatform. The game runs as its Android build:
-// platform Android, a mobile platform. persistentDataPath is the folder StandIn set, else ~/.local/share/Mii/
-// (made when first asked). OpenURL opens no browser: the address is printed and kept in StandIn.OpenedUrls. Quit
-// calls OnApplicationQuit on the scripts, saves PlayerPrefs (as Unity on quitting) and sets StandIn.QuitRequested,
-// on which the host stops.
+// Stand-in for Unity's UnityEngine.Application. persistentDataPath is the folder StandIn set, else ~/.local/share/Mii/
+// (made when first asked). OpenURL opens no browser: the address is printed and kept in StandIn.OpenedUrls. Quit calls
+// OnApplicationQuit on the scripts, saves PlayerPrefs (as Unity on quitting) and sets StandIn.QuitRequested, on which
+// the host stops.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public class Application
     {
         internal const string ProductName = "Mii";
@@ -35,14 +22,6 @@ namespace UnityEngine
                 return path;
             }
         }
-
-        public static string dataPath => AppContext.BaseDirectory;
-
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-
-        public static bool isMobilePlatform => true;
-
-        public static bool isPlaying => true;
 
         public static string identifier => "com.brisatec." + ProductName.ToLowerInvariant();
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio (UnityEngine.AudioSource, AudioClip, AudioListener, UnityEngine.Audio.AudioMixer and
-// AudioMixerGroup). No sound is played: a source keeps what is set and answers isPlaying and time from the clock
+// AudioMixerGroup). No sound is played: a source keeps what is set and answers isPlaying from the clock
 // (Time.unscaledTime, since sound does not slow with timeScale), playing until its clip's length, divided by the
 // pitch, has passed unless it loops. Clips are missing art: a blank clip lasts 0 s unless a builder gives a length.
 using System.Collections.Generic;
@@ -17,9 +17,7 @@ namespace UnityEngine
     {
         private AudioClip m_Clip;
         private bool m_Playing;
-        private bool m_Paused;
         private float m_Start;      // unscaled time at which playback position 0 was (or would have been) heard
-        private float m_PausedAt;   // playback position kept while paused
         private int m_StartFrame;
         private float m_OneShotsEnd = float.NegativeInfinity;
 
@@ -39,13 +37,9 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public bool mute { get; set; }
-
         public float spatialBlend { get; set; }
 
         public float spread { get; set; }
-
-        public bool playOnAwake { get; set; } = true;
 
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
@@ -54,33 +48,7 @@ namespace UnityEngine
             get
             {
                 Settle();
-                return (m_Playing && !m_Paused) || Time.unscaledTime < m_OneShotsEnd;
-            }
-        }
-
-        public float time
-        {
-            get
-            {
-                Settle();
-                if (!m_Playing)
-                {
-                    return 0f;
-                }
-                float position = Mathf.Max(0f, Position());
-                float length = ClipLength();
-                return loop && length > 0f ? position % length : position;
-            }
-            set
-            {
-                if (m_Paused)
-                {
-                    m_PausedAt = value;
-                }
-                else
-                {
-                    m_Start = Time.unscaledTime - value / Rate();
-                }
+                return m_Playing || Time.unscaledTime < m_OneShotsEnd;
             }
         }
 
@@ -96,7 +64,6 @@ namespace UnityEngine
                 return;
             }
             m_Playing = true;
-            m_Paused = false;
             m_Start = Time.unscaledTime + delay;
             m_StartFrame = Time.frameCount;
         }
@@ -118,39 +85,19 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
             m_OneShotsEnd = float.NegativeInfinity;
-        }
-
-        public void Pause()
-        {
-            Settle();
-            if (m_Playing && !m_Paused)
-            {
-                m_PausedAt = Position();
-                m_Paused = true;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_Paused)
-            {
-                m_Paused = false;
-                m_Start = Time.unscaledTime - m_PausedAt / Rate();
-            }
         }
 
         private float Rate() => Mathf.Max(Mathf.Abs(pitch), 0.0001f);
 
         private float ClipLength() => m_Clip != null ? m_Clip.length : 0f;
 
-        private float Position() => m_Paused ? m_PausedAt : (Time.unscaledTime - m_Start) * Rate();
+        private float Position() => (Time.unscaledTime - m_Start) * Rate();
 
         // As in Unity, a sound that was started is playing at least until the end of that frame.
         private void Settle()
         {
-            if (m_Playing && !m_Paused && !loop && Time.frameCount != m_StartFrame && Position() >= ClipLength())
+            if (m_Playing && !loop && Time.frameCount != m_StartFrame && Position() >= ClipLength())
             {
                 m_Playing = false;
             }
@@ -191,6 +138,5 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; internal set; }
     }
 }

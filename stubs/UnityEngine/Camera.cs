@@ -36,37 +36,9 @@ namespace UnityEngine
 
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
-        public int cullingMask { get; set; } = -1;
-
-        public int pixelWidth
-        {
-            get { return (int)(rect.width * Screen.width); }
-        }
-
-        public int pixelHeight
-        {
-            get { return (int)(rect.height * Screen.height); }
-        }
-
         public float aspect
         {
             get { return rect.width * Screen.width / (rect.height * Screen.height); }
-        }
-
-        // The first enabled camera tagged "MainCamera" on an active object.
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera camera in FindObjectsOfType<Camera>())
-                {
-                    if (camera.isActiveAndEnabled && camera.tag == "MainCamera")
-                    {
-                        return camera;
-                    }
-                }
-                return null;
-            }
         }
 
         public Matrix4x4 projectionMatrix

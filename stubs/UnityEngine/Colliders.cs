@@ -1,8 +1,6 @@
-// Stand-in for Unity's UnityEngine.Collider, BoxCollider, SphereCollider, MeshCollider, Collider2D and
-// BoxCollider2D (no physics simulation here): shapes that Physics.Raycast and Physics2D.Raycast test rays against.
-// A box is the oriented box of its center/size under the transform; a sphere its center with radius times the
-// largest lossyScale axis; a mesh collider the oriented box of its MeshFilter's mesh bounds (the unit box when
-// there is no mesh).
+// Stand-in for Unity's UnityEngine.Collider, BoxCollider, SphereCollider and Collider2D (no physics simulation
+// here): shapes that Physics.Raycast and Physics2D.Raycast test rays against. A box is the oriented box of its
+// center/size under the transform; a sphere its center with radius times the largest lossyScale axis.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -117,16 +115,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        internal override bool IntersectRay(Ray ray, out float distance, out Vector3 normal)
-        {
-            MeshFilter filter = GetComponent<MeshFilter>();
-            Bounds bounds = filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
-            return IntersectBox(bounds.center, bounds.size, ray, out distance, out normal);
-        }
-    }
-
     public class Collider2D : Behaviour
     {
         // The distance along the 2D ray (in the XY plane) where it meets the shape; 0 when it starts inside.
@@ -134,46 +122,6 @@ namespace UnityEngine
         {
             distance = 0f;
             return false;
-        }
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 offset { get; set; } = Vector2.zero;
-
-        public Vector2 size { get; set; } = Vector2.one;
-
-        internal override bool IntersectRay2D(Vector2 origin, Vector2 direction, out float distance)
-        {
-            distance = 0f;
-            Matrix4x4 toLocal = transform.localToWorldMatrix.inverse;
-            Vector3 localOrigin = toLocal.MultiplyPoint3x4(new Vector3(origin.x, origin.y, transform.position.z));
-            Vector3 localDirection = toLocal.MultiplyVector(new Vector3(direction.x, direction.y, 0f));
-            float tMin = 0f;
-            float tMax = float.PositiveInfinity;
-            for (int i = 0; i < 2; i++)
-            {
-                float min = (i == 0 ? offset.x : offset.y) - Mathf.Abs(i == 0 ? size.x : size.y) * 0.5f;
-                float max = (i == 0 ? offset.x : offset.y) + Mathf.Abs(i == 0 ? size.x : size.y) * 0.5f;
-                if (localDirection[i] == 0f)
-                {
-                    if (localOrigin[i] < min || localOrigin[i] > max)
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (min - localOrigin[i]) / localDirection[i];
-                float t2 = (max - localOrigin[i]) / localDirection[i];
-                tMin = Mathf.Max(tMin, Mathf.Min(t1, t2));
-                tMax = Mathf.Min(tMax, Mathf.Max(t1, t2));
-                if (tMin > tMax)
-                {
-                    return false;
-                }
-            }
-            distance = tMin;
-            return true;
         }
     }
 }

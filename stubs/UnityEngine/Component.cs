@@ -38,29 +38,16 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            m_GameObject.GetComponentInChildren(type, includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
             m_GameObject.GetComponentsInChildren(type, includeInactive);
-
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-
-        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
     }
 
     public class Behaviour : Component

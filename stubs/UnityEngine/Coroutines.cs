@@ -4,7 +4,6 @@
 // WaitForSeconds, once that much game time has passed (after Update); WaitForEndOfFrame, at the end of the frame;
 // a Coroutine or an IEnumerator (run as a coroutine), when it ends; an AsyncOperation, when it is done; a
 // CustomYieldInstruction, once keepWaiting is false.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -111,8 +110,6 @@ namespace UnityEngine
 
         public float progress { get; internal set; }
 
-        public int priority { get; set; }
-
         // For a scene load: while false, the load stops at progress 0.9 and the scene is not activated.
         public bool allowSceneActivation
         {
@@ -120,13 +117,10 @@ namespace UnityEngine
             set => m_AllowSceneActivation = value;
         }
 
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             isDone = true;
             progress = 1f;
-            completed?.Invoke(this);
         }
     }
 }

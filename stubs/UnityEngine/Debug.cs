@@ -20,10 +20,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f)
-        {
-        }
-
         private static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 }

@@ -41,15 +41,11 @@ namespace UnityEngine
 
         public Transform transform => m_Transform;
 
-        public GameObject gameObject => this;
-
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
 
         public SceneManagement.Scene scene => new SceneManagement.Scene(m_Scene);
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         #region Activity
 
@@ -170,25 +166,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            Collect(this, type, false, true, false, found);
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
             Collect(this, typeof(T), true, includeInactive, true, found);
             return found.Count > 0 ? found[0] : default;
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> found = new List<Component>();
-            Collect(this, type, true, includeInactive, true, found);
-            return found.Count > 0 ? found[0] : null;
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -203,35 +185,6 @@ namespace UnityEngine
             List<Component> found = new List<Component>();
             Collect(this, type, true, includeInactive, false, found);
             return found.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    T found = t.gameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default;
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                Component found = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent(type) : null;
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
 
         // Depth first, this object first; inactive objects only when asked.

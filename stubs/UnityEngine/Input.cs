@@ -1,8 +1,8 @@
 // Stand-in for Unity's legacy input (UnityEngine.Input, Touch, TouchPhase, KeyCode). There is no device: the state
-// of a frame is what StandIn set for it (touches for one frame; keys, buttons and the mouse as pressed or held),
-// read the way Unity reports it: GetKeyDown/GetMouseButtonDown in the first frame down, *Up in the first frame up.
-// "Mouse X"/"Mouse Y" are the mouse's move since the last frame times 0.1 (Unity's default sensitivity);
-// "Horizontal"/"Vertical" follow the arrow and WASD keys; other axes are what StandIn.SetAxis set. No joystick.
+// of a frame is what StandIn set for it (touches for one frame; the mouse's position and buttons as held), read the
+// way Unity reports it: GetKeyDown/GetMouseButtonDown in the first frame down, *Up in the first frame up. No keyboard
+// or joystick: their keys and buttons stay up. "Mouse X"/"Mouse Y" are the mouse's move since the last frame times
+// 0.1 (Unity's default sensitivity); other axes are 0.
 using System;
 using System.Collections.Generic;
 
@@ -34,30 +34,14 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
-        Pause = 19,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303,
-        LeftShift = 304,
-        RightControl = 305,
+        I = 105,
+        L = 108,
+        T = 116,
         LeftControl = 306,
-        RightAlt = 307,
-        LeftAlt = 308,
-        Mouse0 = 323, Mouse1, Mouse2,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+        Mouse0 = 323, Mouse1, Mouse2
     }
 
     public class Input
@@ -65,8 +49,6 @@ namespace UnityEngine
         // Set by StandIn for the coming frames.
         internal static readonly List<Touch[]> s_TouchQueue = new List<Touch[]>();
         internal static readonly HashSet<string> s_Held = new HashSet<string>();
-        internal static readonly HashSet<string> s_Once = new HashSet<string>();
-        internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         internal static Vector3 s_MousePosition;
 
         // The state of the current frame and of the one before.
@@ -92,8 +74,6 @@ namespace UnityEngine
             }
             s_WasDown = s_Down;
             s_Down = new HashSet<string>(s_Held);
-            s_Down.UnionWith(s_Once);
-            s_Once.Clear();
             s_LastMouse = s_FrameMouse;
             s_FrameMouse = s_MousePosition;
         }
@@ -107,8 +87,6 @@ namespace UnityEngine
         {
             s_TouchQueue.Clear();
             s_Held.Clear();
-            s_Once.Clear();
-            s_Axes.Clear();
             s_Touches = new Touch[0];
             s_Down = new HashSet<string>();
             s_WasDown = new HashSet<string>();
@@ -159,45 +137,21 @@ namespace UnityEngine
                     return (s_FrameMouse.x - s_LastMouse.x) * 0.1f;
                 case "Mouse Y":
                     return (s_FrameMouse.y - s_LastMouse.y) * 0.1f;
-                case "Horizontal":
-                    return KeyAxis(KeyCode.RightArrow, KeyCode.D) - KeyAxis(KeyCode.LeftArrow, KeyCode.A);
-                case "Vertical":
-                    return KeyAxis(KeyCode.UpArrow, KeyCode.W) - KeyAxis(KeyCode.DownArrow, KeyCode.S);
                 default:
-                    return s_Axes.TryGetValue(axisName, out float value) ? value : 0f;
+                    return 0f;
             }
         }
 
         public static string[] GetJoystickNames() => new string[0];
 
-        private static float KeyAxis(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1f : 0f;
-
         private static bool Pressed(string name) => s_Down.Contains(name) && !s_WasDown.Contains(name);
 
         private static bool Released(string name) => !s_Down.Contains(name) && s_WasDown.Contains(name);
 
-        // Unity's key names: "escape", "space", "a", "1", "left ctrl", "up", "f1", ...
+        // Unity's key names, for the keys here the KeyCode's name in lower case ("escape").
         private static KeyCode KeyFromName(string name)
         {
-            switch (name)
-            {
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right ctrl": return KeyCode.RightControl;
-                case "left shift": return KeyCode.LeftShift;
-                case "right shift": return KeyCode.RightShift;
-                case "left alt": return KeyCode.LeftAlt;
-                case "right alt": return KeyCode.RightAlt;
-                case "enter": return KeyCode.Return;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-            }
-            if (name.Length == 1 && char.IsDigit(name[0]))
-            {
-                return KeyCode.Alpha0 + (name[0] - '0');
-            }
-            if (Enum.TryParse(name.Replace(" ", ""), true, out KeyCode key))
+            if (Enum.TryParse(name, true, out KeyCode key))
             {
                 return key;
             }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs: int, float and string values by key, kept in memory and written to
+// Stand-in for Unity's UnityEngine.PlayerPrefs: int values by key, kept in memory and written to
 // PlayerPrefs.json under Application.persistentDataPath on Save (and when the application quits), read back from
 // there on first use (again after StandIn.Reset or a new persistentDataPath).
 using System.Collections.Generic;
@@ -42,20 +42,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
         public static void SetInt(string key, int value) => Values[key] = value;
-
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-
-        public static void SetFloat(string key, float value) => Values[key] = value;
-
-        public static string GetString(string key, string defaultValue = "") =>
-            Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-
-        public static void SetString(string key, string value) => Values[key] = value;
-
-        public static void DeleteKey(string key) => Values.Remove(key);
-
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {

@@ -4,9 +4,9 @@
 //   SetBuildList, RegisterScene         the scenes in the build (index = position) and the code that builds each
 //                                       (it makes the objects and sets their inspector values; see SceneManager).
 //   RegisterPrefab                      the code that builds the prefab at a Resources path (see Resources).
-//   SetTouches, Tap, SetMouse, SetKey, SetButton, SetAxis   input for the coming frames (see Input).
+//   SetTouches, Tap, SetMouse           input for the coming frames (see Input).
 //   SetField                            a field by name, private [SerializeField] ones too, as Unity's loading does.
-//   SetPersistentDataPath, SetScreen    where the game's files go; the screen's size.
+//   SetPersistentDataPath               where the game's files go.
 //   SetClipLength                       the length of a blank animation or audio clip.
 //   OpenedUrls, QuitRequested           what Application.OpenURL and Application.Quit did.
 //   Reset                               destroys everything and starts afresh (tests call it first).
@@ -110,26 +110,6 @@ namespace UnityEngine
             }
         }
 
-        // held: down from the coming frame until SetKey(key, false). Not held: a held key is let go in the coming
-        // frame; any other key is down for the coming frame only.
-        public static void SetKey(KeyCode key, bool held) => Press(Input.KeyName(key), held);
-
-        public static void SetButton(string buttonName, bool held) => Press("button:" + buttonName, held);
-
-        public static void SetAxis(string axisName, float value) => Input.s_Axes[axisName] = value;
-
-        private static void Press(string name, bool held)
-        {
-            if (held)
-            {
-                Input.s_Held.Add(name);
-            }
-            else if (!Input.s_Held.Remove(name))
-            {
-                Input.s_Once.Add(name);
-            }
-        }
-
         #endregion
 
         #region Values
@@ -185,8 +165,6 @@ namespace UnityEngine
             PlayerPrefs.Reset();
         }
 
-        public static void SetScreen(int width, int height) => Screen.SetResolution(width, height);
-
         // A clip's length, which Unity reads from the clip's file (missing art here: blank clips are 0 long).
         public static void SetClipLength(AnimationClip clip, float seconds) => clip.length = seconds;
 
@@ -210,7 +188,6 @@ namespace UnityEngine
             Cursor.Reset();
             AudioListener.Reset();
             Purchasing.StandInStore.Reset();
-            Screen.SetResolution(1920, 1080);
             OpenedUrls.Clear();
             QuitRequested = false;
         }
