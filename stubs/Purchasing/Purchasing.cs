@@ -142,8 +142,6 @@ namespace UnityEngine.Purchasing
     {
         void OnInitializeFailed(InitializationFailureReason error);
 
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
 
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);

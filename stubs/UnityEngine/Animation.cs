@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -135,7 +134,7 @@ namespace UnityEngine
 
         private float Raw() => playing ? baseTime + (Time.time - anchor) * stateSpeed : baseTime;
 
-        // Once/Clamp (and Default): at its end the state stops and its time goes back to the start, as in Unity,
+        // Once (and Default): at its end the state stops and its time goes back to the start, as in Unity,
         // where that happens in the animation update at the end of a frame: so not in the frame it was started in.
         private void Settle()
         {

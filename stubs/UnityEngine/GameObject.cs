@@ -14,20 +14,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf;
         internal SceneData m_Scene;
 
-        public GameObject() : this("New Game Object", true)
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         internal GameObject(string name, bool active)
@@ -94,12 +82,10 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                Type required = require.m_Type0;
+                if (!required.IsAbstract && GetComponent(required) == null)
                 {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(required);
                 }
             }
             return AddComponentRaw(componentType);

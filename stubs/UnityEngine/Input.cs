@@ -41,7 +41,7 @@ namespace UnityEngine
         L = 108,
         T = 116,
         LeftControl = 306,
-        Mouse0 = 323, Mouse1, Mouse2
+        Mouse0 = 323, Mouse1
     }
 
     public class Input

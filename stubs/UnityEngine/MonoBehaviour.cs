@@ -25,8 +25,6 @@ namespace UnityEngine
             return Loop.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) => Loop.StopCoroutines(c => c.m_Owner == this && c.m_Routine == routine);
-
         public void StopCoroutine(Coroutine routine) => Loop.StopCoroutines(c => c == routine && c.m_Owner == this);
 
         public void StopCoroutine(string methodName) => Loop.StopCoroutines(c => c.m_Owner == this && c.m_MethodName == methodName);

@@ -122,36 +122,20 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>(Loop.FindActive(type));
-            return found.ToArray();
-        }
-
         #endregion
 
         #region Instantiate
 
         public static Object Instantiate(Object original) => Clone(original, null, null, null);
 
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, null, null);
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Clone(original, null, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Clone(original, parent, position, rotation);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             (T)Clone(original, parent, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Clone(original, null, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Clone(original, parent, position, rotation);
 
         private static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.ParticleSystem (with its main and emission modules) and the legacy
+// Stand-in for Unity's UnityEngine.ParticleSystem (with its main module) and the legacy
 // ParticleEmitter. No particle is made or drawn: a system keeps its settings and answers isPlaying and time from game
 // time (Time.time), playing until its duration has passed unless it loops. Play/Stop/Clear reach the child systems
 // too, as in Unity.
@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         private float m_Duration = 5f;
         private bool m_Loop = true;
-        private bool m_PlayOnAwake = true;
-        private bool m_EmissionEnabled = true;
         private bool m_Playing;
         private float m_Start;
 
@@ -27,39 +25,9 @@ namespace UnityEngine
                 get => system.m_Duration;
                 set => system.m_Duration = value;
             }
-
-            public bool loop
-            {
-                get => system.m_Loop;
-                set => system.m_Loop = value;
-            }
-
-            public bool playOnAwake
-            {
-                get => system.m_PlayOnAwake;
-                set => system.m_PlayOnAwake = value;
-            }
-        }
-
-        public struct EmissionModule
-        {
-            private readonly ParticleSystem system;
-
-            internal EmissionModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
-            public bool enabled
-            {
-                get => system.m_EmissionEnabled;
-                set => system.m_EmissionEnabled = value;
-            }
         }
 
         public MainModule main => new MainModule(this);
-
-        public EmissionModule emission => new EmissionModule(this);
 
         public bool isPlaying
         {

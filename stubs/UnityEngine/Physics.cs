@@ -103,10 +103,5 @@ namespace UnityEngine
         {
             return mask.value;
         }
-
-        public static implicit operator LayerMask(int value)
-        {
-            return new LayerMask { value = value };
-        }
     }
 }

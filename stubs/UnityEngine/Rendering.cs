@@ -1,7 +1,7 @@
 // Stand-in for Unity's rendering types (UnityEngine.Renderer and its kinds, TextMesh, Projector, Mesh, MeshFilter,
-// BoneWeight, Material, Shader, Texture, Texture2D, Sprite, Light, RenderSettings, LightmapSettings, LightmapData,
+// BoneWeight, Material, Texture, Texture2D, Sprite, Light, RenderSettings, LightmapSettings, LightmapData,
 // LightProbes, LightProbeGroup, QualitySettings, Cursor, Gizmos, UnityEngine.Rendering.LightProbeUsage). Nothing is
-// drawn: each keeps what is set and answers what is asked. Art is missing: textures, sprites and shaders are blanks,
+// drawn: each keeps what is set and answers what is asked. Art is missing: textures and sprites are blanks,
 // a renderer or mesh filter with nothing assigned gets a blank material or mesh when asked for its own.
 using System.Collections.Generic;
 using UnityEngine.Rendering;
@@ -26,12 +26,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
 
         public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
-
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set => m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
-        }
 
         public Material sharedMaterial
         {
@@ -102,8 +96,6 @@ namespace UnityEngine
             positions[index] = position;
             m_Positions = positions;
         }
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public class TextMesh : Component
@@ -124,16 +116,10 @@ namespace UnityEngine
     public struct BoneWeight
     {
         public int boneIndex0 { get; set; }
-        public int boneIndex1 { get; set; }
-        public int boneIndex2 { get; set; }
-        public int boneIndex3 { get; set; }
         public float weight0 { get; set; }
-        public float weight1 { get; set; }
-        public float weight2 { get; set; }
-        public float weight3 { get; set; }
     }
 
-    // Like Unity, the array properties hand out and take in copies; setting the vertices recomputes the bounds.
+    // Like Unity, the array properties hand out and take in copies.
     public class Mesh : Object
     {
         private Vector3[] m_Vertices = new Vector3[0];
@@ -146,14 +132,8 @@ namespace UnityEngine
         public Vector3[] vertices
         {
             get => (Vector3[])m_Vertices.Clone();
-            set
-            {
-                m_Vertices = Copy(value);
-                RecalculateBounds();
-            }
+            set => m_Vertices = Copy(value);
         }
-
-        public int vertexCount => m_Vertices.Length;
 
         public Vector3[] normals
         {
@@ -185,18 +165,6 @@ namespace UnityEngine
             set => m_Bindposes = Copy(value);
         }
 
-        public Bounds bounds { get; set; }
-
-        public void RecalculateBounds()
-        {
-            Bounds b = new Bounds(m_Vertices.Length > 0 ? m_Vertices[0] : Vector3.zero, Vector3.zero);
-            foreach (Vector3 v in m_Vertices)
-            {
-                b.Encapsulate(v);
-            }
-            bounds = b;
-        }
-
         internal Mesh Copy()
         {
             return new Mesh
@@ -207,8 +175,7 @@ namespace UnityEngine
                 m_Uv = m_Uv,
                 m_Triangles = m_Triangles,
                 m_BoneWeights = m_BoneWeights,
-                m_Bindposes = m_Bindposes,
-                bounds = bounds
+                m_Bindposes = m_Bindposes
             };
         }
 
@@ -239,10 +206,6 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-    }
-
     // Properties by name. One never set reads as its type's blank: white for a colour, like the common shaders'
     // defaults, 0 for a number, no texture, no offset.
     public class Material : Object
@@ -254,19 +217,11 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             m_Properties = new Dictionary<string, object>(source.Properties);
         }
-
-        public Shader shader { get; set; }
 
         public Color color
         {
@@ -289,11 +244,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => Properties[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
 
-        public void SetFloat(string name, float value) => Properties[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-
         public void SetVector(string name, Vector4 value) => Properties[name] = value;
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
 
         public void SetTexture(string name, Texture value) => Properties[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
@@ -337,14 +288,11 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-
-        public Color color { get; set; } = Color.white;
     }
 
     public enum FogMode
     {
         Linear = 1,
-        Exponential = 2,
         ExponentialSquared = 3
     }
 
@@ -390,8 +338,6 @@ namespace UnityEngine
     public class LightmapData
     {
         public Texture2D lightmapColor { get; set; }
-
-        public Texture2D lightmapDir { get; set; }
     }
 
     public class LightProbes : Object
@@ -424,26 +370,20 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static int s_Level;
-
         public static int antiAliasing { get; set; }
 
-        public static int GetQualityLevel() => s_Level;
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => s_Level = index;
+        // The one quality level there is.
+        public static int GetQualityLevel() => 0;
 
         internal static void Reset()
         {
-            s_Level = 0;
             antiAliasing = 0;
         }
     }
 
     public enum CursorLockMode
     {
-        None = 0,
-        Locked = 1,
-        Confined = 2
+        None = 0
     }
 
     public static class Cursor

@@ -16,16 +16,6 @@ namespace UnityEngine
     {
         private readonly string m_File;
         private string m_Text;
-        private byte[] m_Bytes;
-
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_Text = text;
-        }
 
         internal TextAsset(string file, string name)
         {
@@ -34,8 +24,6 @@ namespace UnityEngine
         }
 
         public string text => m_Text ??= File.ReadAllText(m_File, Encoding.UTF8);
-
-        public byte[] bytes => m_Bytes ??= m_File != null ? File.ReadAllBytes(m_File) : Encoding.UTF8.GetBytes(m_Text);
 
         public override string ToString() => text;
     }

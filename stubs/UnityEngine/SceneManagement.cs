@@ -74,19 +74,7 @@ namespace UnityEngine.SceneManagement
 
         public string name => m_Data?.name;
 
-        public int buildIndex => m_Data?.buildIndex ?? -1;
-
         public bool isLoaded => m_Data != null && m_Data.isLoaded;
-
-        public int rootCount => m_Data?.roots.Count ?? 0;
-
-        public bool IsValid() => m_Data != null && m_Data != SceneData.Asset;
-
-        public GameObject[] GetRootGameObjects() => m_Data == null ? new GameObject[0] : m_Data.roots.ToArray();
-
-        public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
-
-        public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
 
         public override bool Equals(object other) => other is Scene s && s.m_Data == m_Data;
 
@@ -135,10 +123,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex, mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             int index = s_BuildList.IndexOf(sceneName);
@@ -149,8 +133,6 @@ namespace UnityEngine.SceneManagement
             }
             return Ask(new Request { name = sceneName, buildIndex = index, mode = mode });
         }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
         {
@@ -163,8 +145,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

@@ -11,10 +11,7 @@ namespace UnityEngine
 {
     public enum DeviceType
     {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
-        Desktop = 3
+        Handheld = 1
     }
 
     public sealed class SystemInfo

@@ -18,14 +18,9 @@ namespace UnityEngine
         {
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient client = new HttpClient();
 
@@ -33,31 +28,16 @@ namespace UnityEngine
         private byte[] m_Bytes = new byte[0];
         private string m_Error;
 
-        public WWW(string url) : this(url, null)
-        {
-        }
-
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             Task.Run(() => Fetch(url, form));
         }
 
-        public string url { get; }
-
-        public bool isDone => m_Done;
-
         public string error => m_Done ? m_Error : null;
-
-        public byte[] bytes => m_Done ? m_Bytes : new byte[0];
 
         public string text => m_Done ? Encoding.UTF8.GetString(m_Bytes) : "";
 
         public override bool keepWaiting => !m_Done;
-
-        public void Dispose()
-        {
-        }
 
         private async Task Fetch(string url, WWWForm form)
         {

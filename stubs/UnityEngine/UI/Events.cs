@@ -25,11 +25,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        internal void Remove(Delegate call)
-        {
-            m_Calls.RemoveAll(c => c.Equals(call));
-        }
-
         internal Delegate[] Calls => m_Calls.ToArray();
     }
 
@@ -37,8 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-
-        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
@@ -53,8 +46,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {

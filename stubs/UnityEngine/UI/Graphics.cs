@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI layout and graphics: UnityEngine.RectTransform, Canvas, CanvasGroup and UnityEngine.UI's
-// Graphic, Image, RawImage, Text and GraphicRaycaster. Nothing is drawn. Canvases are taken as screen-space overlays
+// Graphic, Image, Text and GraphicRaycaster. Nothing is drawn. Canvases are taken as screen-space overlays
 // with the pivot of every rectangle at its centre: a RectTransform covers, in screen pixels, the rectangle centred on
 // its world position (x, y) and sized sizeDelta times its scale (the product of the local scales up its parents).
 // GraphicRaycaster.Raycast finds the active graphics that are raycast targets under a screen point, in its canvas's
@@ -19,8 +19,6 @@ namespace UnityEngine
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-
-        public Rect rect => new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y);
 
         internal Rect ScreenRect()
         {
@@ -80,16 +78,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : Graphic
-    {
-        public Texture texture { get; set; }
-    }
-
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-
-        public int fontSize { get; set; } = 14;
     }
 
     public class GraphicRaycaster : UIBehaviour
