@@ -444,12 +444,14 @@ namespace Host
         // Animator's OpenMenuBool is set and hide it once it is cleared.
         private class MenuAnimatorController : MonoBehaviour
         {
+            private static readonly int OPEN_MENU_BOOL = Animator.StringToHash("OpenMenuBool");
+
             public Animator animator;
             public GameObject panel;
 
             private void LateUpdate()
             {
-                panel.SetActive(animator.GetBool("OpenMenuBool"));
+                panel.SetActive(animator.GetBool(OPEN_MENU_BOOL));
             }
         }
 

@@ -1,5 +1,4 @@
 using Brisatec.UI;
-using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

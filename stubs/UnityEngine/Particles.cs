@@ -1,13 +1,12 @@
 // Stand-in for Unity's UnityEngine.ParticleSystem (with its main module) and the legacy
 // ParticleEmitter. No particle is made or drawn: a system keeps its settings and answers isPlaying and time from game
-// time (Time.time), playing until its duration has passed unless it loops. Play/Stop/Clear reach the child systems
+// time (Time.time); it loops, as Unity's default, so it plays until stopped. Play/Stop/Clear reach the child systems
 // too, as in Unity.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         private float m_Duration = 5f;
-        private bool m_Loop = true;
         private bool m_Playing;
         private float m_Start;
 
@@ -29,17 +28,7 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
-        public bool isPlaying
-        {
-            get
-            {
-                if (m_Playing && !m_Loop && Time.time - m_Start >= m_Duration)
-                {
-                    m_Playing = false;
-                }
-                return m_Playing;
-            }
-        }
+        public bool isPlaying => m_Playing;
 
         public float time
         {
@@ -50,7 +39,7 @@ namespace UnityEngine
                     return 0f;
                 }
                 float elapsed = Time.time - m_Start;
-                return m_Loop && m_Duration > 0f ? elapsed % m_Duration : elapsed;
+                return m_Duration > 0f ? elapsed % m_Duration : elapsed;
             }
             set => m_Start = Time.time - value;
         }

@@ -10,26 +10,24 @@ namespace UnityEngine
 {
     public class PlayerPrefs
     {
-        private static Dictionary<string, object> s_Values;
+        private static Dictionary<string, int> s_Values;
 
         private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        // Stored as key -> [kind ("int", "float" or "string"), value as invariant text].
-        private static Dictionary<string, object> Values
+        // Stored as key -> [kind ("int"), value as invariant text].
+        private static Dictionary<string, int> Values
         {
             get
             {
                 if (s_Values == null)
                 {
-                    s_Values = new Dictionary<string, object>();
+                    s_Values = new Dictionary<string, int>();
                     if (File.Exists(FilePath))
                     {
                         var stored = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(FilePath));
                         foreach (KeyValuePair<string, string[]> pair in stored)
                         {
-                            string text = pair.Value[1];
-                            s_Values[pair.Key] = pair.Value[0] == "int" ? int.Parse(text, CultureInfo.InvariantCulture)
-                                : pair.Value[0] == "float" ? float.Parse(text, CultureInfo.InvariantCulture) : (object)text;
+                            s_Values[pair.Key] = int.Parse(pair.Value[1], CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -39,7 +37,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int value) ? value : defaultValue;
 
         public static void SetInt(string key, int value) => Values[key] = value;
 
@@ -50,10 +48,9 @@ namespace UnityEngine
                 return;
             }
             Dictionary<string, string[]> stored = new Dictionary<string, string[]>();
-            foreach (KeyValuePair<string, object> pair in s_Values)
+            foreach (KeyValuePair<string, int> pair in s_Values)
             {
-                string kind = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
-                stored[pair.Key] = new[] { kind, System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture) };
+                stored[pair.Key] = new[] { "int", pair.Value.ToString(CultureInfo.InvariantCulture) };
             }
             File.WriteAllText(FilePath, JsonSerializer.Serialize(stored));
         }

@@ -124,18 +124,17 @@ namespace UnityEngine.UI
         {
         }
 
-        private float m_MinValue;
-        private float m_MaxValue = 1f;
         private float m_Value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
+        // Over Unity's default range, 0..1.
         public float value
         {
             get => m_Value;
             set
             {
-                float clamped = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                float clamped = Mathf.Clamp01(value);
                 if (m_Value != clamped)
                 {
                     m_Value = clamped;
