@@ -75,8 +75,8 @@ namespace WELVEREX.FX.AdditiveScenes
 
         private void DestroySceneObjects(int state)
         {
-            GameObject root = stateRootObjectDictionary[state];
-            if (root == null)
+            GameObject root;
+            if (!stateRootObjectDictionary.TryGetValue(state, out root) || root == null)
                 return;
 
             root.SetActive(false);
