@@ -427,6 +427,8 @@ public class S12BushBehaviour : InteractiveObjectBehaviour
 			switch (selectedItem)
 			{
 			case INVENTORY_ITEM.CUP_EMPTY:
+				Engine.SetTouchEnabled(true);
+				behaveIsDone = true;
 				break;
 			case INVENTORY_ITEM.CUP_COFFEE:
 				StartCoroutine(DrinkCoffeeCinematic());
