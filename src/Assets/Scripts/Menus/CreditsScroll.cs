@@ -30,6 +30,7 @@ public class CreditsScroll : MonoBehaviour
     void Start()
     {
         positionY = transform.localPosition.y;
+        positionX = transform.localPosition.x;
         if (referenceCamera == null)
         {
             referenceCamera = Engine.GetGUICamera();
