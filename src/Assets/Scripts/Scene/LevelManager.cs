@@ -158,7 +158,7 @@ public static class LevelManager {
 
 			while ( ( data = textReader1.ReadLine () ) != null ) {
 
-				if ( data.Substring ( 0 , 1 ) != "/" ) {
+				if ( data.Length > 0 && data.Substring ( 0 , 1 ) != "/" ) {
 					
 					fileData = data.Split ('#') ;
 					
