@@ -2,6 +2,7 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -130,21 +131,23 @@ public class Language {
 					if(_dictionary.ContainsKey(fileData[1]))
 					{
 						Debug.LogError("Duplicate Language Dictionary Key :: " + fileData[1].ToString());
+						continue ;
 					}
 					_dictionary.Add ( fileData[1] , ParseString( fileData[2], parseStringParameter ) ) ;
 					_dialogueTypeDictionary.Add ( fileData[1] , DIALOGUE_TYPE.EXAMINE ) ;
 					if ( fileData.Length == 4 ) {
-						_sizeDictionary.Add ( fileData[1] , float.Parse ( fileData[3] ) ) ;
+						_sizeDictionary.Add ( fileData[1] , float.Parse ( fileData[3] , CultureInfo.InvariantCulture ) ) ;
 					}
 				} else {
 					if(_dictionary.ContainsKey(fileData[0]))
 					{
 						Debug.LogError("Duplicate Language Dictionary Key :: " + fileData[0].ToString());
+						continue ;
 					}
 					_dictionary.Add ( fileData[0] , ParseString( fileData[1], parseStringParameter ) ) ;
 					_dialogueTypeDictionary.Add ( fileData[0] , DIALOGUE_TYPE.CONVERSATION ) ;
 					if ( fileData.Length == 3 ) {
-						_sizeDictionary.Add ( fileData[0] , float.Parse ( fileData[2] ) ) ;
+						_sizeDictionary.Add ( fileData[0] , float.Parse ( fileData[2] , CultureInfo.InvariantCulture ) ) ;
 					}
 				} 
 			}
