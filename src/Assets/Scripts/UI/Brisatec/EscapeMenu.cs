@@ -67,6 +67,7 @@ namespace Brisatec.UI
         void enableNavigation()
         {
             navigationManager.CanNavigate = true;
+            mainButtons.SetActive(true);
         }
         //-------------------------------------------------------------------
         void openHelp()
