@@ -18,6 +18,11 @@ namespace Brisatec.UI
             Engine.GetInventory().onAddAndAnimateItem += ShowAcquiredItem;
         }
 
+        private void OnDestroy()
+        {
+            Engine.GetInventory().onAddAndAnimateItem -= ShowAcquiredItem;
+        }
+
         private void ShowAcquiredItem(INVENTORY_ITEM item)
         {
             m_AcquiredItemImage.sprite = item.GetSprite();
