@@ -15,7 +15,8 @@ public class S22FishActiveAreaBehaviour : MonoBehaviour
 		{
 			if (Physics.Raycast (Engine.GetPlayerCamera().transform.position, Engine.GetPlayerCamera().transform.forward, out hit, 10f)) 
 			{
-				if (hit.transform.GetComponent<InteractiveObject>().ContainsTag("FISH_ACTIVE_AREA"))
+				InteractiveObject interactive = hit.transform.GetComponent<InteractiveObject>();
+				if (interactive != null && interactive.ContainsTag("FISH_ACTIVE_AREA"))
 				{
 					ShowFishes();
 				}
