@@ -47,13 +47,17 @@ namespace Brisatec.Inputs {
         private Transform CheckChildAndGetParent(Transform child) {
             this.m_Button = child.GetComponent<Button>();
             if ((this.m_Button != null)) {
-                this.m_Button.onClick.Invoke();
+                if (this.m_Button.IsInteractable()) {
+                    this.m_Button.onClick.Invoke();
+                }
                 return null;
             }
             
             this.m_Toggle = child.GetComponent<Toggle>();
             if ((this.m_Toggle != null)) {
-                this.m_Toggle.isOn = (!(this.m_Toggle.isOn));
+                if (this.m_Toggle.IsInteractable()) {
+                    this.m_Toggle.isOn = (!(this.m_Toggle.isOn));
+                }
                 return null;
             }
             return child.parent;
