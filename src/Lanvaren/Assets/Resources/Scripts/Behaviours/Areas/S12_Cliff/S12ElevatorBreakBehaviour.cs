@@ -45,7 +45,8 @@ public class S12ElevatorBreakBehaviour : InteractiveObjectBehaviour
 		else
 		{
 			Engine.GetDialogBallon().Pop("D12_ELEVATOR_BODY_2");
-			behaveIsDone = true;
+			if (LevelManager.CurrentLevel != LEVEL.LEVEL_2)
+				behaveIsDone = true;
 		}
 	}
 
