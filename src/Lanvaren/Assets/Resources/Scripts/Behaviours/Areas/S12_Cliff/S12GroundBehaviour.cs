@@ -43,7 +43,7 @@ public class S12GroundBehaviour : InteractiveObjectBehaviour
 
 	public override void InventoryItemInteractionBehave (INVENTORY_ITEM selectedItem)
 	{
-		if (behaveIsDone)
+		if (behaveIsDone && selectedItem == INVENTORY_ITEM.CUP_WATER)
 		{
 			Engine.SetTouchEnabled(false);
 
