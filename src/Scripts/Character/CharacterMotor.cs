@@ -170,7 +170,7 @@ public class CharacterMotor : MonoBehaviour
                         break;
 
                     case CHARACTER_ACCELERATION_FUNCTION.CUBIC_LIGHT_INVERSE:
-                        _x = 1 - Mathf.Pow(1 - _x, 2) * 2 - Mathf.Pow(1 - _x, 3);
+                        _x = 1 - Mathf.Pow(1 - _x, 2) * 2 + Mathf.Pow(1 - _x, 3);
                         break;
 
                     case CHARACTER_ACCELERATION_FUNCTION.LINEAR:
