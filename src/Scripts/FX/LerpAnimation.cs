@@ -38,6 +38,7 @@ public class LerpAnimation : MonoBehaviour
         {
             if (timer >= duration)
             {
+                currentValue = targetValue;
                 isAnimate = false;
                 return;
             }
