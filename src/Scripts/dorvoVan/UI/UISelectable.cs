@@ -38,11 +38,13 @@ namespace dorvoVan.UI
     public void Select()
     {
       Selected = true;
+      OnSelect();
     }
 
     public void Deselect()
     {
       Selected = false;
+      OnDeselect();
     }
 
     public virtual void Submit()
