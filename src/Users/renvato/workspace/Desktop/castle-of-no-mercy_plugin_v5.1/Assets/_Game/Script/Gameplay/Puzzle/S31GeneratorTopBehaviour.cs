@@ -74,6 +74,11 @@ public class S31GeneratorTopBehaviour : InteractiveObjectBehaviour
             {             
                 StartCoroutine(PlaceCrowbar());
             }
+            else
+            {
+                behaveIsDone = true;
+                Engine.SetTouchEnabled(true);
+            }
         }
     }
 	
