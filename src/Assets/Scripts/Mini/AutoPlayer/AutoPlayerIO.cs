@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 namespace AldeMex {
 	public class AutoPlayerIO : MonoBehaviour {
@@ -43,12 +44,12 @@ namespace AldeMex {
 							case "ROTATE_CAMERA":
 								playerAction.action = PLAYER_ACTION_TYPE.ROTATE_CAMERA;
 								string[] pos3 = tokens[1].Trim().Split(';');
-								Vector3 position3 = new Vector3(float.Parse(pos3[0].Trim()), float.Parse(pos3[1].Trim()), float.Parse(pos3[2].Trim()));
+								Vector3 position3 = new Vector3(float.Parse(pos3[0].Trim(), CultureInfo.InvariantCulture), float.Parse(pos3[1].Trim(), CultureInfo.InvariantCulture), float.Parse(pos3[2].Trim(), CultureInfo.InvariantCulture));
 								playerAction.vectorValue = position3;
 								break;
 							case "WAIT":
 								playerAction.action = PLAYER_ACTION_TYPE.WAIT_FOR_SECONDS;
-								playerAction.floatValue = float.Parse(tokens[1].Trim());
+								playerAction.floatValue = float.Parse(tokens[1].Trim(), CultureInfo.InvariantCulture);
 								break;
 							case "RESTORE_GAME":
 								playerAction.action = PLAYER_ACTION_TYPE.RESTORE_GAME;

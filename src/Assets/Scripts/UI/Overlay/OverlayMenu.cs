@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Brisatec.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,7 +87,7 @@ namespace Brisatec.UI
         {
             if (colorImages == null || colorImages.Length == 0) return;
             Color backgroundColor = Color.black;
-            if (Language.ContainsKey(PANEL_COLOR_KEY) && float.TryParse(Language.T(PANEL_COLOR_KEY), out colorH))
+            if (Language.ContainsKey(PANEL_COLOR_KEY) && float.TryParse(Language.T(PANEL_COLOR_KEY), NumberStyles.Float, CultureInfo.InvariantCulture, out colorH))
             {
                 backgroundColor = WELVEREX_ColorConverter.ColorFromHSV(colorH, 1, 0.5f, 0.5f);
             }
