@@ -8,7 +8,8 @@ using AnalyticsService = UnityEngine.Analytics.Analytics;
 
 // S12 Cliff, chapter 2: level 2 begun on the cliff (CliffInit's chapter 2 intro puts Jo the bush back to sleep), the
 // coffee poured over Jo wakes her (S12BushBehaviour with the cup's CoffeeCupSpillAnimation), corns before that are
-// rejected; the saw cuts a flute from the bamboo fence (S12BambooFenchBehaviour, S12SawBehaviour's oscillating saw).
+// rejected and the empty cup after it gives touch back; the saw cuts a flute from the bamboo fence
+// (S12BambooFenchBehaviour, S12SawBehaviour's oscillating saw).
 public class CliffTests
 {
     [Fact]
@@ -96,7 +97,7 @@ public class CliffTests
             "cccAwake", Ccc("Jo Awake", 3f), "cliffInit", cliff,
             "bushAudioSource", jo.AddComponent<AudioSource>(), "treeAudioClip", new AudioClip(),
             "flute", Scenes.Make<MeshRenderer>("Jo Flute").transform);
-        Game.Interactive(bush, INVENTORY_ITEM.CUP_COFFEE, INVENTORY_ITEM.CORNS);
+        Game.Interactive(bush, INVENTORY_ITEM.CUP_EMPTY, INVENTORY_ITEM.CUP_COFFEE, INVENTORY_ITEM.CORNS);
 
         GameObject cup = Scenes.Make("coffee-cup-spill-cliff(Clone)");
         StandIn.SetField(cup.AddComponent<CoffeeCupSpillAnimation>(), "spillAnimationClip", Game.Clip(cup.AddComponent<Animation>(), "cup-spill", 1.5f));
@@ -152,6 +153,11 @@ public class CliffTests
         Assert.Contains("COMPLETED_TASK#LEVEL2_WAKE_UP_JO", game);
         Assert.Contains("TASK#LEVEL2_TALK_TO_JO", game);
         Assert.Contains(AnalyticsService.Sent, e => e.Key == "GameProgress" && (string)e.Value["progress"] == "Chapter02_02WakeJo");
+
+        // The empty cup shown to Jo does nothing and gives touch back.
+        Use(INVENTORY_ITEM.CUP_EMPTY, jo);
+        Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 1));
+        Engine.GetInventory().ResetSelectedItem();
 
         // Awake and not fed, Jo asks for food.
         Game.Tap(jo);
