@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
-// C12: an achievement earned through the behaviour that reports it, as the player earns it: its mark in
+// An achievement earned through the behaviour that reports it, as the player earns it: its mark in
 // Settings/achievements.xml and its notice; a later report of it; the chapter achievement's partial progress.
 public class AchievementTests
 {

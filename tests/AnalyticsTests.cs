@@ -10,7 +10,7 @@ using Xunit;
 using AnalyticsService = UnityEngine.Analytics.Analytics;
 using StatsClient = WELVEREX.Analytics.Analytics;
 
-// C13: the analytics counters kept in the game file from one launch to the next, the chapter submitted once, and the
+// The analytics counters kept in the game file from one launch to the next, the chapter submitted once, and the
 // stats client's session with the stats server (its stand-in, started by the test).
 public class AnalyticsTests
 {

@@ -6,7 +6,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-// C10: a cinematic as the game runs one (CameraManager: masks opened, a camera path, masks closed back to Play); the
+// A cinematic as the game runs one (CameraManager: masks opened, a camera path, masks closed back to Play); the
 // path's options; fast-forward while the HUD's corner button is held in a cinematic (the host drives
 // FastForwardManager through FastForwardButton, not the InputManager); fades; the narrative panel, narrator and super
 // title texts.

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// C9: Birdy's conversation (S12_1ConversationLevel, its responses in S12_1FinalConversationBehaviour, its texts in the
+// Birdy's conversation (S12_1ConversationLevel, its responses in S12_1FinalConversationBehaviour, its texts in the
 // global dictionary under DC4_) in the HUD's ConversationManager and its three boxes: choices shown by the dictionary
 // and their condition flags, a choice's action flag, its response and the next choices; the last choice ends the
 // conversation; a tap skips a line of a response once it has been up a moment.

@@ -3,7 +3,7 @@ using Brisatec.Inputs;
 using UnityEngine;
 using Xunit;
 
-// C15: the debug menu's GoToButton restoring a debug snapshot (tests/Resources/SaveFiles/Debug) or starting the
+// The debug menu's GoToButton restoring a debug snapshot (tests/Resources/SaveFiles/Debug) or starting the
 // AutoPlayer on an action file (tests/Resources/ActionFiles); the three-finger tap meant for the debug window.
 public class DebugToolTests
 {

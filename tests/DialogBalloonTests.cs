@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C2: the dialog balloon shows a key's text from the scene's dictionary or else the global one (Language.T), as a
+// The dialog balloon shows a key's text from the scene's dictionary or else the global one (Language.T), as a
 // conversation balloon at Mii that the camera turns to or as an examine balloon that leaves the camera be, and hides
 // itself after its time; the scene's dictionary changes with the scene and a key it lacks shows as not found.
 public class DialogBalloonTests

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// C16: the generic behaviours a scene wires to its objects, each tapped and doing what its inspector values say (a
+// The generic behaviours a scene wires to its objects, each tapped and doing what its inspector values say (a
 // game state set and saved, colliders switched, an animation and its sound, a dialog line, an audio layer faded in
 // and out, Mii walked along a path, the camera moved to a new place, a cinematic, a scene change after its
 // cinematic); then the rules some of them keep: a dialog held in the game intro and an array of lines in turn, a

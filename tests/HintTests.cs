@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// C7: the HUD's hint button (HintButton, in the inventory panel) opens the hint panel and asks HintSystem for the first
+// The HUD's hint button (HintButton, in the inventory panel) opens the hint panel and asks HintSystem for the first
 // hint of the scene whose flag is not met (Dictionary/Hints/LEVEL_1/<SCENE>), whose text the panel shows (the task
 // menu clears it when it opens); after the allowed
 // number of hints (AppSettings: 3 a session, 300 s apart) it shows how long to wait; each ask is counted for analytics.

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// M6: the main menu's info panel (InfoMenu): its buttons open the game's links and e-mail through URLManager (the
+// The main menu's info panel (InfoMenu): its buttons open the game's links and e-mail through URLManager (the
 // addresses of Settings/URLs), the credits panel, and the edition and version from AppSettings; the panels hand the
 // menu back to each other as they close.
 public class InfoMenuTests

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// C3: an item taken by a tap, the inventory panel opened with a two-finger tap, the item chosen in it and used on an
+// An item taken by a tap, the inventory panel opened with a two-finger tap, the item chosen in it and used on an
 // object by a tap; whether the object takes it (its item list, or all items) or rejects it; the panel's items locked
 // in a conversation.
 public class InventoryTests

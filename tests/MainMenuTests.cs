@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using AnalyticsService = UnityEngine.Analytics.Analytics;
 
-// M1, M2, M3, M5: the main menu of a later start: a new game, the saved game continued, a chapter chosen, the progress
+// The main menu of a later start: a new game, the saved game continued, a chapter chosen, the progress
 // reset by holding a finger down on the reset panel.
 public class MainMenuTests
 {

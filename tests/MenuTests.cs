@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// M8: the main menu's achievements button (Google Play Games' screen) and the achievements scene's rows. M9: the exit
-// button, which ends the host. M10: the in-game inventory panel's sub-panels (tasks, settings, help) and its way back
+// The main menu's achievements button (Google Play Games' screen) and the achievements scene's rows. The exit
+// button, which ends the host. The in-game inventory panel's sub-panels (tasks, settings, help) and its way back
 // to the main menu.
 public class MenuTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// C8: the room's trap door (S11TrapDoorBehaviour, an elevator down to the cave) tapped opens the HUD's multiple-actions
+// The room's trap door (S11TrapDoorBehaviour, an elevator down to the cave) tapped opens the HUD's multiple-actions
 // panel (MultipleActionsUIManager) with its button and the close button, their sprites from the UI settings; a button
 // pressed returns to Play and runs its action; the close button only closes.
 public class MultipleActionsTests

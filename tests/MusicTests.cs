@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// C11: WELVEREX_MusicManager's foreground and background layers, their fades and stops, a GUI sound effect, and the
+// WELVEREX_MusicManager's foreground and background layers, their fades and stops, a GUI sound effect, and the
 // environmental channel faded out and in by a scene change; then the layers' overlap and self-removal rules.
 public class MusicTests
 {

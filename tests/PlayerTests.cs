@@ -2,7 +2,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// C14: Mii's CharacterMotor walks a path in the time Move returns and idles again, is placed by Locate, plays its
+// Mii's CharacterMotor walks a path in the time Move returns and idles again, is placed by Locate, plays its
 // special animations; a drag turns the camera's look-at pivot (the touch rule and the invert-look setting); the
 // camera's look-at point follows the pivot (SmoothFollow), snapping while CameraManager places the camera.
 public class PlayerTests

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// M7: the main menu's purchase panel asks the store for the full edition (Engine.InitialisePurchase → IAPManager);
+// The main menu's purchase panel asks the store for the full edition (Engine.InitialisePurchase → IAPManager);
 // the store stand-in answers unpaid, so nothing is unlocked. Engine.HasProduct answers true as written: the main menu
 // hides its purchase button, and the panel opens on the game's SHOW_PURCHASE_PANEL signal (the scene gate's).
 public class PurchaseTests

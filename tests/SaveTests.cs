@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// C5: the level's game file IOManager.SaveGame writes (Settings/sgf<level>) read back by RestoreManager when the main
+// The level's game file IOManager.SaveGame writes (Settings/sgf<level>) read back by RestoreManager when the main
 // menu's play button continues the game in a later launch; a level whose file is gone begins afresh.
 public class SaveTests
 {

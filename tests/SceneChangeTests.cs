@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
 
-// C4: SceneManager's scene change: the ChangeScene state behind the fade, the old scene unloaded, the new one loaded
+// SceneManager's scene change: the ChangeScene state behind the fade, the old scene unloaded, the new one loaded
 // with its texts, hints and the level's resources (tests/Resources: level 2's list and the village's hints), the
 // player and camera at the named location, the Play or MainMenu state, the _INIT run, the fade out; the save only
 // into a game scene and only when asked.

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Brisatec.Inputs;
 using Xunit;
 
-// M4: the settings panels' toggles (tutorial, invert look, tap indicator in the main menu; the last two in the
+// The settings panels' toggles (tutorial, invert look, tap indicator in the main menu; the last two in the
 // inventory panel) set the engine's settings and write them to the settings file at once; the next start restores
 // them, and the panel shows them when opened.
 public class SettingsMenuTests

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C1: a tap on the screen reaches a world object as the player's finger does (touch → TouchInputController →
+// A tap on the screen reaches a world object as the player's finger does (touch → TouchInputController →
 // InputManager.OnWorldAction → InteractWithWorld's raycast from the active camera → InteractiveObject.Behave → its
 // behaviour); the tap indicator; taps that stop before the world (a cinematic, the dialog balloon); a tap on nothing
 // with an item selected.

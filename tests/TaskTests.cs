@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using AnalyticsService = UnityEngine.Analytics.Analytics;
 
-// C6: tasks in the task menu and their notices; a level begun by TaskManager (its flags, its unlock, the save, its
+// Tasks in the task menu and their notices; a level begun by TaskManager (its flags, its unlock, the save, its
 // first scene) and the chapter it ends submitted.
 public class TaskTests
 {
