@@ -9,12 +9,12 @@ public class CharacterMeshRendererManager : MonoBehaviour
 
     private void Awake()
     {
-        MessageKit.addObserver(200, checkLightProbeUsage);
+        MessageKit.addObserver(ENGINE_EVENTS.INSTANTIATE_GAME_OBJECTS, checkLightProbeUsage);
     }
 
     private void OnDestroy()
     {
-        MessageKit.removeObserver(200, checkLightProbeUsage);
+        MessageKit.removeObserver(ENGINE_EVENTS.INSTANTIATE_GAME_OBJECTS, checkLightProbeUsage);
     }
 
     private void checkLightProbeUsage()

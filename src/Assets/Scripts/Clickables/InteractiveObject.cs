@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Prime31;
 using Prime31.MessageKit;
+using Brisatec.Framework;
 
 [AddComponentMenu("Behaviours/InteractiveObject")]
 public class InteractiveObject : MonoBehaviour
@@ -37,7 +38,7 @@ public class InteractiveObject : MonoBehaviour
             {
                 if (itemInteraction[i] == inventoryItemSelected)
                 {
-                    MessageKit.post(40);
+                    MessageKit.post(MessageType.ITEM_ACCEPTED);
                     interactionInventoryItemFound = true;
                 }
             }

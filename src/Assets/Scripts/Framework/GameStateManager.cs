@@ -151,12 +151,12 @@ namespace Brisatec.Framework
 			Engine.GetInventory().UnlockInventory();
             Tutorial.StopTutorial();
             SuperTitle.Hide();
-            MessageKit.post(600);
+            MessageKit.post(Signals.CLOSE_ALL_MENUS);
 		}
 
         public void OnExit()
         {
-            MessageKit<bool>.post(100, false);
+            MessageKit<bool>.post(Signals.BLUR_BACKGROUND, false);
         }
 
         public void Update()
@@ -198,7 +198,7 @@ namespace Brisatec.Framework
         {
             FastForwardManager.BeginFastForward();
             m_manager.PlayerInteractivityManager.SetPlayerInteractivity(PlayerInteractivityMode.None);
-            MessageKit.post(600);
+            MessageKit.post(Signals.CLOSE_ALL_MENUS);
         }
 
         public void OnExit()
@@ -462,7 +462,7 @@ namespace Brisatec.Framework
 
         public void OnExit()
         {
-            MessageKit.post(50);
+            MessageKit.post(MessageType.ITEM_RESETED);
             CursorManager.LockCursor();
         }
 

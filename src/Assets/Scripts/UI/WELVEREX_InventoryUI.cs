@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Prime31.MessageKit;
 using Brisatec.LUXBOX.Windows;
 using Brisatec.UI;
+using Brisatec.Framework;
 
 [RequireComponent(typeof(UIController))]
 public class WELVEREX_InventoryUI : WELVEREX_MessagePanelUI
@@ -88,12 +89,12 @@ public class WELVEREX_InventoryUI : WELVEREX_MessagePanelUI
 
 		HasInitialized		= true;
 
-		MessageKit.addObserver(50, this.ResetSelectedItem);
+		MessageKit.addObserver(MessageType.ITEM_RESETED, this.ResetSelectedItem);
 	}
 	
 	void OnDestroy()
 	{
-		MessageKit.removeObserver(50, this.ResetSelectedItem);
+		MessageKit.removeObserver(MessageType.ITEM_RESETED, this.ResetSelectedItem);
 	}
 
 	private bool _hasInitialized = false;
@@ -222,7 +223,7 @@ public class WELVEREX_InventoryUI : WELVEREX_MessagePanelUI
 	
 	public IEnumerator RejectSelectedItem () {
 		
-		MessageKit.post ( 30 ) ;
+		MessageKit.post ( MessageType.ITEM_REJECTED ) ;
 		ResetSelectedItem () ;
 		
 		yield return null ;

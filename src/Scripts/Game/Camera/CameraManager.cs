@@ -430,7 +430,7 @@ public class CameraManager : MonoBehaviour
 	public void CinematicMaskOpen(params CinematicParam[] cinematicParameters)
 	{
 		Engine.TransitionCommand(GameStateCommand.StartCinematic);
-		MessageKit.post(500);
+		MessageKit.post(Signals.SHOW_CINEMATIC_MASKS);
 		for (int i = 0; i < cinematicParameters.Length; ++i)
 		{
 			switch (cinematicParameters[i])
@@ -447,7 +447,7 @@ public class CameraManager : MonoBehaviour
 
 	public void CinematicMaskClose()
 	{
-		MessageKit.post(501);
+		MessageKit.post(Signals.HIDE_CINEMATIC_MASKS);
 		Engine.TransitionCommand(GameStateCommand.PlayMode);
 	}
 	#endregion

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using dorvoVan.UI;
 using Brisatec.Actions;
+using Brisatec.Framework;
 using Prime31.MessageKit;
 using UnityEngine;
 using UnityEngine.UI;
@@ -237,7 +238,7 @@ namespace Brisatec.UI
             Engine.SetActiveCamera(Engine.GetPlayerCamera());
             canvasGroup.interactable = false;
             Engine.GetInventory().SelectItem(item);
-            MessageKit<INVENTORY_ITEM>.post(20, item);
+            MessageKit<INVENTORY_ITEM>.post(MessageType.ITEM_SELECTED, item);
             Close();
         }
 

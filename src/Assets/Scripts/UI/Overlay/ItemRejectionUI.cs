@@ -1,4 +1,5 @@
 using Brisatec.Actions;
+using Brisatec.Framework;
 using Brisatec.Inputs;
 using Prime31.MessageKit;
 using UnityEngine;
@@ -18,12 +19,12 @@ namespace Brisatec.UI
 
         private void Awake()
         {
-            MessageKit.addObserver(30, PlayItemRejectionEffects);
+            MessageKit.addObserver(MessageType.ITEM_REJECTED, PlayItemRejectionEffects);
         }
 
         private void OnDestroy()
         {
-            MessageKit.removeObserver(30, PlayItemRejectionEffects);
+            MessageKit.removeObserver(MessageType.ITEM_REJECTED, PlayItemRejectionEffects);
         }
 
         private void PlayItemRejectionEffects()

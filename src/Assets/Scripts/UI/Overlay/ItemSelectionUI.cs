@@ -1,4 +1,5 @@
 using Brisatec.Actions;
+using Brisatec.Framework;
 using Prime31.MessageKit;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,14 +15,14 @@ namespace Brisatec.UI
         {
             Engine.GetInventory().onSelectItem += ShowSelectedItem;
             Engine.GetInventory().onDeselectItem += ClearSelection;
-            MessageKit.addObserver(40, ClearSelection);
+            MessageKit.addObserver(MessageType.ITEM_ACCEPTED, ClearSelection);
         }
 
         private void OnDestroy()
         {
             Engine.GetInventory().onSelectItem -= ShowSelectedItem;
             Engine.GetInventory().onDeselectItem -= ClearSelection;
-            MessageKit.removeObserver(40, ClearSelection);
+            MessageKit.removeObserver(MessageType.ITEM_ACCEPTED, ClearSelection);
         }
 
         private void ShowSelectedItem(INVENTORY_ITEM item)

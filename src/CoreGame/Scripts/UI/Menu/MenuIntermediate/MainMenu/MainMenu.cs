@@ -73,7 +73,7 @@ namespace Brisatec.UI
                 chaptersButton.gameObject.SetActive(true);
                 m_LiteEditionUI.SetActive(false);
             }
-            Prime31.MessageKit.MessageKit.addObserver(710, OpenPurchaseMenu);
+            Prime31.MessageKit.MessageKit.addObserver(ENGINE_EVENTS.SHOW_PURCHASE_PANEL, OpenPurchaseMenu);
             if(m_PurchaseMenuButton != null)
             {
                 m_PurchaseMenuButton.gameObject.SetActive(!Engine.HasProduct);
@@ -104,7 +104,7 @@ namespace Brisatec.UI
 
         void OnDestroy()
         {
-            Prime31.MessageKit.MessageKit.removeObserver(710, OpenPurchaseMenu);
+            Prime31.MessageKit.MessageKit.removeObserver(ENGINE_EVENTS.SHOW_PURCHASE_PANEL, OpenPurchaseMenu);
             Engine.OnProductStatusChange -= UpdatePurchaseButton;
         }
 
