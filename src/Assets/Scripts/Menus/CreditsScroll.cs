@@ -91,22 +91,22 @@ public class CreditsScroll : MonoBehaviour
 
                 if (positionY > BOTTOM_POSITION_Y)
                 {
-                    positionY = Mathf.Lerp(positionY, BOTTOM_POSITION_Y, Time.deltaTime * 2);
+                    positionY = Mathf.Lerp(positionY, BOTTOM_POSITION_Y, Time.deltaTime * smooth);
                 }
 
                 if (positionY < TOP_POSITION_Y)
                 {
-                    positionY = Mathf.Lerp(positionY, TOP_POSITION_Y, Time.deltaTime * 2);
+                    positionY = Mathf.Lerp(positionY, TOP_POSITION_Y, Time.deltaTime * smooth);
                 }
 
                 if (positionX > RIGHT_POSITION_X)
                 {
-                    positionX = Mathf.Lerp(positionX, RIGHT_POSITION_X, Time.deltaTime * 2);
+                    positionX = Mathf.Lerp(positionX, RIGHT_POSITION_X, Time.deltaTime * smooth);
                 }
 
                 if (positionX < LEFT_POSITION_X)
                 {
-                    positionX = Mathf.Lerp(positionX, LEFT_POSITION_X, Time.deltaTime * 2);
+                    positionX = Mathf.Lerp(positionX, LEFT_POSITION_X, Time.deltaTime * smooth);
                 }
             }
         }

@@ -199,7 +199,7 @@ public class DialogBalloon : MonoBehaviour
 
 	private IEnumerator PopAnimate(string dialogueId)
 	{
-		hideTimer = 7.0f;
+		hideTimer = MAX_DURATION;
 
 		isPoped = true;
 

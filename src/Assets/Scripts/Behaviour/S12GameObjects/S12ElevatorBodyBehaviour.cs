@@ -105,16 +105,16 @@ public class S12ElevatorBodyBehaviour : InteractiveObjectBehaviour
 			{
 				elevatorAudioSource.clip = elevatorMoveAudioClip;
 				elevatorAudioSource.Play();
-				AnimationManager.PlayAnimation(this.gameObject, elevatorSlideAnimation, 0.5f);
-				yield return new WaitForSeconds(this.GetComponent<Animation>()[elevatorSlideAnimation].length / 0.5f);
+				AnimationManager.PlayAnimation(this.gameObject, elevatorSlideAnimation, elevatorSlideAnimationSpeed);
+				yield return new WaitForSeconds(this.GetComponent<Animation>()[elevatorSlideAnimation].length / elevatorSlideAnimationSpeed);
 				Engine.GetGameObjectsState().SetState(FLAG_STATE_ID.S12_ELEVATOR_POOL_POSITION);
 			}
 			else
 			{
 				elevatorAudioSource.clip = elevatorMoveAudioClip;
 				elevatorAudioSource.Play();
-				AnimationManager.PlayAnimation(this.gameObject, elevatorSlideAnimation, true, 0.5f);
-				yield return new WaitForSeconds(this.GetComponent<Animation>()[elevatorSlideAnimation].length / 0.5f);
+				AnimationManager.PlayAnimation(this.gameObject, elevatorSlideAnimation, true, elevatorSlideAnimationSpeed);
+				yield return new WaitForSeconds(this.GetComponent<Animation>()[elevatorSlideAnimation].length / elevatorSlideAnimationSpeed);
 				Engine.GetGameObjectsState().UnsetState(FLAG_STATE_ID.S12_ELEVATOR_POOL_POSITION);
 			}
 			locationChangeElevatorCollider.enabled = true;

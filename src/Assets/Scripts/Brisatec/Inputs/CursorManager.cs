@@ -219,7 +219,7 @@ namespace Brisatec.Inputs
                     return;
                 }
 
-                if (Physics.Raycast(ray, out hit, 150f))
+                if (Physics.Raycast(ray, out hit, InteractWithWorld.RAY_DISTANCE))
                 {
                     if (hit.transform.GetComponent<ChangePlayerCameraLocationBehaviour>() != null || hit.transform.tag == LOCATION_CHANGE_TAG)
                     {
