@@ -35,7 +35,7 @@ public class WELVEREX_TaskPanelUI : WELVEREX_MessagePanelUI
 
 	public void AddTask (int taskIndex, TASK task)
 	{
-		taskTemporaryGameObject = (GameObject)Instantiate (taskPrefab, taskInitLocation.position + Vector3.down*taskIndex*yDistance, Quaternion.identity);
+		taskTemporaryGameObject = Instantiate (taskPrefab, taskInitLocation.position + Vector3.down*taskIndex*yDistance, Quaternion.identity);
 		taskTemporaryGameObject.transform.parent = transform;
 		taskTemporaryGameObject.GetComponent<TaskUI>().InitTask (task, false, this);
 

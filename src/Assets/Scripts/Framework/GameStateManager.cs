@@ -27,7 +27,7 @@ namespace Brisatec.Framework
         {
             get
             {
-                return (GameState)(currentGameState == null ? 0 : currentGameState.GameState);
+                return currentGameState == null ? 0 : currentGameState.GameState;
             }
         }
 
@@ -35,7 +35,7 @@ namespace Brisatec.Framework
         {
             get
             {
-                return (GameState)(previousGameState == null ? 0 : previousGameState.GameState);
+                return previousGameState == null ? 0 : previousGameState.GameState;
             }
         }
 

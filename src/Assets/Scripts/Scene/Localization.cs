@@ -110,10 +110,8 @@ public class Language {
 		
 		string data ;
 		
-		TextAsset textAsset = csvFile ;
-
 		StringReader textReader1 = null ;
-		textReader1 = new StringReader ( textAsset.text ) ;
+		textReader1 = new StringReader ( csvFile.text ) ;
 
 		if ( textReader1 != null ) {
 			

@@ -63,7 +63,7 @@ public class WELVEREX_InventoryUI : WELVEREX_MessagePanelUI
 
 	public bool IsItemExists( INVENTORY_ITEM item )
 	{
-		return WELVEREX_Inventory.HasItem( (INVENTORY_ITEM)item );
+		return WELVEREX_Inventory.HasItem( item );
 	}
 
 
