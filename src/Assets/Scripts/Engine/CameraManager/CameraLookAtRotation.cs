@@ -27,8 +27,8 @@ public class CameraLookAtRotation : MonoBehaviour {
 		InputManager.OnCameraRotationEnd -= StandAloneReleaseCursor;
 	}
 
-	private void StandAloneRotationUpdate(float vertical, float horizontal){
-		if(Mathf.Approximately(vertical + horizontal, 0)) return;
+	private void StandAloneRotationUpdate(float horizontal, float vertical){
+		if(Mathf.Approximately(horizontal + vertical, 0)) return;
 
 		if(Engine.GetCameraManager().isCameraRotationLocked()) return;
 		
@@ -37,8 +37,8 @@ public class CameraLookAtRotation : MonoBehaviour {
 		CursorManager.showCursor = false;
 
 
-		cameraRightVector = Engine.GetPlayerCamera().transform.right * vertical;
-		lookAtPivot.Translate(new Vector3(cameraRightVector.x, horizontal, cameraRightVector.z) * cameraRotationMouseSpeed);
+		cameraRightVector = Engine.GetPlayerCamera().transform.right * horizontal;
+		lookAtPivot.Translate(new Vector3(cameraRightVector.x, vertical, cameraRightVector.z) * cameraRotationMouseSpeed);
 		NormalizeLookAtPivotTranslation();
 	}
 

@@ -108,10 +108,10 @@ namespace InputController.TouchInput
         {
             if (onCameraRotation == null || m_TouchInputCameraReference == null)
                 return;
-            var prevTouchPos = m_TouchInputCameraReference.ScreenToWorldPoint(deltaPosition);
+            var worldDelta = m_TouchInputCameraReference.ScreenToWorldPoint(deltaPosition);
             onCameraRotation(
-                prevTouchPos.x * Engine.Settings.InputSettings.m_TouchRotationWorldSensitivity * cameraRotationInversion,
-                prevTouchPos.y * Engine.Settings.InputSettings.m_TouchRotationWorldSensitivity * cameraRotationInversion);
+                worldDelta.x * Engine.Settings.InputSettings.m_TouchRotationWorldSensitivity * cameraRotationInversion,
+                worldDelta.y * Engine.Settings.InputSettings.m_TouchRotationWorldSensitivity * cameraRotationInversion);
         }
     }
 }

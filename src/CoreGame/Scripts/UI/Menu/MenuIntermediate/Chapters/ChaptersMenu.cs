@@ -53,9 +53,9 @@ namespace Brisatec.UI
             }
 
             // NAVIGATION
-            Navigation cac = this.closeButton.navigation;
-            cac.selectOnDown = this.chapterPanels[0].GetComponent<Selectable>();
-            this.closeButton.navigation = cac;
+            Navigation closeButtonNavigation = this.closeButton.navigation;
+            closeButtonNavigation.selectOnDown = this.chapterPanels[0].GetComponent<Selectable>();
+            this.closeButton.navigation = closeButtonNavigation;
             navigationManager.SetFirst(chapterPanels[0].GetComponent<dorvoVan.UI.UISelectable>());
 
             for (int i = 0; i < this.chapterPanels.Count; i++)
