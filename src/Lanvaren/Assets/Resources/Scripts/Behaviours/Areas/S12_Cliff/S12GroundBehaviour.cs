@@ -48,10 +48,7 @@ public class S12GroundBehaviour : InteractiveObjectBehaviour
 			Engine.SetTouchEnabled(false);
 
 			behaveIsDone = false;
-			if(selectedItem == INVENTORY_ITEM.CUP_WATER)
-			{
-				StartCoroutine(EmptyCupOfWater());
-			}
+			StartCoroutine(EmptyCupOfWater());
 		}
 	}
 
