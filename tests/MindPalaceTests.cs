@@ -126,8 +126,11 @@ public class MindPalaceTests
         S51MindPalaceLogic logic = Object.FindObjectOfType<S51MindPalaceLogic>();
 
         // Without the key the closed door only turns the player back: it cannot be tapped again, the maze stays hidden.
+        // The camera travels over the door at its own height.
+        Vector3 camera = Engine.GetPlayerCamera().transform.position;
         Game.Tap("Door Closed");
         Assert.False(Engine.IsTouchEnabled());
+        Assert.Equal(new Vector3(4f, camera.y, 5f), logic.doorClosed.cccGeneral.cameraLocations[0].location.position);
         Assert.True(Game.RunUntil(() => Engine.IsTouchEnabled(), 4));
         Assert.False(logic.closedDoorCollider.enabled);
         Assert.NotNull(GameObject.Find("Ghost Scene Door"));

@@ -8,7 +8,6 @@ public class S51ObjectBehaviour : InteractiveObjectBehaviour {
 	public DREAM_OBJECT dreamObject;
 	public S51MindPalaceLogic mindPalaceLogic;
 	public CinematicCameraController cccGeneral;
-	private readonly float Y_POSITION;
 	private readonly float ALPHA_TARGET_MIN = 0.2509804F;
 	private readonly float ALPHA_TARGET_MAX = 0.7058824F;
 	private readonly float TRAVEL_DURATION = 3f;
@@ -29,7 +28,7 @@ public class S51ObjectBehaviour : InteractiveObjectBehaviour {
 	}
 
 	private void TravelToObject() {
-		cccGeneral.cameraLocations[0].location.position = new Vector3(transform.position.x, Y_POSITION, transform.position.z);
+		cccGeneral.cameraLocations[0].location.position = new Vector3(transform.position.x, Engine.GetPlayerCamera().transform.position.y, transform.position.z);
 		cccGeneral.cameraLocations[0].location.rotation = Engine.GetPlayerCamera().transform.rotation;
 		
 		Engine.GetCameraManager().StartCinematicCameraAnimation(cccGeneral);
