@@ -188,6 +188,8 @@ public class CinematicTests
         Animator indicator = GameObject.Find("Fast Forward Indicator").GetComponent<Animator>();
         Vector3 corner = new Vector3(Screen.width - 20f, Screen.height - 20f, 0f);
         float max = Engine.Settings.MaxFastForwardTimeScale;
+        FastForwardManager.FastForwardState told = FastForwardManager.FastForwardState.Disabled;
+        FastForwardManager.onFastForwardChange += state => told = state;
 
         // In Play the corner does nothing.
         StandIn.SetMouse(corner, true);
@@ -215,6 +217,7 @@ public class CinematicTests
         StandIn.RunFrames(2);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(indicator.GetBool("ActivatedBool"));
+        Assert.Equal(FastForwardManager.FastForwardState.Enabled, told);
         Assert.Equal(1f, Mixer(mixer, "FastForwardPitch"));
         Assert.Equal(0f, Mixer(mixer, "FastForwardVolume"));
         Assert.Equal(-80f, Mixer(mixer, "FastForwardSoundVolume"));

@@ -119,13 +119,13 @@ public class FastForwardManager : MonoBehaviour
             return;
 
         this.fastForwardState = originState;
-        this.onStateEnter(fastForwardState);
 
 
         if (onFastForwardChange != null)
         {
             onFastForwardChange(state);
         }
+        this.onStateEnter(fastForwardState);
     }
 
     void onStateEnter(FastForwardState state)
