@@ -115,11 +115,11 @@ public class WELVEREX_MessagePanelUI : MonoBehaviour
         Engine.SetActiveCamera(panelCamera);
       }
       _wasCameraRotationLocked = Engine.GetCameraManager().isCameraRotationLocked();
+      Engine.GetCameraManager().LockRotation();
     }
 
     messagePanelState = STATE.OPEN;
 
-    Engine.GetCameraManager().LockRotation();
     if (changeTouchEnabled) Engine.SetTouchEnabled(true);
   }
 
